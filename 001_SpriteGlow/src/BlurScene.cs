@@ -1,0 +1,26 @@
+using WELRENIX.GameData.Serializables;
+using WELRENIX.Input;
+using WELRENIX.Main;
+using WELRENIX.Utility.Extensions;
+
+public class BlurScene : Action
+{
+    public float Duration = 1.0f;
+	public float Amount = 1.0f;
+
+    public override void Execute(InteractionData interactionData)
+    {
+        base.Execute(interactionData);
+
+        // Reuse the existing blur if any, so repeated actions adjust one effect rather than
+        // stacking.
+        BlurTheScene scene = GameController.Instance.GetObject<BlurTheScene>();
+
+        if (scene == null)
+        {
+            scene = WelrenixBase.CreateInstance<BlurTheScene>();
+        }
+
+        scene.Blur(Amount, Duration);
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using WELRENIX;
+using WELRENIX.EventSystem;
+using WELRENIX.Save;
+using WELRENIX.Utility;
+using UnityEngine;
+
+[AddComponentMenu("WELRENIX/Gui/Windows/Full Screen Effects")]
+internal class FullScreenEffects : NguiWindow
+{
+    public float counter = 50f;
+
+    public int startFadeValue = 10;
+    public ObjectFader Darkener;
+    public Camera GameCamera;
+    private float currentIntensityValue;
+
+    protected override void AddMessageHandlers()
+    {
+        base.AddMessageHandlers();
+        EventManager.Instance.Subscribe<TurnCountChanged>(this.onTurnCountUpdated);
+    }
+
+    protected override void DoStart()
+    {
+        base.DoStart();
+        this.Darkener.Alpha = 0f;
+        if (this.GameCamera == null)
+        {
+            this.GameCamera = (Camera)Camera.main;
+        }
+    }
+
+    private void onTurnCountUpdated(TurnCountChanged theEvent)
+    {
+        this.counter -= theEvent.Difference;
+        this.GameCamera.GetComponent<ScreenOverlay>().intensity = this.currentIntensityValue;
+    }
+}

@@ -1,0 +1,11 @@
+namespace WELRENIX.GameData
+{
+	public class EventCancelActions : EventSystem.EventBase
+	{
+
+
+		public EventCancelActions()
+			: base()
+		{}
+	}
+}
