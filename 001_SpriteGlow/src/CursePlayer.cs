@@ -18,7 +18,7 @@ public class CursePlayer : Action
 		if (m_curse == null) {
 			m_curse = WelrenixBase.CreateInstance<Curse>();
 			// The curse survives scene loads until an action with Enabled false destroys it.
-			DontDestroyOnLoad(m_curse.gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(m_curse.gameObject);
 		}
 		
 		if (Enabled) {
@@ -31,7 +31,7 @@ public class CursePlayer : Action
 			}
 		}
 		else {
-			Destroy(m_curse.gameObject);
+			UnityEngine.Object.Destroy(m_curse.gameObject);
 			m_curse = null;
 		}
     }

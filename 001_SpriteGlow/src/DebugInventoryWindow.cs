@@ -1,3 +1,4 @@
+using System.Linq;
 using WELRENIX.EventSystem;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.Input;
@@ -64,7 +65,7 @@ public class DebugInventoryWindow : DebugMenuWindow
         }
         GUILayout.EndVertical();
         GUILayout.Space(25.0f);
-        WelrenixInventoryItem[] invItems = GameController.Instance.GetObjects<WelrenixInventoryItem>();
+        WelrenixInventoryItem[] invItems = GameController.Instance.GetObjects<WelrenixInventoryItem>().ToArray();
 		m_scrollPosition = GUILayout.BeginScrollView(m_scrollPosition, GUILayout.Height(400.0f), GUILayout.MinWidth(150.0f));
 		// The incoming background colour is restored after the loop so the highlight does not leak
 		// into later controls.

@@ -1,3 +1,4 @@
+using System.Linq;
 using WELRENIX.EventSystem;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.Input;
@@ -47,7 +48,7 @@ public class DebugItemsWindow : DebugMenuWindow
 
 	public override void ShowWindow(int windowID)
 	{
-        WelrenixSceneItem[] items = GameController.Instance.GetObjects<WelrenixSceneItem>();
+        WelrenixSceneItem[] items = GameController.Instance.GetObjects<WelrenixSceneItem>().ToArray();
         Color c = GUI.backgroundColor;
 		m_scrollPosition = GUILayout.BeginScrollView(m_scrollPosition, GUILayout.Height(400.0f), GUILayout.MinWidth(150.0f));
         

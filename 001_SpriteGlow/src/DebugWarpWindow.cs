@@ -3,7 +3,6 @@ using UnityEngine;
 using WELRENIX.Main;
 using WELRENIX.Save;
 using WELRENIX.TransitionSystem;
-using WELRENIX.GameData.Save;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.Input;
 

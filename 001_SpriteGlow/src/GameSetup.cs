@@ -14,6 +14,7 @@ using WELRENIX.Sound.Serializables;
 using WELRENIX.Steam;
 using WELRENIX.TransitionSystem;
 using WELRENIX.Utility;
+using WELRENIX.AdapterImpl;
 using ResolutionSetting = WELRENIX.Settings.Serializables.ResolutionSetting;
 using UnityEngine;
 using WELRENIX.Input;

@@ -3,7 +3,6 @@ using WELRENIX.Save;
 using WELRENIX.Main;
 using WELRENIX.EventSystem;
 using WELRENIX.Input;
-using WELRENIX.GameData.Save;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.PostProcess;
 

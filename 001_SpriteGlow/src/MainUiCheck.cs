@@ -8,10 +8,10 @@ public class MainUiCheck : MonoBehaviour {
 	/// </summary>
 	public void Awake()
 	{
-		// If the ShadowgateMainUi is present then we should destroy
+		// If the main UI controller is present then we should destroy
 		// the MainUiCheck since it was only added in GameShell for 
 		// testing in the Editor.
-		if( GameController.Instance.GetObject<ShadowgateMainUI>() != null )
+		if( GameController.Instance.GetObject<WELRENIX.GUI.MainUIController>() != null )
 		{
 			Destroy( gameObject );
 		}

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using WELRENIX;
 using WELRENIX.Input;
-using WELRENIX.Message;
 using WELRENIX.Settings;
 using WELRENIX.Settings.Serializables;
 using WELRENIX.Sound;

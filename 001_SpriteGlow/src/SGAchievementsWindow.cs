@@ -1,6 +1,5 @@
 using UnityEngine;
 using WELRENIX.GUI.Windows.Menus;
-using WELRENIX.Message;
 using WELRENIX.Script;
 using WELRENIX.EventSystem;
 using WELRENIX.Utility;
@@ -20,7 +19,6 @@ using WELRENIX.Sound;
 using uSequencerRuntime.NGUI;
 using NGUIDebug = uSequencerRuntime.NGUI.NGUIDebug;
 using Standard;
-using Steamworks;
 
 public class SGAchievementsWindow : AchievementsWindow {
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using WELRENIX;
 using WELRENIX.Input;
-using WELRENIX.Message;
 using WELRENIX.Settings;
 using WELRENIX.Settings.Serializables;
 using WELRENIX.Save;

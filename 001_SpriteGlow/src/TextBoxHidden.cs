@@ -1,6 +1,5 @@
 using UnityEngine;
 using WELRENIX;
-using WELRENIX.Message;
 using WELRENIX.Settings;
 using WELRENIX.Settings.Serializables;
 using WELRENIX.Save;

@@ -1,5 +1,6 @@
 using WELRENIX;
 using WELRENIX.Script;
+using WELRENIX.Utility;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.GUI.Windows.States;
 using WELRENIX.Input;
-using WELRENIX.Message;
 using WELRENIX.GUI;
 using WELRENIX.State;
 using WELRENIX.Settings.Serializables;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using WELRENIX.Main;
 using WELRENIX.Save;
-using WELRENIX.GameData.Save;
 
 /// <summary>
 /// Scales the flame particles by the torch's use count, so the flame shrinks as the torch is used

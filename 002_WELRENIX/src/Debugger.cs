@@ -22,9 +22,10 @@ namespace WELRENIX
     {
         #region Severity Enum
         /// <summary>
-        /// Selects which Unity console method Output uses.
+        /// Selects which Unity console method Output uses. The upper-case and other spellings are
+        /// the names the game scripts use for the same three levels.
         /// </summary>
-        public enum Severity { Normal, Warning, Error };
+        public enum Severity { Normal, Warning, Error, ERROR = Error, WARNING = Warning, Warn = Warning, NOTICE = Normal, INFO = Normal, Info = Normal, INFORMATION = Normal, Message = Normal, Log = Normal };
         #endregion
         
         /// <summary>

@@ -32,7 +32,9 @@ public class LightingManager : WELRENIX.Main.WelrenixBase
         Candle,
         CampFire,
         Outside,
-        FullLight
+        FullLight,
+        // The spellings the game scripts use.
+        NONE = None, TORCH = Torch, CANDLE = Candle, CAMPFIRE = CampFire, OUTSIDE = Outside
     }
 
     #region Editor settings

@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Handler signatures for zero to three arguments; Post only invokes handlers whose type matches
-/// exactly.
-/// </summary>
-public delegate void Callback();
-public delegate void Callback<T>(T arg1);
-public delegate void Callback<T, U>(T arg1, U arg2);
-public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 
 
 namespace WELRENIX.GUI

@@ -16,7 +16,9 @@ namespace WELRENIX.Input
         Close,
         Go,
         Hit,
-        Eat
+        Eat,
+        // The debug windows' name for the Go command.
+        Movement = Go
     }
 
     public interface ICommandHandler : IWelrenixObject

@@ -46,6 +46,18 @@ namespace WELRENIX.Input
         }
 
         /// <summary>
+        /// Overloaded constructor to queue a single action (an ActionGroup brings its own list)
+        /// </summary>
+        /// <param name="action">Action to pass on when requeuing</param>
+        /// <param name="primaryID">Primary ID, null if not required</param>
+        /// <param name="secondaryID">Secondary ID, null if not required</param>
+        /// <param name="command">Interaction command, if applicable</param>
+        public QueueActionEvent(Action action, string primaryID = null, string secondaryID = null, CommandType command = CommandType.None) :
+            this(new List<Action> { action }, primaryID, secondaryID, command)
+        {
+        }
+
+        /// <summary>
         /// Overloaded constructor to accept InteractionData instead of the full ActionData
         /// </summary>
         /// <param name="actions">Actions to pass on when requeuing</param>

@@ -143,12 +143,12 @@ namespace WELRENIX.Main
             // quick skip, a key press only shows the confirm dialog, once, until that dialog is
             // hidden.
             if (m_allowSkipping && !m_skippingCutScene && !m_skipCommandVisible && !AllowQuickSkip &&
-                Input.anyKeyDown) 
+                UnityEngine.Input.anyKeyDown) 
             {
                 m_skipCommandVisible = true;
                 GuiManager.Instance.Post(GuiMessages.ShowSkipCutsceneDialog);
             }
-            else if (m_allowSkipping && !m_skippingCutScene && AllowQuickSkip && Input.anyKeyDown)
+            else if (m_allowSkipping && !m_skippingCutScene && AllowQuickSkip && UnityEngine.Input.anyKeyDown)
             {
                 // quick skip mode, skip the cut scene immediately, no dialog popup
                 m_skippingCutScene = true;

@@ -21,6 +21,10 @@ namespace WELRENIX.Main
         Unload,
         Reload,
         Show,
-        Hide
+        Hide,
+        /// <summary>
+        /// The game scripts' names for leaving the UI as it is, as Default does.
+        /// </summary>
+        FADE = Default, Immediate = Default, Immediately = Default, DONT_TOUCH_IT = Default
     }
 }

@@ -51,7 +51,7 @@ namespace WELRENIX.PostProcess
             {
                 ScreenTexture.Instance.CreateTexture(FadeColor);
                 // Only the alpha is driven, and rgb is taken from the current GUI.color.
-                ScreenTexture.Instance.CurrentColor = new Color(GUI.color.r, GUI.color.g, GUI.color.b, StartAlpha);
+                ScreenTexture.Instance.CurrentColor = new Color(UnityEngine.GUI.color.r, UnityEngine.GUI.color.g, UnityEngine.GUI.color.b, StartAlpha);
                 ScreenTexture.Instance.Draw = true;
             }
         }
@@ -65,7 +65,7 @@ namespace WELRENIX.PostProcess
             // after 0.5 s and exactly 1 once 2 s have passed.
             float currentAlpha = Mathf.Lerp(StartAlpha, TargetAlpha, (Time.time - m_fadeStartTime) / FadeDuration);
 
-            ScreenTexture.Instance.CurrentColor = new Color(GUI.color.r, GUI.color.g, GUI.color.b, currentAlpha);
+            ScreenTexture.Instance.CurrentColor = new Color(UnityEngine.GUI.color.r, UnityEngine.GUI.color.g, UnityEngine.GUI.color.b, currentAlpha);
             // Exact equality is reached because of the clamp once the duration has elapsed.
             if (currentAlpha == TargetAlpha)
             {

@@ -72,7 +72,7 @@ namespace WELRENIX.PostProcess
             // If a texture already exists it is kept, and the requested colour is ignored.
             if (!isReady)
             {
-                GUI.depth = m_drawDepth;
+                UnityEngine.GUI.depth = m_drawDepth;
 
                 m_texture = new Texture2D(1, 1);
                 m_texture.SetPixel(1, 1, textureColor);
@@ -85,7 +85,7 @@ namespace WELRENIX.PostProcess
             // An existing texture is returned unchanged, whatever size and colour are requested.
             if (!isReady)
             {
-                GUI.depth = m_drawDepth;
+                UnityEngine.GUI.depth = m_drawDepth;
 
                 m_texture = new Texture2D(pixelWidth, pixelHeight);
                 // Point filtering keeps hard pixel edges when the small texture is stretched over
@@ -146,9 +146,9 @@ namespace WELRENIX.PostProcess
             if (Draw && isReady)
             {
                 // The colour tints the texture, and its alpha sets how opaque the overlay is.
-                GUI.color = CurrentColor;
+                UnityEngine.GUI.color = CurrentColor;
                 // Screen size is read on every call, so the overlay follows resolution changes.
-                GUI.DrawTexture(new Rect(0F, 0F, Screen.width, Screen.height), m_texture);
+                UnityEngine.GUI.DrawTexture(new Rect(0F, 0F, Screen.width, Screen.height), m_texture);
             }
         }
     }

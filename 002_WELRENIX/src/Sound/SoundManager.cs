@@ -27,7 +27,8 @@ namespace WELRENIX.Sound
             Playing,
             Stopped,
             Paused,
-            Muted
+            Muted,
+            ALL = All
         }
 
         private SoundManager() { }

@@ -10,7 +10,9 @@ namespace WELRENIX.ThirdPartyInterfaces
         Started,
         Paused,
         Stopped,
-        Finished
+        Finished,
+        // The spellings the game scripts use.
+        STARTED = Started, PAUSED = Paused, STOPPED = Stopped, FINISHED = Finished
     }
 
     //this is the signature for our Notification Handlers

@@ -47,7 +47,7 @@ namespace WELRENIX.GameData.Serializables
             // With null interaction data, no target is resolved and null is passed to ChangeScene.
             if (interactionData != null)
                 targetID = GetTargetID(interactionData, Target);
-            SceneManager.Instance.ChangeScene(Name, UIOption, SkipEnterActions, SkipExitActions, transition:Transition, target:targetID);
+            SceneManager.Instance.ChangeScene(Name, UIOption, SkipEnterActions, SkipExitActions, transitionId:Transition, transitionTarget:targetID);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace WELRENIX.GameData.Serializables
             string targetID = null;
             if ( interactionData != null )
                 targetID = GetTargetID( interactionData, Target );
-            SceneManager.Instance.ChangeScene( Name, UIOption, SkipEnterActions, SkipExitActions, transition: Transition, target: targetID );
+            SceneManager.Instance.ChangeScene( Name, UIOption, SkipEnterActions, SkipExitActions, transitionId: Transition, transitionTarget: targetID );
         }
 
         private void OnCutsceneCompleted( CutsceneCompletedEvent e )

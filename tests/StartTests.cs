@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using WELRENIX.GUI;
+using WELRENIX.Input;
+using WELRENIX.Settings;
+using WELRENIX.Settings.Serializables;
+using WELRENIX.Sound;
+using WELRENIX.TransitionSystem;
+using WELRENIX.Utility;
+using Xunit;
+
+namespace Tests
+{
+	[Collection("Game")]
+	public class StartTests
+	{
+		private readonly BootedGame m_game;
+
+		public StartTests(BootedGame game)
+		{
+			m_game = game;
+		}
+
+		[Fact]
+		public void StartLoadsTheDataThenTheLicenceCheckQuits()
+		{
+			Assert.NotNull(GuiManager.Instance.GuiInterface);
+			Assert.DoesNotContain(EngineHost.Log, line => line.Contains("GameDataLoader") || line.Contains("XML Load Error"));
+
+			// Settings come from the shipped Settings.xml, their values from what was stored.
+			SettingsManager settings = SettingsManager.Instance;
+			Assert.Equal(0.25f, settings.GetSetting<FloatSetting>("Options.MusicVolume").Value);
+			Assert.Equal(1f, settings.GetSetting<FloatSetting>("Options.SfxVolume").Value);
+			Assert.Equal(KeyCode.F5, settings.GetSetting<KeyMappingSettings>("Options.KeyMappings").KeyMappings.Single(k => k.Action == "save").Key);
+			Assert.Equal(1280, Screen.width);
+			Assert.True(Screen.fullScreen);
+			Assert.All(SoundManager.Instance.GetAvailableClips(SoundManager.SearchCriteria.All, "music").ToList(), clip => Assert.Equal(0.25f, clip.VolumeModifier));
+			Assert.Contains("FadeToBlackTransition", TransitionManager.Instance.GetTransitionNames());
+			Assert.Equal("Nothing happens.", DefaultStringGenerator.Instance.GetMessage(DefaultStringGenerator.USE_NO, ""));
+
+			// The Steam stand-in refuses: the player quits after the start-up frame.
+			Assert.Null(Steamworks.SteamInterface);
+			Assert.Contains(EngineHost.Log, line => line.Contains("Could not initialize the native Steamworks API"));
+			Assert.True(EngineHost.QuitRequested);
+			Assert.Equal(1, m_game.FramesToQuit);
+			Assert.Equal(1, m_game.QuitMessages);
+		}
+	}
+}
