@@ -1,6 +1,7 @@
 // The shared fixture: builds what the start builds, in a temporary folder, and steps past the
 // quit request that the licence check makes; every test goes on from the state it leaves.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using WELRENIX.Settings.Serializables;
@@ -21,8 +22,11 @@ namespace Tests
 		/// <summary>The frames the start ran until its quit request ended the loop.</summary>
 		public readonly int FramesToQuit;
 
-		/// <summary>OnApplicationQuit messages the quit sent to the scene.</summary>
-		public int QuitMessages { get { return QuitProbe.Count; } }
+		/// <summary>The OnApplicationQuit messages that the quit sent to an object of the scene.</summary>
+		public readonly int QuitMessages;
+
+		/// <summary>What the start logged.</summary>
+		public readonly List<string> BootLog;
 
 		public BootedGame()
 		{
@@ -43,6 +47,8 @@ namespace Tests
 			Program.Boot(DataPath);
 			new GameObject("QuitProbe").AddComponent<QuitProbe>();
 			FramesToQuit = EngineHost.RunUntilQuit(1000);
+			QuitMessages = QuitProbe.Count;
+			BootLog = new List<string>(EngineHost.Log);
 		}
 
 		private static void CopyFolder(string from, string to)

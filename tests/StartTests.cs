@@ -1,7 +1,9 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using WELRENIX.GUI;
 using WELRENIX.Input;
+using WELRENIX.Main;
 using WELRENIX.Settings;
 using WELRENIX.Settings.Serializables;
 using WELRENIX.Sound;
@@ -25,7 +27,7 @@ namespace Tests
 		public void StartLoadsTheDataThenTheLicenceCheckQuits()
 		{
 			Assert.NotNull(GuiManager.Instance.GuiInterface);
-			Assert.DoesNotContain(EngineHost.Log, line => line.Contains("GameDataLoader") || line.Contains("XML Load Error"));
+			Assert.DoesNotContain(m_game.BootLog, line => line.Contains("GameDataLoader") || line.Contains("XML Load Error"));
 
 			// Settings come from the shipped Settings.xml, their values from what was stored.
 			SettingsManager settings = SettingsManager.Instance;
@@ -40,10 +42,45 @@ namespace Tests
 
 			// The Steam stand-in refuses: the player quits after the start-up frame.
 			Assert.Null(Steamworks.SteamInterface);
-			Assert.Contains(EngineHost.Log, line => line.Contains("Could not initialize the native Steamworks API"));
+			Assert.Contains(m_game.BootLog, line => line.Contains("Could not initialize the native Steamworks API"));
 			Assert.True(EngineHost.QuitRequested);
 			Assert.Equal(1, m_game.FramesToQuit);
 			Assert.Equal(1, m_game.QuitMessages);
+		}
+
+		[Fact]
+		public void ASecondStartReadsTheStoredSettingsAndPrefersTheDataFolder()
+		{
+			// The first session changes a setting and saves it, as the options window does.
+			SettingsManager.Instance.GetSetting<FloatSetting>("Options.SfxVolume").Value = 0.5f;
+			SettingsManager.Instance.Save();
+			// A Data folder with its own checklists, a broken Settings.xml and nothing else.
+			string mods = Path.Combine(m_game.DataPath, "Data");
+			Directory.CreateDirectory(mods);
+			File.WriteAllText(Path.Combine(mods, "ChecklistCollection.xml"), "<ChecklistContainer><Checklist id=\"mod_list\" /></ChecklistContainer>");
+			File.WriteAllText(Path.Combine(mods, "Settings.xml"), "<SettingsContainer><Setting");
+			EngineHost.ClearLog();
+			// A new process reads the stored preferences from their file again.
+			EngineHost.PlayerPrefsPath = EngineHost.PlayerPrefsPath;
+			GameObject shell = new GameObject("SecondStart");
+			try
+			{
+				shell.AddComponent<GameSetup>();
+				EngineHost.Step();
+
+				Assert.Contains("mod_list", StatManager.Instance.GetChecklistNames());
+				Assert.Contains(EngineHost.Log, line => line.StartsWith("Error: GameDataLoader::LoadDataFromFile"));
+				Assert.Equal(0.5f, SettingsManager.Instance.GetSetting<FloatSetting>("Options.SfxVolume").Value);
+				Assert.Equal(0.25f, SettingsManager.Instance.GetSetting<FloatSetting>("Options.MusicVolume").Value);
+				Assert.Equal("Nothing happens.", DefaultStringGenerator.Instance.GetMessage(DefaultStringGenerator.USE_NO, ""));
+			}
+			finally
+			{
+				Object.Destroy(shell);
+				Directory.Delete(mods, true);
+				SettingsManager.Instance.GetSetting<FloatSetting>("Options.SfxVolume").Reset();
+				EngineHost.Step();
+			}
 		}
 	}
 }

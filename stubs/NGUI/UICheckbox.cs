@@ -11,7 +11,7 @@ public class UICheckbox : MonoBehaviour
 	public string functionName = "OnActivate";
 
 	private bool m_checked = true;
-	private bool m_started;
+	private bool m_reported;
 
 	/// <summary>
 	/// Checking a radio button unchecks the others under its root; a checked radio button can only
@@ -39,7 +39,7 @@ public class UICheckbox : MonoBehaviour
 			eventReceiver = gameObject;
 		}
 		m_checked = !startsChecked;
-		m_started = true;
+		m_reported = true;
 		Set(startsChecked);
 	}
 
@@ -59,7 +59,7 @@ public class UICheckbox : MonoBehaviour
 	/// </summary>
 	private void Set(bool state)
 	{
-		if (!m_started)
+		if (!m_reported)
 		{
 			m_checked = state;
 			startsChecked = state;

@@ -14,8 +14,9 @@ namespace WELRENIX.GUI
             AnimatingIn,
             Showing,
             AnimatingOut,
-            IsShown,
-            Hiding
+            // The names TweeningWindow uses for the shown and the animating-out state.
+            IsShown = Showing,
+            Hiding = AnimatingOut
         }
 
         protected WindowState m_state = WindowState.Hidden;
