@@ -34,6 +34,7 @@ namespace Tests
 			Assert.Equal(0.25f, settings.GetSetting<FloatSetting>("Options.MusicVolume").Value);
 			Assert.Equal(1f, settings.GetSetting<FloatSetting>("Options.SfxVolume").Value);
 			Assert.Equal(KeyCode.F5, settings.GetSetting<KeyMappingSettings>("Options.KeyMappings").KeyMappings.Single(k => k.Action == "save").Key);
+			Assert.Equal("1", StatManager.Instance.GetBuildInfo().VersionMajor);
 			Assert.Equal(1280, Screen.width);
 			Assert.True(Screen.fullScreen);
 			Assert.All(SoundManager.Instance.GetAvailableClips(SoundManager.SearchCriteria.All, "music").ToList(), clip => Assert.Equal(0.25f, clip.VolumeModifier));
@@ -46,6 +47,12 @@ namespace Tests
 			Assert.True(EngineHost.QuitRequested);
 			Assert.Equal(1, m_game.FramesToQuit);
 			Assert.Equal(1, m_game.QuitMessages);
+
+			// The key configuration hands the mapped keys to the keyboard handler.
+			EngineHost.ClearLog();
+			EngineHost.PressKey(KeyCode.F5);
+			EngineHost.Step();
+			Assert.Contains("Log: KeyboardInputHandler::NotifyHandler - F5", EngineHost.Log);
 		}
 
 		[Fact]

@@ -148,21 +148,5 @@ namespace UnityEngine
 		{
 			GUI.s_pendingClicks.Add(label);
 		}
-
-		/// <summary>Forgets all objects, scenes, prefabs, input, the log and the quit request, and sets time back to 0 (PlayerPrefs are read again on next use).</summary>
-		public static void Reset()
-		{
-			PlayerLoop.Reset();
-			Resources.s_registered.Clear();
-			Input.Reset();
-			GUI.s_pendingClicks.Clear();
-			Debug.s_log.Clear();
-			PlayerPrefs.Unload();
-			Application.s_quitRequested = false;
-			Application.s_loadedLevel = -1;
-			Time.s_time = 0;
-			Time.s_frameCount = 0;
-			Time.timeScale = 1f;
-		}
 	}
 }

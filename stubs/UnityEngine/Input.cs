@@ -49,17 +49,6 @@ namespace UnityEngine
 		{
 			return new Event { isKey = s_down.Count > 0, keyCode = s_down.Count > 0 ? s_down[0] : KeyCode.None };
 		}
-
-		internal static void Reset()
-		{
-			s_held.Clear();
-			s_down.Clear();
-			s_up.Clear();
-			s_pendingDown.Clear();
-			s_pendingUp.Clear();
-			s_pressed.Clear();
-			s_releaseNext.Clear();
-		}
 	}
 
 	public sealed class Event

@@ -510,27 +510,6 @@ namespace UnityEngine
 			}
 			s_phase = Phase.Idle;
 		}
-
-		/// <summary>Forgets every object, script, coroutine, scene and load (for a fresh start in tests).</summary>
-		internal static void Reset()
-		{
-			foreach (GameObject go in s_objects)
-			{
-				go.m_destroyed = true;
-				go.m_components.ForEach(c => c.m_destroyed = true);
-			}
-			s_objects.Clear();
-			s_behaviours.Clear();
-			s_coroutines.Clear();
-			s_invokes.Clear();
-			s_destroyQueue.Clear();
-			s_pendingAwake.Clear();
-			s_buildDepth = 0;
-			s_sceneNames.Clear();
-			s_sceneBuilders.Clear();
-			s_loads.Clear();
-			s_quitPending = false;
-		}
 		#endregion
 	}
 }
