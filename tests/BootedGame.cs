@@ -44,6 +44,7 @@ namespace Tests
 			PlayerPrefs.Save();
 			EngineHost.PlayerPrefsPath = Path.Combine(Folder, "PlayerPrefs.txt");
 
+			Scenes.Register();
 			Program.Boot(DataPath);
 			new GameObject("QuitProbe").AddComponent<QuitProbe>();
 			FramesToQuit = EngineHost.RunUntilQuit(1000);

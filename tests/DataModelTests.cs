@@ -91,7 +91,9 @@ namespace Tests
 		[Fact]
 		public void HintsDependOnTheirConditionsAndNumberConditionsOnTheirBounds()
 		{
-			// The boot leaves the room at light level 0.
+			// The room is dark while the test runs.
+			int level = LightingManager.Instance.RoomLightingLevel;
+			LightingManager.Instance.UpdateRoomLighting(-level);
 			HintContainer hints = Load<HintContainer>("<HintContainer><Hint>always</Hint>" +
 				"<ConditionalHint><Condition><ConditionLight><ValueLessThan>1</ValueLessThan></ConditionLight></Condition>" +
 				"<ConditionMet><Hint>dark</Hint></ConditionMet><ConditionFailed><Hint>bright</Hint></ConditionFailed></ConditionalHint>" +
@@ -105,6 +107,7 @@ namespace Tests
 
 			Assert.Equal(new[] { "always", "dark", "unlit", "no command" }, hints.GetAvailableHints().Select(h => h.HintText));
 			Assert.True(new ActionConditionLight().Evaluate(new InteractionData()));
+			LightingManager.Instance.UpdateRoomLighting(level);
 			Assert.True(new ActionConditionSetting { SettingID = "Options.RetroText", Value = "false" }.Evaluate(new InteractionData(null, null, CommandType.Use)));
 			Assert.False(new ActionConditionSetting { SettingID = "Options.Missing", Value = "false" }.Evaluate(new InteractionData()));
 		}

@@ -101,7 +101,7 @@ namespace WELRENIX.EventSystem {
 						List<Delegate> eventHandlers = m_handlers[eventType];
 						foreach (Delegate haveHandler in eventHandlers)
 						{
-							if (haveHandler == handler)
+							if (haveHandler.Equals(handler))
 							{
 								eventHandlers.Remove(handler);
 								break;
