@@ -21,6 +21,12 @@ namespace Tests
 		{
 			Scenes.NewGame("Easy");
 			Assert.Equal("Room1", SceneManager.Instance.CurrentScene.ID);
+			WELRENIX.GUI.DialogController.Instance.ShowMessageDialog("T", "M", "yesno");
+			EngineHost.Step();
+			var box = UnityEngine.Object.FindObjectOfType<WELRENIX.GUI.MessageDialog>();
+			Assert.Equal("YES", box.Button2Object.Text);
+			EngineHost.Click(box.Button2Object.gameObject);
+			Scenes.StepUntil(() => UnityEngine.Object.FindObjectOfType<WELRENIX.GUI.MessageDialog>() == null);
 		}
 	}
 }

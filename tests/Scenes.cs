@@ -158,6 +158,24 @@ namespace Tests
 			controller.InGame = inGame;
 			controller.NewGamePrefab = NewGamePrefab();
 			controller.SkipCutscenePrefab = SkipCutscenePrefab();
+			controller.GenericMessageBoxPrefab = MessageBoxPrefab("MessageBox");
+			controller.GenericSmallMessageBoxPrefab = MessageBoxPrefab("SmallMessageBox");
+			controller.GenericMicroMessageBoxPrefab = MessageBoxPrefab("MicroMessageBox");
+		}
+
+		/// <summary>A message box: title, message, three buttons, the close button and the background.</summary>
+		private static GameObject MessageBoxPrefab(string name)
+		{
+			GameObject prefab = Prefab(name);
+			MessageDialog dialog = prefab.AddComponent<MessageDialog>();
+			dialog.Title = Label(prefab, "Title");
+			dialog.Message = Label(prefab, "Message");
+			dialog.Button1Object = Button(prefab, "Button1");
+			dialog.Button2Object = Button(prefab, "Button2");
+			dialog.Button3Object = Button(prefab, "Button3");
+			dialog.CloseButton = Child(prefab, "CloseButton");
+			dialog.BackgroundTransparency = Child(prefab, "Background");
+			return prefab;
 		}
 
 		private static GameObject NewGamePrefab()
