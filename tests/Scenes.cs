@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GUI;
+using WELRENIX.GUI.Objects;
 using WELRENIX.Input;
 using WELRENIX.Main;
 using SceneManager = WELRENIX.Main.SceneManager;
@@ -16,6 +17,9 @@ namespace Tests
 	{
 		/// <summary>The cutscene played in a room by the PlayCutScene action of the tests.</summary>
 		public const string RoomCutscene = "Cinematic2";
+
+		/// <summary>A cutscene that a key ends at once.</summary>
+		public const string QuickSkipCutscene = "Cinematic3";
 
 		/// <summary>How long the intro's sequence plays, in seconds.</summary>
 		public const float IntroLength = 3f;
@@ -34,11 +38,13 @@ namespace Tests
 			EngineHost.RegisterScene(Program.FirstScene, null);
 
 			EngineHost.RegisterScene("CinematicLogoIntro", () => Cutscene("CinematicLogoIntro", IntroLength, false));
-			EngineHost.RegisterScene(RoomCutscene, () => Cutscene(RoomCutscene, 2f, true));
+			EngineHost.RegisterScene(RoomCutscene, () => Cutscene(RoomCutscene, 2f, false));
+			EngineHost.RegisterScene(QuickSkipCutscene, () => Cutscene(QuickSkipCutscene, 2f, true));
 			EngineHost.RegisterScene("MainMenu", MainMenu);
 			EngineHost.RegisterScene("GameInterface", GameInterface);
 			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
+			RetroWipePrefab();
 		}
 
 		#region Flows
@@ -193,14 +199,19 @@ namespace Tests
 			dialog.HardCheckbox = Checkbox(prefab, "HardCheckbox");
 			dialog.HardMessage = "Hard";
 			dialog.TutorialCheckbox = Checkbox(prefab, "TutorialCheckbox");
-			foreach (NguiCheckbox box in prefab.GetComponentsInChildren<NguiCheckbox>())
+			foreach (WelrenixCheckbox box in new[] { dialog.EasyCheckbox, dialog.MedCheckbox, dialog.HardCheckbox })
 			{
-				if (box.name != "TutorialCheckbox")
-				{
-					box.CheckBox.radioButtonRoot = prefab.transform;
-				}
+				box.RadioButtonRoot = prefab.transform;
 			}
 			return prefab;
+		}
+
+		/// <summary>The Resources prefab of the retro wipe transition, with its wipe effect.</summary>
+		private static void RetroWipePrefab()
+		{
+			GameObject prefab = new GameObject("RetroWipeTransition");
+			EngineHost.RegisterPrefab("RetroWipeTransition", prefab);
+			prefab.AddComponent<RetroWipeTransition>().CurrentEffect = prefab.AddComponent<RetroWipeLeftEffect>();
 		}
 
 		private static GameObject SkipCutscenePrefab()

@@ -193,7 +193,7 @@ namespace WELRENIX.GameData
 		public static T LoadData<T>(string directory, string subDirectory, string fileName, string extension) where T : class, IContainer
 		{
 			T data = null;
-			string folderPath = directory + subDirectory;
+			string folderPath = Path.Combine(directory, subDirectory);
 			string folder = Path.Combine(Application.dataPath, folderPath);
 			string fileNameWithExtension = fileName + extension;
 			string filePath = Path.Combine(folder, fileNameWithExtension);
