@@ -9,6 +9,7 @@ using WELRENIX.GUI;
 using WELRENIX.GUI.Objects;
 using WELRENIX.Input;
 using WELRENIX.Main;
+using WELRENIX.Utility;
 using SceneManager = WELRENIX.Main.SceneManager;
 
 namespace Tests
@@ -127,7 +128,10 @@ namespace Tests
 		{
 			GameObject root = new GameObject(id);
 			root.AddComponent<WelrenixScene>().ID = id;
-			Child(root, "SceneCamera").AddComponent<Camera>();
+			GameObject camera = Child(root, "SceneCamera");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<Animation>();
+			camera.AddComponent<CameraShake>().ObjectID = "Camera";
 			Child(root, "Ground").AddComponent<WelrenixGround>();
 			foreach (Action<GameObject> item in items)
 			{
@@ -151,6 +155,26 @@ namespace Tests
 					graphic.AddComponent<ItemGraphic>().StateID = state;
 				}
 			};
+		}
+
+		/// <summary>A second start's root with the debug menu and its windows, as the start builds them.</summary>
+		public static GameObject DebugRoot()
+		{
+			GameObject root = new GameObject("DebugShell");
+			root.AddComponent<PersistGameObject>();
+			root.AddComponent<DebugMenu>();
+			root.AddComponent<DebugAnimationsWindow>();
+			root.AddComponent<DebugChecklistsWindow>();
+			root.AddComponent<DebugCinematicsWindow>();
+			root.AddComponent<DebugInventoryWindow>();
+			root.AddComponent<DebugItemsWindow>();
+			root.AddComponent<DebugMiscWindow>();
+			root.AddComponent<DebugSceneWindow>();
+			root.AddComponent<DebugStatsWindow>();
+			root.AddComponent<DebugSteamWindow>();
+			root.AddComponent<DebugTurnCountersWindow>();
+			root.AddComponent<DebugWarpWindow>();
+			return root;
 		}
 
 		#endregion

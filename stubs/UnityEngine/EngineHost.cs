@@ -143,10 +143,19 @@ namespace UnityEngine
 			go.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
 		}
 
-		/// <summary>An OnGUI button (GUI.Button, GUILayout.Button) with that label reports a click in the next frame.</summary>
+		/// <summary>An OnGUI button (GUI.Button, GUILayout.Button) with that label reports a click in the next frame; a toggle with that label flips.</summary>
 		public static void ClickButton(string label)
 		{
 			GUI.s_pendingClicks.Add(label);
 		}
+
+		/// <summary>The next OnGUI text field drawn (GUI.TextField, GUILayout.TextField) returns this text.</summary>
+		public static void TypeText(string text)
+		{
+			GUI.s_typed = text;
+		}
+
+		/// <summary>The texts of the OnGUI labels, buttons, toggles and text fields drawn in the last frame.</summary>
+		public static IList<string> GuiTexts { get { return GUI.s_lastDrawn; } }
 	}
 }

@@ -491,6 +491,8 @@ namespace UnityEngine
 			SendToRunning(Phase.GUI, "OnGUI");
 			Event.s_current = null;
 			GUI.s_clicks.Clear();
+			GUI.s_lastDrawn = GUI.s_drawn;
+			GUI.s_drawn = new List<string>();
 			s_phase = Phase.EndOfFrame;
 			RunCoroutines(true);
 			s_phase = Phase.Destroy;
