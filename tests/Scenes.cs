@@ -39,6 +39,7 @@ namespace Tests
 			EngineHost.RegisterScene("GameInterface", GameInterface);
 			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
+			RegisterTurns();
 		}
 
 		#region Flows
@@ -114,6 +115,7 @@ namespace Tests
 			NguiBackButton backButton = back.AddComponent<NguiBackButton>();
 			backButton.BackgroundImage = Child(back, "Background").AddComponent<UISprite>();
 			backButton.Collider = back.GetComponent<BoxCollider>();
+			TurnsInterface(root);
 		}
 
 		/// <summary>A room: its WelrenixScene, the SceneCamera, the ground and the given items.</summary>
@@ -121,7 +123,7 @@ namespace Tests
 		{
 			GameObject root = new GameObject(id);
 			root.AddComponent<WelrenixScene>().ID = id;
-			Child(root, "SceneCamera").AddComponent<Camera>();
+			SceneCamera(root);
 			Child(root, "Ground").AddComponent<WelrenixGround>();
 			foreach (Action<GameObject> item in items)
 			{
@@ -161,6 +163,7 @@ namespace Tests
 			controller.GenericMessageBoxPrefab = MessageBoxPrefab("MessageBox");
 			controller.GenericSmallMessageBoxPrefab = MessageBoxPrefab("SmallMessageBox");
 			controller.GenericMicroMessageBoxPrefab = MessageBoxPrefab("MicroMessageBox");
+			controller.GameOverPrefab = GameOverPrefab();
 		}
 
 		/// <summary>A message box: title, message, three buttons, the close button and the background.</summary>
@@ -207,6 +210,68 @@ namespace Tests
 		{
 			GameObject prefab = Prefab("SkipCutsceneDialog");
 			prefab.AddComponent<SkipCutsceneDialog>().SkipButton = Button(prefab, "SkipButton");
+			return prefab;
+		}
+
+		#endregion
+
+		#region Turns, light and death
+
+		/// <summary>The dark crypt with its candle, the death cutscene and the Death transition prefab.</summary>
+		private static void RegisterTurns()
+		{
+			EngineHost.RegisterScene("Room3", () => Room("Room3", Item("candle_1", "lit")));
+			EngineHost.RegisterScene("CinematicGenericDeath1", () => Cutscene("CinematicGenericDeath1", 1f, true));
+			// The transition prefab lies at the Resources path its TransitionDefinition names.
+			GameObject death = new GameObject("Death");
+			EngineHost.RegisterPrefab("Death", death);
+			death.AddComponent<Animation>();
+			death.AddComponent<Death>();
+		}
+
+		/// <summary>The room's camera, named SceneCamera, with the darkness effect on it.</summary>
+		private static void SceneCamera(GameObject room)
+		{
+			GameObject camera = Child(room, "SceneCamera");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<DarknessMask>();
+		}
+
+		/// <summary>The interface's torch (item torch_1, a graphic a state) and the full screen effects.</summary>
+		private static void TurnsInterface(GameObject root)
+		{
+			GameObject torch = Child(root, "torch_1");
+			torch.AddComponent<WelrenixInterfaceItem>().UniqueID = "torch_1";
+			torch.AddComponent<UITorchUpdateLighting>();
+			foreach (string state in new[] { "unlit", "lit", "burnt" })
+			{
+				GameObject graphic = Child(torch, state);
+				graphic.AddComponent<BoxCollider>();
+				graphic.AddComponent<MeshRenderer>();
+				graphic.AddComponent<ItemGraphic>().StateID = state;
+			}
+
+			// The camera whose overlay the effects drive (switched off, so Camera.main stays the room's).
+			GameObject camera = Child(root, "EffectsCamera");
+			camera.AddComponent<Camera>().enabled = false;
+			camera.AddComponent<ScreenOverlay>();
+			GameObject effects = Child(root, "FullScreenEffects");
+			GameObject darkener = Child(effects, "Darkener");
+			darkener.AddComponent<UISprite>();
+			// FullScreenEffects is internal to the game: added by name, its fields set as the inspector does.
+			Component component = effects.AddComponent("FullScreenEffects");
+			component.GetType().GetField("Darkener").SetValue(component, darkener.AddComponent<FadingWidget>());
+			component.GetType().GetField("GameCamera").SetValue(component, camera.GetComponent<Camera>());
+		}
+
+		/// <summary>The game over dialog: one button that closes it.</summary>
+		private static GameObject GameOverPrefab()
+		{
+			GameObject prefab = Prefab("GameOverDialog");
+			GameObject close = Child(prefab, "CloseButton");
+			close.AddComponent<BoxCollider>();
+			close.AddComponent<ClickHandler>().MessageType = GuiMessages.CloseDialog;
+			prefab.AddComponent<GameOverDialog>();
 			return prefab;
 		}
 

@@ -21,6 +21,12 @@ internal class FullScreenEffects : NguiWindow
         EventManager.Instance.Subscribe<TurnCountChanged>(this.onTurnCountUpdated);
     }
 
+    protected override void RemoveMessageHandlers()
+    {
+        base.RemoveMessageHandlers();
+        EventManager.Instance.Unsubscribe<TurnCountChanged>(this.onTurnCountUpdated);
+    }
+
     protected override void DoStart()
     {
         base.DoStart();

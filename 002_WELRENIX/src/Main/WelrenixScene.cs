@@ -86,6 +86,8 @@ namespace WELRENIX.Main
 
         protected override void DoDestroy()
         {
+            // The room's light leaves with it, as the items' light does.
+            if (CurrentState != null) LightingManager.Instance.UpdateRoomLighting(-CurrentState.LightValue);
             SceneManager.Instance.OnSceneUnloaded(this);
         }
         #endregion Unity Overrides
