@@ -7,6 +7,7 @@ using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GUI;
 using WELRENIX.Input;
+using WELRENIX.Input.QuickSelect;
 using WELRENIX.Main;
 using SceneManager = WELRENIX.Main.SceneManager;
 
@@ -114,6 +115,7 @@ namespace Tests
 			NguiBackButton backButton = back.AddComponent<NguiBackButton>();
 			backButton.BackgroundImage = Child(back, "Background").AddComponent<UISprite>();
 			backButton.Collider = back.GetComponent<BoxCollider>();
+			Inventory(root);
 		}
 
 		/// <summary>A room: its WelrenixScene, the SceneCamera, the ground and the given items.</summary>
@@ -208,6 +210,95 @@ namespace Tests
 			GameObject prefab = Prefab("SkipCutsceneDialog");
 			prefab.AddComponent<SkipCutsceneDialog>().SkipButton = Button(prefab, "SkipButton");
 			return prefab;
+		}
+
+		#endregion
+
+		#region Inventory
+
+		/// <summary>
+		/// The inventory part of the interface: InventoryControllerWindow with a hidden panel a category
+		/// ("default" opened by the "inventory" hotkey, "equip"), the InventoryButton and Thyself.
+		/// </summary>
+		private static void Inventory(GameObject root)
+		{
+			GameObject inventory = Child(root, "Inventory");
+			InventoryControllerWindow controller = inventory.AddComponent<InventoryControllerWindow>();
+			GameObject itemPrefab = InventoryItemPrefab();
+			controller.InventoryWindows.Add(InventoryPanel(inventory, "default", "inventory", itemPrefab));
+			controller.InventoryWindows.Add(InventoryPanel(inventory, "equip", string.Empty, itemPrefab));
+
+			GameObject button = Child(root, "InventoryButton");
+			button.AddComponent<BoxCollider>();
+			UICheckbox box = button.AddComponent<UICheckbox>();
+			box.startsChecked = false;
+			ClickHandler click = button.AddComponent<ClickHandler>();
+			click.MessageType = GuiMessages.ToggleInventory;
+			click.Argument = "active";
+			button.AddComponent<InventoryButton>().Box = box;
+
+			GameObject portrait = Child(root, "Thyself");
+			Thyself thyself = portrait.AddComponent<Thyself>();
+			thyself.HeadItem = Child(portrait, "Head").AddComponent<UISprite>();
+			thyself.ArmItem = Child(portrait, "Arm").AddComponent<UISprite>();
+			thyself.ShoulderItem = Child(portrait, "Shoulder").AddComponent<UISprite>();
+			thyself.EyeItem = Child(portrait, "Eye").AddComponent<UISprite>();
+			thyself.FaceItem = Child(portrait, "Face").AddComponent<UISprite>();
+			thyself.BodyItem = Child(portrait, "Body").AddComponent<UISprite>();
+			thyself.HandItem = Child(portrait, "Hand").AddComponent<UISprite>();
+		}
+
+		/// <summary>A hidden inventory panel with its grid.</summary>
+		private static InventoryWindow InventoryPanel(GameObject controller, string category, string hotkey, GameObject itemPrefab)
+		{
+			GameObject go = Child(controller, category + "Inventory");
+			NguiInventoryWindow window = go.AddComponent<NguiInventoryWindow>();
+			window.InventoryCategory = category;
+			window.HotkeyID = hotkey;
+			window.OnAddedSound = "inventory_object";
+			window.ItemsPerPage = 1;
+			window.Grid = Child(go, "Grid");
+			window.Grid.AddComponent<UIGrid>();
+			window.InventoryItemPrefab = itemPrefab;
+			go.SetActive(false);
+			return window;
+		}
+
+		/// <summary>
+		/// An inventory item: WelrenixInventoryItem with its main, off and selection sprites and quantity
+		/// label, the InventorySelectionHandler and the QuickSlot showing its key number.
+		/// </summary>
+		private static GameObject InventoryItemPrefab()
+		{
+			GameObject prefab = Prefab("InventoryItem");
+			NguiSprite main = GuiSprite(prefab, "Main");
+			NguiSprite off = GuiSprite(prefab, "Off");
+			NguiSprite selection = GuiSprite(prefab, "Selection");
+			NguiSprite slotNumber = GuiSprite(prefab, "SlotNumber");
+			NguiLabel quantity = Label(prefab, "Quantity");
+			prefab.AddComponent<BoxCollider>();
+			WelrenixInventoryItem item = prefab.AddComponent<WelrenixInventoryItem>();
+			item.Main = main.gameObject;
+			item.Off = off.gameObject;
+			item.Selection = selection.gameObject;
+			item.QuantityLabel = quantity;
+			item.SelectionHandler = prefab.AddComponent<InventorySelectionHandler>();
+			QuickSlot slot = prefab.AddComponent<QuickSlot>();
+			slot.Item = item;
+			slot.Sprite = slotNumber;
+			slot.SelectionHandler = item.SelectionHandler;
+			return prefab;
+		}
+
+		/// <summary>An NGUI sprite that an ObjectFader fades.</summary>
+		private static NguiSprite GuiSprite(GameObject parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			UISprite widget = go.AddComponent<UISprite>();
+			NguiSprite sprite = go.AddComponent<NguiSprite>();
+			sprite.Sprite = widget;
+			go.AddComponent<FadingWidget>();
+			return sprite;
 		}
 
 		#endregion

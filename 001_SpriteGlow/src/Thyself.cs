@@ -23,7 +23,7 @@ public class Thyself : GuiWindow
         {
             if (inventoryItem.Equipped)
             {
-                var itemComponent = ItemManager.Instance.GetItem(inventoryItem.UniqueID);
+                var itemComponent = inventoryItem.GetItem();
                 EquipItem(itemComponent.Equip.BodyPart, itemComponent.Equip.ItemName);
             }
         }
@@ -125,13 +125,13 @@ public class Thyself : GuiWindow
 
     void OnEquipItem(InventoryItem invItem)
     {
-        var item = ItemManager.Instance.GetItem(invItem.UniqueID);
+        var item = invItem.GetItem();
         EquipItem(item.Equip.BodyPart, item.Equip.ItemName);
     }
 
     void OnUnEquipItem(InventoryItem invItem)
     {
-        var item = ItemManager.Instance.GetItem(invItem.UniqueID);
+        var item = invItem.GetItem();
         UnEquipItem(item.Equip.BodyPart);
     }
 

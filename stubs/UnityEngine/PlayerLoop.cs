@@ -222,7 +222,7 @@ namespace UnityEngine
 			{
 				o.m_destroyed = true;
 			}
-			if (go != null)
+			if ((object)go != null)
 			{
 				go.transform.m_parent?.m_children.Remove(go.transform);
 				s_objects.RemoveAll(o => o.m_destroyed);

@@ -1,0 +1,217 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using WELRENIX.EventSystem;
+using WELRENIX.GameData.Serializables;
+using WELRENIX.GUI;
+using WELRENIX.Input;
+using WELRENIX.Input.QuickSelect;
+using WELRENIX.Main;
+using WELRENIX.Save;
+using Xunit;
+using Action = WELRENIX.GameData.Serializables.Action;
+using SceneManager = WELRENIX.Main.SceneManager;
+
+namespace Tests
+{
+	[Collection("Game")]
+	public class InventoryTests
+	{
+		private readonly BootedGame m_game;
+
+		public InventoryTests(BootedGame game)
+		{
+			m_game = game;
+		}
+
+		/// <summary>J25: items go into their category's window and stack; the hotkey, Esc and the button open and close it; RemoveInventoryItem takes one out.</summary>
+		[Fact]
+		public void AddedItemsStackInTheirWindowWhichTheHotkeyOpensAndEscCloses()
+		{
+			Scenes.NewGame();
+			InventoryWindow window = Window("default");
+			UICheckbox button = GameObject.Find("InventoryButton").GetComponent<UICheckbox>();
+
+			Run(new AddInventoryItem("inv_coin_1"), new AddInventoryItem("inv_coin_2"));
+			Assert.Equal(new[] { "inv_coin_1", "inv_coin_2" }, InventoryManager.Instance.Items.Select(i => i.UniqueID));
+
+			EngineHost.PressKey(KeyCode.I);
+			Scenes.StepUntil(() => window.gameObject.activeSelf);
+			EngineHost.Step(2);
+			WelrenixInventoryItem coin = Visuals(window).Single();
+			Assert.Equal("2", coin.QuantityLabel.Text);
+			Assert.Equal("inv_coin_worn", coin.Main.GetComponent<UISprite>().spriteName);
+			Assert.True(button.isChecked);
+
+			EngineHost.PressKey(KeyCode.Escape);
+			Scenes.StepUntil(() => !window.gameObject.activeSelf);
+			Assert.False(button.isChecked);
+
+			Run(new RemoveInventoryItem("inv_coin_1"));
+			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
+			Assert.Equal("inv_coin_2", Visuals(window).Single().UniqueID);
+			Assert.Equal("", coin.QuantityLabel.Text);
+
+			EngineHost.Click(button.gameObject);
+			Scenes.StepUntil(() => window.gameObject.activeSelf);
+		}
+
+		/// <summary>J25: guiToggleInventory with a category opens that window, the arrow keys page it, a scene change closes it.</summary>
+		[Fact]
+		public void ToggleByCategoryPagesWithArrowsAndClosesOnSceneChange()
+		{
+			Scenes.NewGame();
+			InventoryWindow equip = Window("equip");
+			Run(new AddInventoryItem("inv_helmet_1"), new AddInventoryItem("inv_hood_1"));
+
+			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "equip");
+			EngineHost.Step(2);
+			Assert.True(equip.gameObject.activeSelf);
+			Assert.False(Window("default").gameObject.activeSelf);
+			WelrenixInventoryItem[] items = Visuals(equip);
+			// One item a page; an item without a state image shows the item's.
+			Assert.True(items[0].gameObject.activeSelf);
+			Assert.False(items[1].gameObject.activeSelf);
+			Assert.Equal("inv_helmet", items[0].Main.GetComponent<UISprite>().spriteName);
+
+			EngineHost.PressKey(KeyCode.RightArrow);
+			EngineHost.Step(3);
+			Assert.False(items[0].gameObject.activeSelf);
+			Assert.True(items[1].gameObject.activeSelf);
+			Assert.Equal("inv_hood", items[1].Main.GetComponent<UISprite>().spriteName);
+			EngineHost.PressKey(KeyCode.LeftArrow);
+			EngineHost.Step(3);
+			Assert.True(items[0].gameObject.activeSelf);
+
+			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "active");
+			Assert.False(equip.gameObject.activeSelf);
+			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "equip");
+			Assert.True(equip.gameObject.activeSelf);
+
+			SceneManager.Instance.ChangeScene("Room2");
+			Scenes.StepUntil(() => Scenes.In("Room2"));
+			Assert.False(equip.gameObject.activeSelf);
+		}
+
+		/// <summary>J25: an inventory item is used on a room item like a room item.</summary>
+		[Fact]
+		public void InventoryItemIsUsedOnARoomItem()
+		{
+			Scenes.NewGame();
+			Run(new AddInventoryItem("inv_coin_1"));
+			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "default");
+			EngineHost.Step(2);
+
+			EngineHost.Click(Visuals(Window("default")).Single().gameObject);
+			EngineHost.Step(3);
+			EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Use, true));
+			EngineHost.Step(3);
+			ClickDoor();
+
+			Scenes.StepUntil(() => SaveSystem.Instance.GetGlobalState("inv_door_paid").Value == "true" && Scenes.CommandHandlerIdle());
+			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
+			EngineHost.Step();
+			Assert.Empty(Visuals(Window("default")));
+		}
+
+		/// <summary>J26: EquipItem equips, takes off what was on that body part, and Thyself wears it; UnEquipItem and thyself_dead.</summary>
+		[Fact]
+		public void EquipShowsTheItemOnThyselfAndReplacesTheOneOnTheSameBodyPart()
+		{
+			Scenes.NewGame();
+			Thyself thyself = Object.FindObjectOfType<Thyself>();
+			Run(new AddInventoryItem("inv_helmet_1"), new AddInventoryItem("inv_hood_1"));
+			InventoryItem helmet = InventoryManager.Instance.GetInventoryItem("inv_helmet_1");
+			InventoryItem hood = InventoryManager.Instance.GetInventoryItem("inv_hood_1");
+			Assert.False(thyself.HeadItem.gameObject.activeSelf);
+
+			Run(new EquipItem { ItemID = "inv_helmet_1", ItemName = "inv_helmet_worn" });
+			Scenes.StepUntil(() => helmet.Equipped);
+			Assert.True(thyself.HeadItem.gameObject.activeSelf);
+			Assert.Equal("inv_helmet_worn", thyself.HeadItem.spriteName);
+
+			Run(new EquipItem { ItemID = "inv_hood_1", ItemName = "inv_hood_worn" });
+			Scenes.StepUntil(() => hood.Equipped);
+			Assert.False(helmet.Equipped);
+			Assert.Equal("inv_hood_worn", thyself.HeadItem.spriteName);
+
+			Run(new UnEquipItem { ItemID = "inv_hood_1" });
+			Scenes.StepUntil(() => !hood.Equipped);
+			Assert.False(thyself.HeadItem.gameObject.activeSelf);
+
+			GuiManager.Instance.Post("thyself_dead");
+			Assert.True(thyself.FaceItem.gameObject.activeSelf);
+			Assert.Equal("body_dead", thyself.FaceItem.spriteName);
+		}
+
+		/// <summary>J27: Ctrl+digit stores the selected item in that slot, the digit alone selects it with Use.</summary>
+		[Fact]
+		public void CtrlDigitStoresTheSelectedItemAndTheDigitSelectsItForUse()
+		{
+			Scenes.NewGame();
+			Run(new AddInventoryItem("inv_coin_1"));
+			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "default");
+			EngineHost.Step(2);
+			WelrenixInventoryItem coin = Visuals(Window("default")).Single();
+			EngineHost.Click(coin.gameObject);
+			EngineHost.Step(3);
+			Assert.True(coin.isSelected);
+
+			EngineHost.HoldKey(KeyCode.LeftControl);
+			EngineHost.Step();
+			EngineHost.PressKey(KeyCode.Alpha3);
+			EngineHost.Step(2);
+			EngineHost.ReleaseKey(KeyCode.LeftControl);
+			EngineHost.Step();
+			Assert.Equal("inv_coin", SaveSystem.Instance.Data.QuickSlotIDs[3]);
+			Assert.Equal("default", SaveSystem.Instance.Data.QuickSlotStates[3]);
+			UISprite number = ((NguiSprite)coin.GetComponent<QuickSlot>().Sprite).Sprite;
+			Assert.Equal("key_3", number.spriteName);
+			Assert.Equal(1f, number.alpha);
+
+			// Clicking it again puts it down; the digit takes it up with the Use verb.
+			EngineHost.Click(coin.gameObject);
+			EngineHost.Step(3);
+			Assert.False(coin.isSelected);
+			EngineHost.PressKey(KeyCode.Alpha3);
+			EngineHost.Step(3);
+			Assert.True(coin.isSelected);
+			ClickDoor();
+			Scenes.StepUntil(() => SaveSystem.Instance.GetGlobalState("inv_door_paid").Value == "true" && Scenes.CommandHandlerIdle());
+			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
+		}
+
+		#region Helpers
+
+		private static void Run(params Action[] actions)
+		{
+			EventManager.Instance.Post(new QueueActionEvent(new List<Action>(actions)));
+			EngineHost.Step();
+			Scenes.StepUntil(Scenes.CommandHandlerIdle);
+		}
+
+		private static InventoryWindow Window(string category)
+		{
+			return Object.FindObjectOfType<InventoryControllerWindow>().InventoryWindows.Find(w => w.InventoryCategory == category);
+		}
+
+		/// <summary>The item visuals on the window's grid, those of other pages too.</summary>
+		private static WelrenixInventoryItem[] Visuals(InventoryWindow window)
+		{
+			List<WelrenixInventoryItem> items = new List<WelrenixInventoryItem>();
+			foreach (Transform child in window.Grid.transform)
+			{
+				items.Add(child.GetComponent<WelrenixInventoryItem>());
+			}
+			return items.ToArray();
+		}
+
+		private static void ClickDoor()
+		{
+			WelrenixSceneItem door = Object.FindObjectsOfType<WelrenixSceneItem>().Single(i => i.UniqueID == "door_1");
+			EngineHost.Click(door.GetComponentInChildren<ItemGraphic>().gameObject);
+		}
+
+		#endregion
+	}
+}
