@@ -20,6 +20,9 @@ namespace Tests
 		/// <summary>How long the intro's sequence plays, in seconds.</summary>
 		public const float IntroLength = 3f;
 
+		/// <summary>The sign in Room1 whose interactions show dialogs, post GUI messages and hide the UI.</summary>
+		public const string DialogSign = "dlg_sign_1";
+
 		/// <summary>The cutscene, action and scene events in the order they were dispatched since the boot.</summary>
 		public static readonly List<string> Events = new List<string>();
 
@@ -37,7 +40,7 @@ namespace Tests
 			EngineHost.RegisterScene(RoomCutscene, () => Cutscene(RoomCutscene, 2f, true));
 			EngineHost.RegisterScene("MainMenu", MainMenu);
 			EngineHost.RegisterScene("GameInterface", GameInterface);
-			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
+			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed"), Item(DialogSign, "plain")));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
 		}
 
@@ -161,6 +164,36 @@ namespace Tests
 			controller.GenericMessageBoxPrefab = MessageBoxPrefab("MessageBox");
 			controller.GenericSmallMessageBoxPrefab = MessageBoxPrefab("SmallMessageBox");
 			controller.GenericMicroMessageBoxPrefab = MessageBoxPrefab("MicroMessageBox");
+			MenuDialogs(controller);
+		}
+
+		/// <summary>The Esc menu and the shutdown dialog of a DialogController.</summary>
+		private static void MenuDialogs(DialogController controller)
+		{
+			GameObject esc = Prefab("EscMenuDialog");
+			EscMenuDialog escDialog = esc.AddComponent<EscMenuDialog>();
+			escDialog.ReturnButton = Button(esc, "ReturnButton");
+			escDialog.SettingsButton = Button(esc, "SettingsButton");
+			escDialog.MenuButton = Button(esc, "MenuButton");
+			escDialog.QuitButton = Button(esc, "QuitButton");
+			controller.EscDialogPrefab = esc;
+
+			GameObject shutDown = Prefab("GameShutdownDialog");
+			shutDown.AddComponent<GameShutdownDialog>().ShutDownButton = Button(shutDown, "ShutDownButton");
+			controller.GameShutDownPrefab = shutDown;
+		}
+
+		/// <summary>A paged text window: two text blocks, the page counter and the page buttons, reading the given page file.</summary>
+		public static GameObject TextBlockWindowPrefab(string fileName)
+		{
+			GameObject prefab = Prefab("TextBlockWindow");
+			TextBlockWindow window = prefab.AddComponent<TextBlockWindow>();
+			window.FileName = fileName;
+			window.TextBlocks = new List<WELRENIX.GUI.Objects.WelrenixLabel> { Label(prefab, "Block1"), Label(prefab, "Block2") };
+			window.PageCounterLabel = Label(prefab, "PageCounter");
+			window.PreviousPageButton = Button(prefab, "PreviousButton");
+			window.NextPageButton = Button(prefab, "NextButton");
+			return prefab;
 		}
 
 		/// <summary>A message box: title, message, three buttons, the close button and the background.</summary>

@@ -1,4 +1,5 @@
 using WELRENIX.EventSystem;
+using WELRENIX.GUI.Events;
 using WELRENIX.Main;
 using UnityEngine;
 
@@ -11,6 +12,18 @@ namespace WELRENIX.GUI
 	public class MainUIController : WelrenixBase
 	{
 		#region Base functions
+
+		protected override void DoAwake()
+		{
+			base.DoAwake();
+			EventManager.Instance.Subscribe<SetUiVisibilityEvent>(OnSetUiVisibility);
+		}
+
+		protected override void DoDestroy()
+		{
+			base.DoDestroy();
+			EventManager.Instance.Unsubscribe<SetUiVisibilityEvent>(OnSetUiVisibility);
+		}
 
 		protected override void DoStart()
 		{
@@ -31,6 +44,25 @@ namespace WELRENIX.GUI
 		/// </summary>
 		protected virtual void Setup()
 		{
+		}
+
+		private void OnSetUiVisibility(SetUiVisibilityEvent e)
+		{
+			SetVisible(transform, e);
+		}
+
+		/// <summary>
+		/// Shows or hides the objects under parent that the event names, or every child when it names none.
+		/// </summary>
+		private void SetVisible(Transform parent, SetUiVisibilityEvent e)
+		{
+			foreach (Transform child in parent)
+			{
+				if (e.UIObjects == null || e.UIObjects.Contains(child.name))
+					child.gameObject.SetActive(e.Visible);
+				else
+					SetVisible(child, e);
+			}
 		}
 		#endregion
 	}
