@@ -37,8 +37,9 @@ namespace Tests
 			EngineHost.RegisterScene(RoomCutscene, () => Cutscene(RoomCutscene, 2f, true));
 			EngineHost.RegisterScene("MainMenu", MainMenu);
 			EngineHost.RegisterScene("GameInterface", GameInterface);
-			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
+			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed"), EffectItems));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
+			GlowSelectionEffectPrefab();
 		}
 
 		#region Flows
@@ -147,9 +148,76 @@ namespace Tests
 			};
 		}
 
+		/// <summary>
+		/// Room1's screen-effect props (mirror, lens, bell, one graphic each, the lens with a particle
+		/// graphic and the bell with a DontGlow graphic) and the camera's shake animation.
+		/// </summary>
+		public static void EffectItems(GameObject room)
+		{
+			GameObject camera = room.GetComponentInChildren<Camera>().gameObject;
+			camera.GetComponent<Camera>().orthographicSize = 4.5f;
+			camera.AddComponent<Animation>();
+			CameraShake shake = camera.AddComponent<CameraShake>();
+			shake.ObjectID = "Camera";
+			shake.HitAnimation = new AnimationClip();
+			shake.EarthQuake = new AnimationClip();
+
+			Item("fx_mirror_1", "whole")(room);
+			Item("fx_lens_1", "whole")(room);
+			Item("fx_bell_1", "whole")(room);
+			GameObject lens = null, bell = null;
+			foreach (WelrenixSceneItem item in room.GetComponentsInChildren<WelrenixSceneItem>())
+			{
+				lens = item.UniqueID == "fx_lens_1" ? item.gameObject : lens;
+				bell = item.UniqueID == "fx_bell_1" ? item.gameObject : bell;
+			}
+			lens.transform.position = new Vector3(2f, 1f, 0f);
+			GameObject sparkle = Child(lens, "whole_sparkle");
+			sparkle.AddComponent<ParticleSystem>().emissionRate = 16f;
+			sparkle.AddComponent<MeshRenderer>();
+			sparkle.AddComponent<ParticleGraphic>().StateID = "whole";
+			GameObject plain = Child(bell, "whole_plain");
+			plain.AddComponent<BoxCollider>();
+			plain.AddComponent<MeshRenderer>();
+			plain.AddComponent<ItemGraphic>().StateID = "whole";
+			plain.AddComponent<DontGlow>();
+		}
+
+		/// <summary>
+		/// The tk2d glow set-up: a SpriteGlow_Tk2dScene over one glowing tk2d sprite whose region of
+		/// the atlas runs from pixel 8 to 24 on both axes.
+		/// </summary>
+		public static SpriteGlow_Tk2dSprite GlowSprites(Texture2D atlas, int glowWidth)
+		{
+			GameObject root = new GameObject("GlowSprites");
+			root.AddComponent<SpriteGlow_Tk2dScene>();
+			GameObject sprite = Child(root, "Sprite");
+			sprite.AddComponent<MeshRenderer>();
+			tk2dSprite tk2d = sprite.AddComponent<tk2dSprite>();
+			Material material = new Material(Shader.Find("tk2d/BlendVertexColor"));
+			material.mainTexture = atlas;
+			tk2d.CurrentSprite = new tk2dSpriteDefinition
+			{
+				material = material,
+				texelSize = new Vector2(1f / atlas.width, 1f / atlas.height),
+				uvs = new[] { new Vector2(0.25f, 0.25f), new Vector2(0.75f, 0.25f), new Vector2(0.25f, 0.75f), new Vector2(0.75f, 0.75f) }
+			};
+			SpriteGlow_Tk2dSprite glow = sprite.AddComponent<SpriteGlow_Tk2dSprite>();
+			glow.GlowWidth = glowWidth;
+			return glow;
+		}
+
 		#endregion
 
 		#region Prefabs
+
+		/// <summary>Resources' "GlowSelectionEffect": the effect that WelrenixSceneItem puts on a selected item.</summary>
+		private static void GlowSelectionEffectPrefab()
+		{
+			GameObject prefab = new GameObject("GlowSelectionEffect");
+			EngineHost.RegisterPrefab("GlowSelectionEffect", prefab);
+			prefab.AddComponent<GlowSelectionEffect>();
+		}
 
 		/// <summary>The DialogController of a menu or of the interface, with its dialog prefabs.</summary>
 		private static void Dialogs(GameObject root, bool inGame)

@@ -65,7 +65,7 @@ public class Earthquake : WelrenixBase
         Destroy(gameObject);
     }
 
-    private void OnDestroy()
+    protected override void DoDestroy()
     {
         m_blur = null;
         m_zoomIn = null;

@@ -47,9 +47,9 @@ public class GraphicHighlight : WelrenixBase
                 float roundTimer = Mathf.Ceil(timer);
                 // This reflects the phase about the next whole value so the fade continues in the
                 // dark direction. For example, a timer of 2.3 becomes 3.7 by moving the selection
-                // time back by 1.4.
+                // time back by 1.4 half-pulses, 1.4 / PulsesPerSecond seconds.
                 float delta = 2.0f * (roundTimer - timer);
-                m_selectionTime -= delta;
+                m_selectionTime -= delta / PulsesPerSecond;
                 timer += delta;
             }
             // Stops at the next even value, which is dark. For example, a timer of 3.7 gives an
