@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GUI;
+using WELRENIX.GUI.Windows.Menus;
 using WELRENIX.Input;
 using WELRENIX.Main;
 using SceneManager = WELRENIX.Main.SceneManager;
@@ -114,6 +115,8 @@ namespace Tests
 			NguiBackButton backButton = back.AddComponent<NguiBackButton>();
 			backButton.BackgroundImage = Child(back, "Background").AddComponent<UISprite>();
 			backButton.Collider = back.GetComponent<BoxCollider>();
+			HintWindow(root);
+			MapWindows(root);
 		}
 
 		/// <summary>A room: its WelrenixScene, the SceneCamera, the ground and the given items.</summary>
@@ -207,6 +210,100 @@ namespace Tests
 		{
 			GameObject prefab = Prefab("SkipCutsceneDialog");
 			prefab.AddComponent<SkipCutsceneDialog>().SkipButton = Button(prefab, "SkipButton");
+			return prefab;
+		}
+
+		#endregion
+
+		#region Hints, map and achievements
+
+		/// <summary>The hint window: YorickWindow, its panel (PanelDisabler) and on it the Yorick interface item.</summary>
+		private static void HintWindow(GameObject root)
+		{
+			GameObject window = Child(root, "YorickWindow");
+			GameObject panel = Child(window, "HintPanel");
+			GameObject yorick = Child(panel, "Yorick");
+			GameObject graphic = Child(yorick, "default");
+			graphic.AddComponent<BoxCollider>();
+			graphic.AddComponent<MeshRenderer>();
+			graphic.AddComponent<ItemGraphic>().StateID = "default";
+			panel.AddComponent<UIPanel>();
+			WelrenixInterfaceItem item = yorick.AddComponent<WelrenixInterfaceItem>();
+			item.UniqueID = "yorick";
+			YorickWindow yorickWindow = window.AddComponent<YorickWindow>();
+			yorickWindow.m_disabler = panel.AddComponent<PanelDisabler>();
+			yorickWindow.m_item = item;
+		}
+
+		/// <summary>
+		/// The map: MapControllerWindow with its background fader, panel selector and one panel
+		/// ("Castle") whose first child holds the two rooms, their connector and a note; and the map
+		/// button with the "map" hotkey.
+		/// </summary>
+		private static void MapWindows(GameObject root)
+		{
+			GameObject map = Child(root, "Map");
+			GameObject background = Child(map, "Background");
+			background.AddComponent<UISprite>();
+			GameObject selector = Child(map, "PanelSelector");
+			selector.AddComponent<UIPopupList>();
+			GameObject panel = Child(map, "Castle");
+			GameObject locations = Child(panel, "Locations");
+			MapLocation(locations, "Room1", "Entrance Hall");
+			MapLocation(locations, "Room2", "Dark Corridor");
+			MapConnector connector = Child(locations, "Room1-Room2").AddComponent<MapConnector>();
+			connector.UniqueID = "map_connector_hall_corridor";
+			connector.Room1Id = "Room1";
+			connector.Room2Id = "Room2";
+			Child(locations, "CorridorNote").AddComponent<MapNote>().UniqueID = "map_note_corridor";
+			MapWindow castle = panel.AddComponent<MapWindow>();
+			castle.PanelID = "Castle";
+
+			MapControllerWindow controller = map.AddComponent<MapControllerWindow>();
+			controller.FaderPanels.Add(background.AddComponent<FadingWidget>());
+			controller.FadeTime = 0.25f;
+			controller.PanelSelector = selector.AddComponent<NguiPopList>();
+			controller.MapPanels.Add(castle);
+
+			GameObject button = Child(root, "MapButton");
+			button.AddComponent<BoxCollider>();
+			ClickHandler handler = button.AddComponent<ClickHandler>();
+			handler.MessageType = GuiMessages.ToggleMap;
+			handler.HotKeyCommand = "map";
+		}
+
+		private static void MapLocation(GameObject parent, string roomId, string name)
+		{
+			GameObject go = Child(parent, roomId);
+			GameObject highlight = Child(go, "HighLite");
+			MapLocation location = go.AddComponent<MapLocation>();
+			location.UniqueID = roomId;
+			location.LocationName = name;
+			location.HighLite = highlight;
+			location.LocationLabel = Label(go, "Label");
+		}
+
+		/// <summary>
+		/// The achievements window prefab a menu opens: SGAchievementsWindow reading
+		/// "Achievements", with its grid and the slot prefab (title, description, picture).
+		/// </summary>
+		public static GameObject AchievementsWindowPrefab()
+		{
+			GameObject prefab = Prefab("AchievementsWindow");
+			GameObject grid = Child(prefab, "Grid");
+			grid.AddComponent<UIGrid>();
+			SGAchievementsWindow window = prefab.AddComponent<SGAchievementsWindow>();
+			window.AchivementsFileName = "Achievements";
+			window.grid = grid.GetComponent<UIGrid>();
+
+			GameObject slotPrefab = Prefab("AchievementSlot");
+			AchievementSlot slot = slotPrefab.AddComponent<AchievementSlot>();
+			slot.Title = Label(slotPrefab, "Title");
+			slot.Description = Label(slotPrefab, "Description");
+			GameObject picture = Child(slotPrefab, "Picture");
+			picture.AddComponent<UISprite>().spriteName = "achievement_locked";
+			slot.Picture = picture.AddComponent<NguiSprite>();
+			window.AchievementPrefab = slotPrefab;
 			return prefab;
 		}
 

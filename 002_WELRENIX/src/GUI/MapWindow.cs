@@ -63,11 +63,11 @@ namespace WELRENIX.GUI
 			}
 			if(location != null)
 			{
-				// The new room is marked before the old one is cleared; if they are the same, the
-				// room ends up unmarked.
-				location.CurrentLocation = true;
+				// The old room is cleared before the new one is marked, so entering the same room
+				// again leaves it marked.
 				if (m_CurrentLocation != null)
 					m_CurrentLocation.CurrentLocation = false;
+				location.CurrentLocation = true;
 				m_CurrentLocation = location;
 				return true;
 			}
