@@ -161,6 +161,7 @@ namespace Tests
 			controller.GenericMessageBoxPrefab = MessageBoxPrefab("MessageBox");
 			controller.GenericSmallMessageBoxPrefab = MessageBoxPrefab("SmallMessageBox");
 			controller.GenericMicroMessageBoxPrefab = MessageBoxPrefab("MicroMessageBox");
+			controller.LoadSavePrefab = LoadSavePrefab();
 		}
 
 		/// <summary>A message box: title, message, three buttons, the close button and the background.</summary>
@@ -200,6 +201,42 @@ namespace Tests
 					box.CheckBox.radioButtonRoot = prefab.transform;
 				}
 			}
+			return prefab;
+		}
+
+		/// <summary>The save window: load and save lists, their tabs, the accept button, the slot grid and its scroll bar.</summary>
+		private static GameObject LoadSavePrefab()
+		{
+			GameObject prefab = Prefab("SGLoadSaveWindow");
+			SGLoadSaveWindow window = prefab.AddComponent<SGLoadSaveWindow>();
+			window.LoadObject = Child(prefab, "Load");
+			window.SaveObject = Child(prefab, "Save");
+			window.SaveTabButton = Button(prefab, "SaveTabButton");
+			window.SaveTabBg = Child(prefab, "SaveTabBg");
+			window.LoadTabButton = Button(prefab, "LoadTabButton");
+			window.LoadTabBg = Child(prefab, "LoadTabBg");
+			window.AcceptButton = Button(prefab, "AcceptButton");
+			window.SlotGrid = Child(prefab, "SlotGrid").AddComponent<UIGrid>();
+			window.ScrollBar = Child(prefab, "ScrollBar").AddComponent<UIScrollBar>();
+			window.SaveSlotPrefab = SaveSlotPrefab();
+			return prefab;
+		}
+
+		/// <summary>A save slot: its labels, the radio checkbox, the thumbnail and the delete button.</summary>
+		private static GameObject SaveSlotPrefab()
+		{
+			GameObject prefab = Prefab("SaveSlot");
+			prefab.AddComponent<BoxCollider>();
+			SaveSlot slot = prefab.AddComponent<SaveSlot>();
+			slot.TitleLabel = Label(prefab, "Title");
+			slot.DifficultyLabel = Label(prefab, "Difficulty");
+			slot.PlayTimeLabel = Label(prefab, "PlayTime");
+			slot.DateTime = Label(prefab, "DateTime");
+			slot.CheckBox = Checkbox(prefab, "CheckBox");
+			NguiTexture texture = Child(prefab, "Thumbnail").AddComponent<NguiTexture>();
+			texture.UITexture = texture.gameObject.AddComponent<UITexture>();
+			slot.Texture = texture;
+			slot.DeleteButton = Button(prefab, "DeleteButton");
 			return prefab;
 		}
 
