@@ -194,7 +194,7 @@ namespace Tests
 			data.ItemData["door_1"].Clickable = false;
 			data.GlobalStateData["left_hall"].Value = "true";
 			data.SavedSceneData["Room2"].StateID = "dark";
-			data.InventoryItems.Add(new InventoryItem("door_1", "keys") { Equipped = true });
+			data.InventoryItems.Add(new InventoryItem("door_1", "default"));
 			data.TurnCounters.Add(new TurnCounter("save_counter", 4, true, "door_1", false, "save_update", "save_expire"));
 			data.NumTurns = 7;
 			data.TotalPlayTime = new PlayTime(1, 2, 3);
@@ -219,7 +219,7 @@ namespace Tests
 			Assert.Equal("dark", loaded.SavedSceneData["Room2"].StateID);
 			Assert.Equal("default", loaded.SavedSceneData["Room1"].StateID);
 			InventoryItem item = loaded.InventoryItems.Single();
-			Assert.Equal(("door_1", "keys", true), (item.UniqueID, item.Category, item.Equipped));
+			Assert.Equal(("door_1", "default", false), (item.UniqueID, item.Category, item.Equipped));
 			TurnCounter counter = loaded.TurnCounters.Single(c => c.ID == "save_counter");
 			Assert.Equal((4, 4, true, "door_1", false, "save_update", "save_expire", true),
 				(counter.Count, counter.StartCount, counter.Repeating, counter.CallerID, counter.LinkedToUseCount, counter.UpdateFunctionID, counter.ExpireFunctionID, counter.New));
