@@ -97,7 +97,8 @@ namespace Tests
 				Open("Animations");
 				Click("Camera");
 				Click("Hit");
-				Scenes.StepUntil(() => Object.FindObjectOfType<CameraShake>().animation.isPlaying);
+				CameraShake shake = Object.FindObjectOfType<CameraShake>();
+				Scenes.StepUntil(() => shake.animation.clip == shake.HitAnimation);
 			});
 		}
 

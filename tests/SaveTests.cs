@@ -202,6 +202,7 @@ namespace Tests
 			data.QuickSlotStates = new List<string> { "open", "" };
 			data.MapObjects.Add("map_hall");
 			data.MapPanels.Add("map_panel_1");
+			List<string> mapObjects = new List<string>(data.MapObjects), mapPanels = new List<string>(data.MapPanels);
 			data.ActiveTorchID = "door_1";
 			GameSave save = new GameSave { ID = "Save Slot 9", Player = "Default", Location = "Entrance Hall", Difficulty = "Easy", TotalPlayTime = data.TotalPlayTime, Turns = 7 };
 			save.Info = new FileData { FileName = save.ToString(), Extension = ".welrenix", Directory = SaveManager.Instance.SavePath };
@@ -227,8 +228,8 @@ namespace Tests
 			Assert.Equal("1.2.3", loaded.TotalPlayTime.ToString());
 			Assert.Equal(new[] { "door_1", "" }, loaded.QuickSlotIDs);
 			Assert.Equal(new[] { "open", "" }, loaded.QuickSlotStates);
-			Assert.Equal(new[] { "map_hall" }, loaded.MapObjects);
-			Assert.Equal(new[] { "map_panel_1" }, loaded.MapPanels);
+			Assert.Equal(mapObjects, loaded.MapObjects);
+			Assert.Equal(mapPanels, loaded.MapPanels);
 			Assert.Equal(("Room1", "door_1", "Easy"), (loaded.CurrentSceneID, loaded.ActiveTorchID, loaded.Difficulty));
 
 			// The GameLoaded listeners: the command handler runs WELRENIX_GameLoaded, the game time goes on.
