@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GUI;
+using WELRENIX.GUI.Objects;
 using WELRENIX.Input;
 using WELRENIX.Main;
 using SceneManager = WELRENIX.Main.SceneManager;
@@ -39,6 +40,7 @@ namespace Tests
 			EngineHost.RegisterScene("GameInterface", GameInterface);
 			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
+			RegisterOptionsScenes();
 		}
 
 		#region Flows
@@ -161,6 +163,7 @@ namespace Tests
 			controller.GenericMessageBoxPrefab = MessageBoxPrefab("MessageBox");
 			controller.GenericSmallMessageBoxPrefab = MessageBoxPrefab("SmallMessageBox");
 			controller.GenericMicroMessageBoxPrefab = MessageBoxPrefab("MicroMessageBox");
+			OptionsDialogs(controller);
 		}
 
 		/// <summary>A message box: title, message, three buttons, the close button and the background.</summary>
@@ -208,6 +211,136 @@ namespace Tests
 			GameObject prefab = Prefab("SkipCutsceneDialog");
 			prefab.AddComponent<SkipCutsceneDialog>().SkipButton = Button(prefab, "SkipButton");
 			return prefab;
+		}
+
+		#endregion
+
+		#region Options, key configuration and retro mode
+
+		/// <summary>The cutscene with its own and its retro audio, played by the retro mode test.</summary>
+		public const string RetroCutscene = "CinematicRetroTest";
+
+		/// <summary>The key configuration boxes of the settings window: the action and its title.</summary>
+		public static readonly string[] KeyBoxes = { "save", "more", "back", "map", "hide", "retro" };
+
+		private static void RegisterOptionsScenes()
+		{
+			EngineHost.RegisterScene(RetroCutscene, () =>
+			{
+				Cutscene(RetroCutscene, 1f, true);
+				CutScene cutscene = UnityEngine.Object.FindObjectOfType<CutScene>();
+				cutscene.CutSceneAudio.Add("cutscene_music");
+				cutscene.RetroCutSceneAudio.Add("retro_cutscene_music");
+			});
+			// The Retro variant of the fade to black (Transitions.xml).
+			GameObject wipe = Prefab("RetroWipeTransition");
+			EngineHost.RegisterPrefab("RetroWipeTransition", wipe);
+			wipe.AddComponent<RetroWipeTransition>().CurrentEffect = wipe.AddComponent<RetroWipeLeftEffect>();
+		}
+
+		/// <summary>The options window (its mode panels, the settings controls and the notifier) and the press key dialog.</summary>
+		private static void OptionsDialogs(DialogController controller)
+		{
+			controller.OptionsPrefab = OptionsPrefab();
+			controller.PressKeyPrefab = PressKeyPrefab();
+		}
+
+		private static GameObject OptionsPrefab()
+		{
+			GameObject prefab = Prefab("OptionsWindow");
+			GameObject settingsPanel = Child(prefab, "Settings");
+			GameObject creditsPanel = Child(prefab, "Credits");
+			Label(creditsPanel, "Text");
+			GameObject selector = Child(prefab, "ModeSelector");
+			NguiCheckbox settingsTab = Checkbox(selector, "SettingsTab");
+			settingsTab.ID = "Settings";
+			settingsTab.CheckBox.startsChecked = true;
+			NguiCheckbox creditsTab = Checkbox(selector, "CreditsTab");
+			creditsTab.ID = "Credits";
+
+			SettingsWindow settings = SettingsControls(settingsPanel);
+			settings.NotifyDialog = NotifierDialog(prefab);
+
+			RadioButtonCollection modes = selector.AddComponent<RadioButtonCollection>();
+			modes.CheckBoxes = new List<WelrenixCheckbox> { settingsTab, creditsTab };
+			OptionsWindow window = prefab.AddComponent<OptionsWindow>();
+			window.StartingMode = "Settings";
+			window.ModeSelector = modes;
+			window.ModeWindows = new List<FadingWindow> { settings, creditsPanel.AddComponent<FadingWindow>() };
+			return prefab;
+		}
+
+		/// <summary>The settings panel: retro and fullscreen checkboxes, volume sliders, the resolution list, the key boxes, Save and Default.</summary>
+		private static SettingsWindow SettingsControls(GameObject panel)
+		{
+			NguiCheckbox retroAudio = Checkbox(panel, "RetroAudio");
+			NguiCheckbox retroText = Checkbox(panel, "RetroText");
+			NguiCheckbox retroGraphics = Checkbox(panel, "RetroGraphics");
+			NguiCheckbox screenType = Checkbox(panel, "Fullscreen");
+			NguiSlider music = Slider(panel, "MusicVolume");
+			NguiSlider sfx = Slider(panel, "SfxVolume");
+			GameObject list = Child(panel, "Resolution");
+			UIPopupList popup = list.AddComponent<UIPopupList>();
+			popup.eventReceiver = list;
+			list.AddComponent<SupportedResolutions>();
+			NguiPopList resolution = list.AddComponent<NguiPopList>();
+			resolution.PopList = popup;
+			List<WelrenixKeyChangeBox> boxes = new List<WelrenixKeyChangeBox>();
+			foreach (string action in KeyBoxes)
+			{
+				GameObject go = Child(panel, "Key_" + action);
+				NguiLabel title = Label(go, "Title");
+				title.Label.text = action;
+				NguiButton keyBox = Button(go, "KeyBox");
+				WelrenixKeyChangeBox box = go.AddComponent<WelrenixKeyChangeBox>();
+				box.Command = action;
+				box.Title = title;
+				box.KeyBox = keyBox;
+				boxes.Add(box);
+			}
+			NguiButton save = Button(panel, "SaveButton");
+			NguiButton reset = Button(panel, "DefaultButton");
+
+			SettingsWindow window = panel.AddComponent<SettingsWindow>();
+			window.RetroAudio = retroAudio;
+			window.RetroText = retroText;
+			window.RetroGraphics = retroGraphics;
+			window.ScreenType = screenType;
+			window.MusicVolume = music;
+			window.SoundEffectsVolume = sfx;
+			window.Resolution = resolution;
+			window.KeyMappings = boxes;
+			window.SaveButton = save;
+			window.DefaultButton = reset;
+			return window;
+		}
+
+		private static NotifierDialog NotifierDialog(GameObject parent)
+		{
+			GameObject go = Child(parent, "Notifier");
+			NotifierDialog dialog = go.AddComponent<NotifierDialog>();
+			dialog.Title = Label(go, "Title");
+			dialog.Message = Label(go, "Message");
+			dialog.OkButton = Button(go, "OkButton");
+			dialog.BackgroundTransparency = Child(go, "Background");
+			return dialog;
+		}
+
+		private static GameObject PressKeyPrefab()
+		{
+			GameObject prefab = Prefab("PressKeyDialog");
+			prefab.AddComponent<PressKeyDialog>().Command = Label(prefab, "Command");
+			return prefab;
+		}
+
+		public static NguiSlider Slider(GameObject parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			UISlider slider = go.AddComponent<UISlider>();
+			slider.eventReceiver = go;
+			NguiSlider wrapper = go.AddComponent<NguiSlider>();
+			wrapper.Slider = slider;
+			return wrapper;
 		}
 
 		#endregion

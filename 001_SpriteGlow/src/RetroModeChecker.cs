@@ -19,10 +19,22 @@ public class RetroModeChecker : MonoBehaviour
 
     private void Start()
     {
+        EventManager.Instance.Subscribe<SettingsInitializedEvent>(OnSettingsInitialized);
+        EventManager.Instance.Subscribe<SettingsSavedEvent>(OnSettingsSaved);
+        EventManager.Instance.Subscribe<CutsceneStartedEvent>(OnCutSceneStarted);
+        EventManager.Instance.Subscribe<CutsceneCompletedEvent>(OnCutsceneCompleted);
+        EventManager.Instance.Subscribe<TransitionReadyEvent>(OnTransitionReady);
+        KeyConfig.Instance.AddHandler("retro", OnTogglePressed);
     }
 
     private void OnDestroy()
     {
+        EventManager.Instance.Unsubscribe<SettingsInitializedEvent>(OnSettingsInitialized);
+        EventManager.Instance.Unsubscribe<SettingsSavedEvent>(OnSettingsSaved);
+        EventManager.Instance.Unsubscribe<CutsceneStartedEvent>(OnCutSceneStarted);
+        EventManager.Instance.Unsubscribe<CutsceneCompletedEvent>(OnCutsceneCompleted);
+        EventManager.Instance.Unsubscribe<TransitionReadyEvent>(OnTransitionReady);
+        KeyConfig.Instance.RemoveHandler("retro");
     }
 
 
@@ -97,6 +109,8 @@ public class RetroModeChecker : MonoBehaviour
     {
         // Retro effects show only when the mode is on and no cutscene is blocking them.
         bool value = m_retroModeOn && !m_inCutScene;
+        // The camera effects of the scenes loaded now.
+        m_retroShaders = new List<CC_Base>(FindObjectsOfType<CC_Base>());
 
         if (m_retroShaders != null)
         {
