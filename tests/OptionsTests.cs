@@ -210,11 +210,22 @@ namespace Tests
 				Assert.Equal(KeyCode.Backspace, back.Key);
 				Assert.Equal(KeyCode.M, map.Key);
 
+				// Esc is not bound: it closes the dialog.
+				EngineHost.Click(back.KeyBox.gameObject);
+				EngineHost.Step();
+				Assert.NotNull(Object.FindObjectOfType<PressKeyDialog>());
+				EngineHost.PressKey(KeyCode.Escape);
+				EngineHost.Step(2);
+				Assert.Null(Object.FindObjectOfType<PressKeyDialog>());
+				Assert.Equal(KeyCode.Backspace, back.Key);
+
+				// (after the button's one second against double clicks)
+				EngineHost.Step(70);
 				EngineHost.Click(back.KeyBox.gameObject);
 				EngineHost.Step();
 				PressKeyDialog dialog = Object.FindObjectOfType<PressKeyDialog>();
 				Assert.Equal("back", dialog.Command.Text);
-				foreach (KeyCode refused in new[] { KeyCode.LeftArrow, KeyCode.Return, KeyCode.LeftControl })
+				foreach (KeyCode refused in new[] { KeyCode.Alpha3, KeyCode.Keypad5, KeyCode.LeftArrow, KeyCode.RightApple, KeyCode.LeftControl, KeyCode.Return })
 				{
 					EngineHost.PressKey(refused);
 					EngineHost.Step(2);
@@ -356,8 +367,11 @@ namespace Tests
 			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Play, true, 0.6f));
 			Assert.True(corridor.isPlaying);
 			Assert.Equal(0.6f, corridor.Volume);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeOut, false, 0f, 0.5f) { DelayUntilComplete = true });
+			// Without a Volume, FadeOut goes to 0 and FadeIn to 1.
+			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeOut, false, -1f, 0.5f) { DelayUntilComplete = true });
 			Assert.Equal(0f, corridor.Volume);
+			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeIn, true, -1f, 0.5f) { DelayUntilComplete = true });
+			Assert.Equal(1f, corridor.Volume);
 			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeIn, true, 0.7f, 0.5f) { DelayUntilComplete = true });
 			Assert.Equal(0.7f, corridor.Volume);
 			Assert.Equal(0.7f * 0.25f, corridor.Source.volume, 5);
