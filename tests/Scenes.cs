@@ -220,7 +220,7 @@ namespace Tests
 		/// <summary>The cutscene with its own and its retro audio, played by the retro mode test.</summary>
 		public const string RetroCutscene = "CinematicRetroTest";
 
-		/// <summary>The key configuration boxes of the settings window: the action and its title.</summary>
+		/// <summary>The actions of the key configuration boxes of the settings window (each box is titled with its action).</summary>
 		public static readonly string[] KeyBoxes = { "save", "more", "back", "map", "hide", "retro" };
 
 		private static void RegisterOptionsScenes()
