@@ -111,7 +111,7 @@ namespace Tests
 				Open("Warp");
 				EngineHost.TypeText("Room2");
 				Click("Skip Enter Actions");
-				Click("Wipe");
+				Click("FadeToBlackTransition");
 				Click("Go!");
 				Scenes.StepUntil(() => Scenes.In("Room2") && Scenes.CommandHandlerIdle());
 				Assert.Equal("0", SaveSystem.Instance.GetGlobalState("room2_visits").Value);

@@ -142,7 +142,7 @@ namespace Tests
 			Scenes.NewGame();
 			Assert.False(MapManager.Instance.MapObjectVisible("Room2"));
 
-			// Go, then the door: its Go interaction loads Room2 through the Wipe transition.
+			// Go, then the door: its Go interaction loads Room2 through the fade to black.
 			EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Go, true));
 			EngineHost.Step();
 			EngineHost.Click(GameObject.Find("closed"));
