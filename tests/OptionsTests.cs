@@ -162,6 +162,10 @@ namespace Tests
 		public void AStoredResolutionBelowTheLowestOrOfAnotherAspectFallsBackToTheDefault()
 		{
 			Scenes.ToMainMenu();
+			// A second start loads the checklists again: an empty list in the Data folder keeps it from adding the boot's twice.
+			string mods = System.IO.Path.Combine(m_game.DataPath, "Data");
+			System.IO.Directory.CreateDirectory(mods);
+			System.IO.File.WriteAllText(System.IO.Path.Combine(mods, "ChecklistCollection.xml"), "<ChecklistContainer />");
 			try
 			{
 				foreach (int[] size in new[] { new[] { 960, 540 }, new[] { 1280, 1024 } })
@@ -192,6 +196,7 @@ namespace Tests
 			}
 			finally
 			{
+				System.IO.Directory.Delete(mods, true);
 				RestoreSettings();
 			}
 		}
