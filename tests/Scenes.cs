@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GUI;
+using WELRENIX.GUI.Objects;
 using WELRENIX.Input;
 using WELRENIX.Main;
 using SceneManager = WELRENIX.Main.SceneManager;
@@ -37,7 +38,7 @@ namespace Tests
 			EngineHost.RegisterScene(RoomCutscene, () => Cutscene(RoomCutscene, 2f, true));
 			EngineHost.RegisterScene("MainMenu", MainMenu);
 			EngineHost.RegisterScene("GameInterface", GameInterface);
-			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
+			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed"), CommandItems));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
 		}
 
@@ -114,6 +115,8 @@ namespace Tests
 			NguiBackButton backButton = back.AddComponent<NguiBackButton>();
 			backButton.BackgroundImage = Child(back, "Background").AddComponent<UISprite>();
 			backButton.Collider = back.GetComponent<BoxCollider>();
+			TextWindow(root);
+			CommandWindow(root);
 		}
 
 		/// <summary>A room: its WelrenixScene, the SceneCamera, the ground and the given items.</summary>
@@ -145,6 +148,104 @@ namespace Tests
 					graphic.AddComponent<ItemGraphic>().StateID = state;
 				}
 			};
+		}
+
+		#endregion
+
+		#region Commands and the text window
+
+		/// <summary>The items of Room1 that the verbs are tried on, and the camera's shake animation.</summary>
+		public static void CommandItems(GameObject room)
+		{
+			Item("cmd_key_1", "default")(room);
+			Item("cmd_apple_1", "default")(room);
+			Item("cmd_chest_1", "closed", "open")(room);
+			Item("cmd_statue_1", "default")(room);
+			GameObject camera = room.GetComponentInChildren<Camera>().gameObject;
+			camera.AddComponent<Animation>();
+			CameraShake shake = camera.AddComponent<CameraShake>();
+			shake.ObjectID = "Camera";
+			shake.HitAnimation = new AnimationClip { name = "Hit" };
+			shake.EarthQuake = new AnimationClip { name = "Quake" };
+		}
+
+		/// <summary>The command window: one verb button a command.</summary>
+		private static void CommandWindow(GameObject root)
+		{
+			GameObject window = Child(root, "CommandWindow");
+			window.AddComponent<CommandWindow>();
+			foreach (CommandType command in new[] { CommandType.Use, CommandType.Examine, CommandType.Take, CommandType.Hit,
+				CommandType.Open, CommandType.Close, CommandType.Speak, CommandType.Go, CommandType.Eat })
+			{
+				GameObject button = Child(window, command.ToString());
+				button.AddComponent<BoxCollider>();
+				button.AddComponent<WelrenixCommandButton>().Command = command;
+			}
+		}
+
+		/// <summary>The text window: its controller (clicked to continue), the three box states and the two writers.</summary>
+		private static void TextWindow(GameObject root)
+		{
+			GameObject window = Child(root, "TextWindow");
+			window.AddComponent<BoxCollider>();
+			TextWindowController controller = window.AddComponent<TextWindowController>();
+			controller.MaximizeSound = "click";
+			controller.MinimizeSound = "click";
+			controller.ButtonClickSound = "click";
+
+			GameObject normal = Child(window, "Normalized");
+			TextBoxNormalized normalized = normal.AddComponent<TextBoxNormalized>();
+			normalized.Parent = controller;
+			normalized.MaxButton = Child(normal, "MaxButton");
+			normalized.ContinueMarker = Child(normal, "ContinueMarker");
+			normalized.NormalWriter = Writer<NormalTextWriter>(normal, "NormalWriter");
+			normalized.RetroWriter = Writer<RetroTextWriter>(normal, "RetroWriter");
+			RetroTextWriter retro = normalized.RetroWriter;
+			GameObject line = Child(retro.gameObject, "TextLine");
+			retro.TextLine = line.AddComponent<UILabel>();
+			retro.TextLine.maxLineCount = 1;
+			retro.TextLine.font = Child(retro.gameObject, "Font").AddComponent<UIFont>();
+			GameObject quill = Child(retro.gameObject, "Quill");
+			retro.Quill = quill.AddComponent<UISprite>();
+			retro.QuillFader = quill.AddComponent<FadingWidget>();
+
+			GameObject max = Child(window, "Maximized");
+			TextBoxMaximized maximized = max.AddComponent<TextBoxMaximized>();
+			maximized.Parent = controller;
+			maximized.MinButton = Child(max, "MinButton");
+			maximized.ScrollBar = Child(max, "ScrollBar");
+			GameObject panel = Child(max, "ScrollPanel");
+			panel.AddComponent<UIPanel>();
+			maximized.ScrollPanel = panel.AddComponent<UIDraggablePanel>();
+			maximized.ScrollFader = panel.AddComponent<PanelDisabler>();
+			GameObject scrolling = Child(panel, "ScrollingLabel");
+			scrolling.AddComponent<BoxCollider>();
+			maximized.ScrollingLabel = scrolling.AddComponent<UILabel>();
+
+			TextBoxHidden hidden = Child(window, "Hidden").AddComponent<TextBoxHidden>();
+			hidden.Parent = controller;
+			hidden.HiddenY = -100f;
+
+			controller.NormalizedState = normalized;
+			controller.MaximizedState = maximized;
+			controller.HiddenState = hidden;
+		}
+
+		/// <summary>A text writer: its data, the measuring label, the faded text label (also its line) and the two markers.</summary>
+		private static T Writer<T>(GameObject parent, string name) where T : TextWriter
+		{
+			GameObject go = Child(parent, name);
+			T writer = go.AddComponent<T>();
+			writer.TextData = go.AddComponent<TextWriterData>();
+			writer.TextProcessor = Child(go, "TextProcessor").AddComponent<UILabel>();
+			GameObject text = Child(go, "Text");
+			writer.NormalTextLabel = text.AddComponent<UILabel>();
+			writer.NormalTextLabel.maxLineCount = 3;
+			writer.NormalTextFader = text.AddComponent<FadingWidget>();
+			writer.TextLine = writer.NormalTextLabel;
+			writer.MarkerMore = Child(go, "MarkerMore");
+			writer.MarkerContinue = Child(go, "MarkerContinue");
+			return writer;
 		}
 
 		#endregion
