@@ -167,6 +167,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheSecondTargetIsUndoneByThePrimaryOrTheRightButton()
+		{
+			Scenes.NewGame();
+			Verb(CommandType.Use);
+			ClickItem("cmd_key_1");
+			Shows("Use the brass key on what?");
+			ClickItem("cmd_key_1");
+			Shows(string.Empty);
+			Assert.True(Button(CommandType.Use).IsSelected);
+			ClickItem("cmd_apple_1");
+			Shows("Use the apple on what?");
+			EngineHost.PressKey(KeyCode.Mouse1);
+			EngineHost.Step(3);
+			Shows(string.Empty);
+			Assert.False(Button(CommandType.Use).IsSelected);
+
+			ClickItem("cmd_chest_1");
+			Verb(CommandType.Open);
+			Done("You open the chest.");
+		}
+
+		[Fact]
 		public void WhileActionsRunCommandsAndHotkeysAreBlockedAndEscIsSwallowed()
 		{
 			Scenes.NewGame();
