@@ -45,6 +45,7 @@ namespace Tests
 			EngineHost.RegisterScene("GameInterface", GameInterface);
 			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed")));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
+			EngineHost.RegisterScene(AnimationRoomId, AnimationRoom);
 			RetroWipePrefab();
 		}
 
@@ -243,6 +244,119 @@ namespace Tests
 			GameObject prefab = Prefab("SkipCutsceneDialog");
 			prefab.AddComponent<SkipCutsceneDialog>().SkipButton = Button(prefab, "SkipButton");
 			return prefab;
+		}
+
+		#endregion
+
+		#region Room animations
+
+		/// <summary>The room of the animation tests: the goblin anim_goblin and its Goblin1 animation.</summary>
+		public const string AnimationRoomId = "AnimationRoom";
+
+		public static void AnimationRoom()
+		{
+			GameObject room = Room(AnimationRoomId, Item("anim_goblin", "alive", "dazed"));
+			Animated(room, typeof(Goblin1), "anim_goblin", a => ((Goblin1)a).ItemInstanceID = "anim_goblin");
+		}
+
+		/// <summary>The room animation scripts of the game: every class deriving from WelrenixAnimation.</summary>
+		public static List<Type> AnimationScripts()
+		{
+			return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(typeof(CameraShake).Assembly.GetTypes(),
+				t => t.IsSubclassOf(typeof(WELRENIX.Animation.WelrenixAnimation)) && !t.IsAbstract));
+		}
+
+		/// <summary>
+		/// An object with the animation script as its room's scene holds it: ObjectID set, every inspector field
+		/// filled by its type (see Fill), then the given fields. Built inactive and then activated, so that
+		/// Awake sees the fields as it does after a scene load.
+		/// </summary>
+		public static WELRENIX.Animation.WelrenixAnimation Animated(GameObject parent, Type script, string objectId, Action<WELRENIX.Animation.WelrenixAnimation> fields = null)
+		{
+			GameObject go = Child(parent, script.Name);
+			go.SetActive(false);
+			Pose(go);
+			WELRENIX.Animation.WelrenixAnimation animation = (WELRENIX.Animation.WelrenixAnimation)go.AddComponent(script);
+			animation.ObjectID = objectId;
+			Fill(animation);
+			if (fields != null)
+			{
+				fields(animation);
+			}
+			go.SetActive(true);
+			return animation;
+		}
+
+		/// <summary>
+		/// Fills the script's own inspector fields by the patterns the scripts share: a GameObject is a pose
+		/// (see Pose); a ParticleSystem or ParticleEmitter is a child holding it and its legacy Animation; a
+		/// fader is a pose holding it, a ClumsyParticleFader a child over a particle system; a Texture or AnimationClip is a blank asset named after the field; strings are "".
+		/// </summary>
+		private static void Fill(WELRENIX.Animation.WelrenixAnimation animation)
+		{
+			foreach (System.Reflection.FieldInfo field in animation.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+			{
+				if (field.DeclaringType == typeof(WELRENIX.Animation.WelrenixAnimation) || field.GetValue(animation) != null)
+				{
+					continue;
+				}
+				Type type = field.FieldType;
+				if (type == typeof(string))
+				{
+					field.SetValue(animation, string.Empty);
+				}
+				else if (type == typeof(GameObject))
+				{
+					field.SetValue(animation, Pose(Child(animation.gameObject, field.Name)));
+				}
+				else if (type == typeof(ParticleSystem) || type == typeof(ParticleEmitter))
+				{
+					GameObject go = Child(animation.gameObject, field.Name);
+					go.AddComponent<Animation>();
+					field.SetValue(animation, go.AddComponent(type));
+				}
+				else if (type == typeof(ClumsyParticleFader))
+				{
+					GameObject go = Child(animation.gameObject, field.Name);
+					go.AddComponent<ParticleSystem>();
+					field.SetValue(animation, go.AddComponent<ClumsyParticleFader>());
+				}
+				else if (type == typeof(FadingSprite))
+				{
+					field.SetValue(animation, Pose(Child(animation.gameObject, field.Name)).GetComponent<FadingSprite>());
+				}
+				else if (type == typeof(SkinnedMeshFader))
+				{
+					field.SetValue(animation, Pose(Child(animation.gameObject, field.Name)).GetComponent<SkinnedMeshFader>());
+				}
+				else if (type == typeof(Texture))
+				{
+					field.SetValue(animation, new Texture2D(1, 1) { name = field.Name });
+				}
+				else if (type == typeof(AnimationClip))
+				{
+					field.SetValue(animation, new AnimationClip { name = field.Name });
+				}
+			}
+		}
+
+		/// <summary>
+		/// A pose: what the animated objects of the rooms are, a model or sprite with its legacy Animation
+		/// and particle emitter, faded by the fader its script takes (a MeshFader over its mesh, a
+		/// SkinnedMeshFader over its skinned mesh child, a FadingSprite over its tk2d sprite).
+		/// </summary>
+		public static GameObject Pose(GameObject go)
+		{
+			Child(go, "Skin").AddComponent<SkinnedMeshRenderer>();
+			go.AddComponent<Animation>();
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<ParticleEmitter>();
+			go.AddComponent<ParticleSystem>();
+			go.AddComponent<tk2dSprite>();
+			go.AddComponent<MeshFader>();
+			go.AddComponent<SkinnedMeshFader>();
+			go.AddComponent<FadingSprite>();
+			return go;
 		}
 
 		#endregion
