@@ -273,83 +273,109 @@ namespace Tests
 		/// </summary>
 		public static WELRENIX.Animation.WelrenixAnimation Animated(GameObject parent, Type script, string objectId, Action<WELRENIX.Animation.WelrenixAnimation> fields = null)
 		{
+			return (WELRENIX.Animation.WelrenixAnimation)Scripted(parent, script, s =>
+			{
+				((WELRENIX.Animation.WelrenixAnimation)s).ObjectID = objectId;
+				if (fields != null)
+				{
+					fields((WELRENIX.Animation.WelrenixAnimation)s);
+				}
+			});
+		}
+
+		/// <summary>A decorative script (no ObjectID) on a pose, its inspector fields filled as for Animated.</summary>
+		public static T Decorative<T>(GameObject parent, Action<T> fields = null) where T : MonoBehaviour
+		{
+			return (T)Scripted(parent, typeof(T), s =>
+			{
+				if (fields != null)
+				{
+					fields((T)s);
+				}
+			});
+		}
+
+		private static MonoBehaviour Scripted(GameObject parent, Type script, Action<MonoBehaviour> fields)
+		{
 			GameObject go = Child(parent, script.Name);
 			go.SetActive(false);
 			Pose(go);
-			WELRENIX.Animation.WelrenixAnimation animation = (WELRENIX.Animation.WelrenixAnimation)go.AddComponent(script);
-			animation.ObjectID = objectId;
-			Fill(animation);
-			if (fields != null)
-			{
-				fields(animation);
-			}
+			MonoBehaviour behaviour = (MonoBehaviour)go.AddComponent(script);
+			Fill(behaviour);
+			fields(behaviour);
 			go.SetActive(true);
-			return animation;
+			return behaviour;
 		}
 
 		/// <summary>
 		/// Fills the script's own inspector fields by the patterns the scripts share: a GameObject is a pose
 		/// (see Pose); a ParticleSystem or ParticleEmitter is a child holding it and its legacy Animation; a
-		/// fader is a pose holding it, a ClumsyParticleFader a child over a particle system; a Texture or AnimationClip is a blank asset named after the field; strings are "".
+		/// fader is a pose holding it, a ClumsyParticleFader a child over a particle system; a sequence is a
+		/// child with its USSequencer; a Texture or AnimationClip is a blank asset named after the field;
+		/// strings are "".
 		/// </summary>
-		private static void Fill(WELRENIX.Animation.WelrenixAnimation animation)
+		private static void Fill(MonoBehaviour script)
 		{
-			foreach (System.Reflection.FieldInfo field in animation.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+			foreach (System.Reflection.FieldInfo field in script.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
 			{
-				if (field.DeclaringType == typeof(WELRENIX.Animation.WelrenixAnimation) || field.GetValue(animation) != null)
+				if (field.DeclaringType == typeof(WELRENIX.Animation.WelrenixAnimation) || field.GetValue(script) != null)
 				{
 					continue;
 				}
 				Type type = field.FieldType;
 				if (type == typeof(string))
 				{
-					field.SetValue(animation, string.Empty);
+					field.SetValue(script, string.Empty);
 				}
 				else if (type == typeof(GameObject))
 				{
-					field.SetValue(animation, Pose(Child(animation.gameObject, field.Name)));
+					field.SetValue(script, Pose(Child(script.gameObject, field.Name)));
 				}
 				else if (type == typeof(ParticleSystem) || type == typeof(ParticleEmitter))
 				{
-					GameObject go = Child(animation.gameObject, field.Name);
+					GameObject go = Child(script.gameObject, field.Name);
 					go.AddComponent<Animation>();
-					field.SetValue(animation, go.AddComponent(type));
+					field.SetValue(script, go.AddComponent(type));
 				}
 				else if (type == typeof(ClumsyParticleFader))
 				{
-					GameObject go = Child(animation.gameObject, field.Name);
+					GameObject go = Child(script.gameObject, field.Name);
 					go.AddComponent<ParticleSystem>();
-					field.SetValue(animation, go.AddComponent<ClumsyParticleFader>());
+					field.SetValue(script, go.AddComponent<ClumsyParticleFader>());
 				}
 				else if (type == typeof(FadingSprite))
 				{
-					field.SetValue(animation, Pose(Child(animation.gameObject, field.Name)).GetComponent<FadingSprite>());
+					field.SetValue(script, Pose(Child(script.gameObject, field.Name)).GetComponent<FadingSprite>());
 				}
 				else if (type == typeof(SkinnedMeshFader))
 				{
-					field.SetValue(animation, Pose(Child(animation.gameObject, field.Name)).GetComponent<SkinnedMeshFader>());
+					field.SetValue(script, Pose(Child(script.gameObject, field.Name)).GetComponent<SkinnedMeshFader>());
+				}
+				else if (type == typeof(USSequencer))
+				{
+					field.SetValue(script, Child(script.gameObject, field.Name).AddComponent<USSequencer>());
 				}
 				else if (type == typeof(Texture))
 				{
-					field.SetValue(animation, new Texture2D(1, 1) { name = field.Name });
+					field.SetValue(script, new Texture2D(1, 1) { name = field.Name });
 				}
 				else if (type == typeof(AnimationClip))
 				{
-					field.SetValue(animation, new AnimationClip { name = field.Name });
+					field.SetValue(script, new AnimationClip { name = field.Name });
 				}
 			}
 		}
 
 		/// <summary>
-		/// A pose: what the animated objects of the rooms are, a model or sprite with its legacy Animation
-		/// and particle emitter, faded by the fader its script takes (a MeshFader over its mesh, a
+		/// A pose: what the animated objects of the rooms are, a model (with its material) or sprite with its
+		/// legacy Animation and particle emitter, faded by the fader its script takes (a MeshFader over its mesh, a
 		/// SkinnedMeshFader over its skinned mesh child, a FadingSprite over its tk2d sprite).
 		/// </summary>
 		public static GameObject Pose(GameObject go)
 		{
 			Child(go, "Skin").AddComponent<SkinnedMeshRenderer>();
 			go.AddComponent<Animation>();
-			go.AddComponent<MeshRenderer>();
+			go.AddComponent<MeshRenderer>().materials = new[] { new Material(Shader.Find("Diffuse")) };
 			go.AddComponent<ParticleEmitter>();
 			go.AddComponent<ParticleSystem>();
 			go.AddComponent<tk2dSprite>();
