@@ -211,9 +211,11 @@ namespace Tests
 				}
 			};
 			EventManager.Instance.Subscribe(next);
+			int lighting = LightingManager.Instance.RoomLightingLevel;
 			try
 			{
-				// Each script plays its functions one after another; the scripts play side by side.
+				// Each script plays its functions one after another, in the order it added them; the
+				// scripts play side by side.
 				foreach (WelrenixAnimation script in scripts.Where(s => toPlay[s.ID].Count > 0))
 				{
 					script.Play(toPlay[script.ID].Dequeue());
@@ -221,15 +223,31 @@ namespace Tests
 				// LogDrop's log_hide ends by deactivating its own object, which stops its coroutines before
 				// the completion event, as in Unity; it is played last and read back by the object.
 				Scenes.StepUntil(() => completed.Count == functions - 1 && !logDrop.gameObject.activeSelf, 3000);
+
+				Assert.Equal(69, scripts.Count);
+				Assert.True(functions > 150, functions.ToString());
+				Assert.DoesNotContain(EngineHost.Log.Skip(log), l => l.Contains("Exception") || l.Contains("Error") || l.Contains("Unable to load clip"));
+				// What the last functions did can be read back: the camera quakes, the goblin's dazed hit
+				// pose is over, Lakmir is sucked into the staff, the demon's bright light holds the room.
+				CameraShake shake = scripts.OfType<CameraShake>().Single();
+				Assert.Same(shake.EarthQuake, shake.animation.clip);
+				Assert.True(shake.animation[shake.EarthQuake.name].enabled);
+				Goblin1 goblin = scripts.OfType<Goblin1>().Single();
+				Assert.Same(goblin.dazed, goblin.hitImage.renderer.material.mainTexture);
+				Assert.False(goblin.hitImage.renderer.enabled);
+				LakmirFading lakmir = scripts.OfType<LakmirFading>().Single();
+				Assert.Equal(0.1f, lakmir.sparkles.startSize);
+				Assert.True(lakmir.animation["SuckedIntoStaff"].enabled);
+				Assert.Equal(100, LightingManager.Instance.RoomLightingLevel);
 			}
 			finally
 			{
 				EventManager.Instance.Unsubscribe(next);
+				Object.Destroy(root);
+				EngineHost.Step();
 			}
-
-			Assert.Equal(69, scripts.Count);
-			Assert.True(functions > 150, functions.ToString());
-			Assert.DoesNotContain(EngineHost.Log.Skip(log), l => l.Contains("Exception") || l.Contains("Error"));
+			// Gone with its object, the demon's light gives the room its own lighting back.
+			Assert.Equal(lighting, LightingManager.Instance.RoomLightingLevel);
 		}
 	}
 }
