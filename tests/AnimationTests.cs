@@ -38,10 +38,13 @@ namespace Tests
 			EventManager.Instance.Subscribe(record);
 			try
 			{
-				// Hit, then the goblin: its Hit interaction plays "unconscious", waits for it, then changes its state.
-				EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Hit, true));
+				// A double click on the goblin (NGUI sends OnClick, then OnClick and OnDoubleClick) runs its double
+				// click command Hit: the interaction plays "unconscious", waits for it, then changes the state.
+				GameObject alive = GameObject.Find("alive");
+				EngineHost.Click(alive);
 				EngineHost.Step();
-				EngineHost.Click(GameObject.Find("alive"));
+				EngineHost.Click(alive);
+				EngineHost.DoubleClick(alive);
 				Scenes.StepUntil(() => !goblin.idleImage.renderer.enabled, 30);
 				Assert.True(goblin.hitImage.renderer.enabled);
 				Assert.Same(goblin.idle, goblin.hitImage.renderer.material.mainTexture);
