@@ -250,9 +250,10 @@ namespace Tests
 
 		#region Room animations
 
-		/// <summary>The room of the animation tests: the goblin anim_goblin and its Goblin1 animation.</summary>
+		/// <summary>The room of the animation tests.</summary>
 		public const string AnimationRoomId = "AnimationRoom";
 
+		/// <summary>The guard room: the goblin anim_goblin and its Goblin1 animation under the same id.</summary>
 		public static void AnimationRoom()
 		{
 			GameObject room = Room(AnimationRoomId, Item("anim_goblin", "alive", "dazed"));
@@ -295,6 +296,7 @@ namespace Tests
 			});
 		}
 
+		/// <summary>The script on a pose of its own name, built inactive, filled, then activated.</summary>
 		private static MonoBehaviour Scripted(GameObject parent, Type script, Action<MonoBehaviour> fields)
 		{
 			GameObject go = Child(parent, script.Name);
