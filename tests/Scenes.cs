@@ -50,6 +50,7 @@ namespace Tests
 			EngineHost.RegisterScene("GameInterface", GameInterface);
 			EngineHost.RegisterScene("Room1", () => Room("Room1", Item("door_1", "closed"), Item(DialogSign, "plain"), EffectItems, CommandItems));
 			EngineHost.RegisterScene("Room2", () => Room("Room2"));
+			EngineHost.RegisterScene(AnimationRoomId, AnimationRoom);
 			RetroWipePrefab();
 			RegisterTurns();
 			GlowSelectionEffectPrefab();
@@ -853,6 +854,147 @@ namespace Tests
 			NguiSlider wrapper = go.AddComponent<NguiSlider>();
 			wrapper.Slider = slider;
 			return wrapper;
+		}
+
+		#endregion
+
+		#region Room animations
+
+		/// <summary>The room of the animation tests.</summary>
+		public const string AnimationRoomId = "AnimationRoom";
+
+		/// <summary>The guard room: the goblin anim_goblin and its Goblin1 animation under the same id.</summary>
+		public static void AnimationRoom()
+		{
+			GameObject room = Room(AnimationRoomId, Item("anim_goblin", "alive", "dazed"));
+			Animated(room, typeof(Goblin1), "anim_goblin", a => ((Goblin1)a).ItemInstanceID = "anim_goblin");
+		}
+
+		/// <summary>The room animation scripts of the game: every class deriving from WelrenixAnimation.</summary>
+		public static List<Type> AnimationScripts()
+		{
+			return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(typeof(CameraShake).Assembly.GetTypes(),
+				t => t.IsSubclassOf(typeof(WELRENIX.Animation.WelrenixAnimation)) && !t.IsAbstract));
+		}
+
+		/// <summary>
+		/// An object with the animation script as its room's scene holds it: ObjectID set, every inspector field
+		/// filled by its type (see Fill), then the given fields. Built inactive and then activated, so that
+		/// Awake sees the fields as it does after a scene load.
+		/// </summary>
+		public static WELRENIX.Animation.WelrenixAnimation Animated(GameObject parent, Type script, string objectId, Action<WELRENIX.Animation.WelrenixAnimation> fields = null)
+		{
+			return (WELRENIX.Animation.WelrenixAnimation)Scripted(parent, script, s =>
+			{
+				((WELRENIX.Animation.WelrenixAnimation)s).ObjectID = objectId;
+				if (fields != null)
+				{
+					fields((WELRENIX.Animation.WelrenixAnimation)s);
+				}
+			});
+		}
+
+		/// <summary>A decorative script (no ObjectID) on a pose, its inspector fields filled as for Animated.</summary>
+		public static T Decorative<T>(GameObject parent, Action<T> fields = null) where T : MonoBehaviour
+		{
+			return (T)Scripted(parent, typeof(T), s =>
+			{
+				if (fields != null)
+				{
+					fields((T)s);
+				}
+			});
+		}
+
+		/// <summary>The script on a pose of its own name, built inactive, filled, then activated.</summary>
+		private static MonoBehaviour Scripted(GameObject parent, Type script, Action<MonoBehaviour> fields)
+		{
+			GameObject go = Child(parent, script.Name);
+			go.SetActive(false);
+			Pose(go);
+			MonoBehaviour behaviour = (MonoBehaviour)go.AddComponent(script);
+			Fill(behaviour);
+			fields(behaviour);
+			go.SetActive(true);
+			return behaviour;
+		}
+
+		/// <summary>
+		/// Fills the script's own inspector fields by the patterns the scripts share: a GameObject is a pose
+		/// (see Pose); a ParticleSystem or ParticleEmitter is a child holding it and its legacy Animation; a
+		/// fader is a pose holding it, a ClumsyParticleFader a child over a particle system; a sequence is a
+		/// child with its USSequencer; a Texture or AnimationClip is a blank asset named after the field;
+		/// strings are "".
+		/// </summary>
+		private static void Fill(MonoBehaviour script)
+		{
+			foreach (System.Reflection.FieldInfo field in script.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+			{
+				if (field.DeclaringType == typeof(WELRENIX.Animation.WelrenixAnimation) || field.GetValue(script) != null)
+				{
+					continue;
+				}
+				Type type = field.FieldType;
+				if (type == typeof(string))
+				{
+					field.SetValue(script, string.Empty);
+				}
+				else if (type == typeof(GameObject))
+				{
+					field.SetValue(script, Pose(Child(script.gameObject, field.Name)));
+				}
+				else if (type == typeof(ParticleSystem) || type == typeof(ParticleEmitter))
+				{
+					GameObject go = Child(script.gameObject, field.Name);
+					go.AddComponent<Animation>();
+					field.SetValue(script, go.AddComponent(type));
+				}
+				else if (type == typeof(ClumsyParticleFader))
+				{
+					GameObject go = Child(script.gameObject, field.Name);
+					go.AddComponent<ParticleSystem>();
+					field.SetValue(script, go.AddComponent<ClumsyParticleFader>());
+				}
+				else if (type == typeof(FadingSprite))
+				{
+					field.SetValue(script, Pose(Child(script.gameObject, field.Name)).GetComponent<FadingSprite>());
+				}
+				else if (type == typeof(SkinnedMeshFader))
+				{
+					field.SetValue(script, Pose(Child(script.gameObject, field.Name)).GetComponent<SkinnedMeshFader>());
+				}
+				else if (type == typeof(USSequencer))
+				{
+					field.SetValue(script, Child(script.gameObject, field.Name).AddComponent<USSequencer>());
+				}
+				else if (type == typeof(Texture))
+				{
+					field.SetValue(script, new Texture2D(1, 1) { name = field.Name });
+				}
+				else if (type == typeof(AnimationClip))
+				{
+					field.SetValue(script, new AnimationClip { name = field.Name });
+				}
+			}
+		}
+
+		/// <summary>
+		/// A pose: what the animated objects of the rooms are, a model (with its material) or sprite with its
+		/// legacy Animation and particle emitter, faded by the fader its script takes (a MeshFader over its mesh, a
+		/// SkinnedMeshFader over its skinned mesh child, a FadingSprite over its tk2d sprite).
+		/// </summary>
+		public static GameObject Pose(GameObject go)
+		{
+			Child(go, "Skin").AddComponent<SkinnedMeshRenderer>();
+			go.AddComponent<Animation>();
+			go.AddComponent<MeshRenderer>().materials = new[] { new Material(Shader.Find("Diffuse")) };
+			go.AddComponent<ParticleEmitter>();
+			go.AddComponent<ParticleSystem>();
+			go.AddComponent<tk2dSprite>();
+			go.AddComponent<MeshFader>();
+			go.AddComponent<SkinnedMeshFader>();
+			go.AddComponent<FadingSprite>();
+			return go;
 		}
 
 		#endregion
