@@ -56,7 +56,7 @@ namespace Tests
 			EngineHost.Click(Object.FindObjectOfType<SkipCutsceneDialog>().SkipButton.gameObject);
 			EngineHost.Step(2);
 			Assert.Equal(new[] { "CutsceneCompleted", "ActionCompleted" }, Scenes.Events.Skip(events));
-			Scenes.StepUntil(() => Scenes.In("Room1") && Scenes.CommandHandlerIdle());
+			BackInRoom1();
 			Assert.Null(Object.FindObjectOfType<SkipCutsceneDialog>());
 
 			// With AllowQuickSkip a key ends it without the dialog.
@@ -66,7 +66,7 @@ namespace Tests
 			EngineHost.Step(3);
 			Assert.Null(Object.FindObjectOfType<SkipCutsceneDialog>());
 			Assert.Equal(new[] { "CutsceneCompleted", "ActionCompleted" }, Scenes.Events.Skip(events));
-			Scenes.StepUntil(() => Scenes.In("Room1") && Scenes.CommandHandlerIdle());
+			BackInRoom1();
 		}
 
 		[Fact]
@@ -216,6 +216,19 @@ namespace Tests
 			{
 				Directory.Delete(Path.Combine(m_game.DataPath, "Data", "Easy"), true);
 			}
+		}
+
+		/// <summary>Waits for Room1 and its enter actions, pressing the "more" key while their message waits for it.</summary>
+		private static void BackInRoom1()
+		{
+			Scenes.StepUntil(() =>
+			{
+				if (Scenes.In("Room1") && !Scenes.CommandHandlerIdle())
+				{
+					EngineHost.PressKey(KeyCode.Space);
+				}
+				return Scenes.In("Room1") && Scenes.CommandHandlerIdle();
+			});
 		}
 
 		/// <summary>Queues a PlayCutScene and the way back to Room1, as an interaction would, and waits for the cutscene.</summary>
