@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using WELRENIX.EventSystem;
+using WELRENIX.GameData;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.Input;
 using WELRENIX.Main;
@@ -40,11 +41,26 @@ namespace Tests
 				Assert.Contains("Light level: 2", EngineHost.GuiTexts);
 				Assert.Equal(s_windows, EngineHost.GuiTexts.Intersect(s_windows.Concat(new[] { "Steam" })));
 
-				// Misc resets the local stats, which then have no build info until they are loaded.
+				// Checklists lists the checklists and a checklist's checked entries; Stats the game stats.
+				EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Examine, true));
+				EngineHost.Step();
+				EngineHost.Click(Object.FindObjectsOfType<ItemGraphic>().First(g => g.Parent.UniqueID == "cmd_statue_1").gameObject);
+				Scenes.StepUntil(() => StatManager.Instance.GetChecklistProgress("cmd_examined") != null);
+				Open("Checklists");
+				Click("cmd_examined");
+				Assert.Contains("Checked: 1", EngineHost.GuiTexts);
+				Assert.Contains("cmd_statue_1", EngineHost.GuiTexts);
+				Open("Stats");
+				Assert.Contains("progress_things_examined", EngineHost.GuiTexts);
+
+				// Misc resets the local stats: the build info and the game stats are gone.
 				Open("Misc");
 				Click("Reset Local Stat Data");
 				Assert.Equal(string.Empty, StatManager.Instance.GetBuildInfo().DevelopmentBuild ?? string.Empty);
+				Assert.Empty(StatManager.Instance.GetGameStats());
+				// The next start reads the build info and adds the stats of GameStats.xml again.
 				StatManager.Instance.LoadStats();
+				StatManager.Instance.Initialize(new ChecklistContainer(), GameDataLoader.LoadDataFromResources<GameStatContainer>("GameStats"));
 			});
 		}
 
@@ -153,6 +169,8 @@ namespace Tests
 			string buildInfo = Path.Combine(m_game.Folder, "GameBuildInfo.xml");
 			string release = File.ReadAllText(buildInfo);
 			File.WriteAllText(buildInfo, release.Replace("<DevelopmentBuild></DevelopmentBuild>", "<DevelopmentBuild>development</DevelopmentBuild>"));
+			// The stats go to their file first, so that reading the new build info keeps them.
+			StatManager.Instance.SaveStats();
 			StatManager.Instance.LoadStats();
 			GameObject root = Scenes.DebugRoot();
 			try
@@ -167,6 +185,7 @@ namespace Tests
 			{
 				Object.Destroy(root);
 				File.WriteAllText(buildInfo, release);
+				StatManager.Instance.SaveStats();
 				StatManager.Instance.LoadStats();
 				EngineHost.Step();
 			}
