@@ -5,6 +5,9 @@ using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GameData;
 using WELRENIX.GameData.Serializables;
+using WELRENIX.GUI;
+using WELRENIX.Sound;
+using WELRENIX.Utility;
 using WELRENIX.Input;
 using WELRENIX.Main;
 using WELRENIX.Save;
@@ -160,6 +163,144 @@ namespace Tests
 			finally
 			{
 				Object.Destroy(skipper);
+			}
+		}
+
+		[Fact]
+		public void TheTestSceneScriptsLoadAPostAndPressAsWritten()
+		{
+			Scenes.NewGame();
+			GameObject scripts = new GameObject("TestScripts");
+			scripts.AddComponent<LoadItemCollectionTest>();
+			scripts.AddComponent<TestEventManager>();
+			scripts.AddComponent<SoundManagerTest>();
+			scripts.AddComponent<MeshRenderer>();
+			scripts.AddComponent<Click>();
+			// OnPressHandler is internal to the game: added by name, its field set as the inspector does.
+			Component press = scripts.AddComponent("OnPressHandler");
+			press.GetType().GetField("GuiMessage").SetValue(press, "test_pressed");
+			int pressed = 0;
+			Callback onPressed = () => pressed++;
+			GuiManager.Instance.AddHandler("test_pressed", onPressed);
+			try
+			{
+				EngineHost.Step(2);
+				// TestEventManager posts a TestEvent at start; its button posts AnotherEvent in 2 s and a TestEvent in 1 s.
+				Assert.Contains(EngineHost.Log, l => l.StartsWith("Log: This message better show. - Time:"));
+				EngineHost.ClickButton("Post AnotherEvent");
+				EngineHost.Step(150);
+				List<string> posted = EngineHost.Log.Where(l => l.StartsWith("Log: before!") || l.StartsWith("Log: AnotherEvent")).ToList();
+				Assert.Equal(2, posted.Count);
+				Assert.StartsWith("Log: before!", posted[0]);
+
+				// SoundManagerTest loads and plays the selected sound.
+				EngineHost.ClickButton("Load Selected");
+				EngineHost.Step();
+				EngineHost.ClickButton("Play Selected");
+				EngineHost.Step();
+				Assert.True(SoundManager.Instance.GetLoadedClip("Test1").isPlaying);
+				EngineHost.ClickButton("Unload All");
+				EngineHost.Step();
+				Assert.Null(SoundManager.Instance.GetLoadedClip("Test1"));
+
+				// Click turns red at start and green when the mouse comes up on it; OnPressHandler posts its message.
+				Assert.Equal(Color.red, scripts.renderer.material.color);
+				scripts.SendMessage("OnMouseUp");
+				Assert.Equal(Color.green, scripts.renderer.material.color);
+				EngineHost.Click(scripts);
+				Assert.Contains("Log: PIKA PIKA", EngineHost.Log);
+				scripts.SendMessage("OnPress");
+				Assert.Equal(1, pressed);
+
+				// The Level loader loads Room1 directly.
+				GameObject loader = new GameObject("LoadTest");
+				loader.AddComponent<LoadTest>();
+				EngineHost.Step();
+				EngineHost.ClickButton("Load Room1");
+				Scenes.StepUntil(() => loader == null && Application.loadedLevelName == "Room1");
+			}
+			finally
+			{
+				GuiManager.Instance.RemoveHandler("test_pressed", onPressed);
+				Object.Destroy(scripts);
+				EngineHost.Step();
+			}
+		}
+
+		[Fact]
+		public void TheDemoControlsTheButtonDispatcherAndTheBuildCleanupScriptsActAsWritten()
+		{
+			Scenes.NewGame();
+			GameObject player = new GameObject("Player");
+			player.AddComponent<Rigidbody>();
+			BasicCharacterControls controls = player.AddComponent<BasicCharacterControls>();
+			player.AddComponent<BasicCharacterControllerGUI>();
+			GameObject panel = new GameObject("Panel");
+			DirtyButtonHandler handler = panel.AddComponent<DirtyButtonHandler>();
+			handler.TriggerOnWhatType = "panel";
+			handler.TweenToX = 10f;
+			handler.duration = 0.5f;
+			GameObject button = new GameObject("Button");
+			button.AddComponent<NguiClickDispatcher>().Type = "panel";
+			GameObject particles = new GameObject("Torch");
+			Scenes.Child(particles, "Flames").AddComponent<ParticleSystem>();
+			GameObject checker = new GameObject("Checker");
+			checker.AddComponent<PlayOnAwakeChecker>();
+			foreach (GameObject go in new[] { player, panel, button, particles, checker })
+			{
+				Object.DontDestroyOnLoad(go);
+			}
+			try
+			{
+				// W pushes the body along its local -x; nothing moves while the cutscene plays.
+				EngineHost.HoldKey(KeyCode.W);
+				EngineHost.Step(3);
+				EngineHost.ReleaseKey(KeyCode.W);
+				EngineHost.Step();
+				Assert.True(player.GetComponent<Rigidbody>().velocity.x < 0f);
+				GameObject sequence = new GameObject("Cutscene");
+				controls.cutscene = sequence.AddComponent<USSequencer>();
+				controls.cutscene.Play();
+				Vector3 before = player.GetComponent<Rigidbody>().velocity;
+				EngineHost.HoldKey(KeyCode.D);
+				EngineHost.Step(3);
+				EngineHost.ReleaseKey(KeyCode.D);
+				Assert.Equal(before, player.GetComponent<Rigidbody>().velocity);
+				Object.Destroy(sequence);
+
+				// The dispatcher's click tweens the panel out, a second click back.
+				EngineHost.Step();
+				EngineHost.Click(button);
+				EngineHost.Step(60);
+				Assert.Equal(10f, panel.transform.position.x, 3);
+				EngineHost.Click(button);
+				EngineHost.Step(60);
+				Assert.Equal(0f, panel.transform.position.x, 3);
+
+				// After a level load the checker names every particle system that plays on awake.
+				Scenes.NewGame();
+				Assert.Contains(EngineHost.Log, l => l.StartsWith("Warning:") && l.EndsWith("PLAYONAWAKE > Torch > Flames"));
+
+				// In a player DestroyInBuilds removes its object, and LoadBehaviour either way.
+				GameObject editorOnly = new GameObject("EditorOnly");
+				editorOnly.AddComponent<DestroyInBuilds>();
+				GameObject kept = new GameObject("Kept");
+				kept.AddComponent<LoadBehaviour>();
+				GameObject dropped = new GameObject("Dropped");
+				dropped.SetActive(false);
+				dropped.AddComponent<LoadBehaviour>().DestroyOnLoad = true;
+				dropped.SetActive(true);
+				EngineHost.Step();
+				Assert.True(editorOnly == null && dropped == null);
+				Assert.True(kept == null);
+			}
+			finally
+			{
+				foreach (GameObject go in new[] { player, panel, button, particles, checker })
+				{
+					Object.Destroy(go);
+				}
+				EngineHost.Step();
 			}
 		}
 

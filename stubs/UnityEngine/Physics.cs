@@ -54,10 +54,22 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 	}
 
+	/// <summary>A body that forces accelerate: a force in local space changes the velocity by force / mass over one physics step.</summary>
 	public class Rigidbody : Component
 	{
+		const float PhysicsStep = 0.02f;
+
+		public float mass { get; set; } = 1f;
+
+		public Vector3 velocity { get; set; }
+
 		public void AddRelativeForce(float x, float y, float z)
 		{
+			// The local force turned into world space (q v q*).
+			Quaternion q = transform.rotation;
+			Quaternion v = Quaternion.Multiply(Quaternion.Multiply(q, new Quaternion(x, y, z, 0f)), new Quaternion(-q.x, -q.y, -q.z, q.w));
+			float scale = PhysicsStep / mass;
+			velocity = new Vector3(velocity.x + v.x * scale, velocity.y + v.y * scale, velocity.z + v.z * scale);
 		}
 	}
 }
