@@ -248,6 +248,8 @@ namespace Tests
 				EngineHost.Click(settings.SaveButton.gameObject);
 				EngineHost.Step(2);
 				GuiManager.Instance.Post(GuiMessages.CloseDialog);
+				// M was still the map's key when it was pressed, so the map opened too (it holds the other hotkeys).
+				GuiManager.Instance.Post(GuiMessages.HideMap);
 				EngineHost.Step(2);
 
 				// The binding is in the preferences file that the next start reads.
@@ -323,7 +325,11 @@ namespace Tests
 				Assert.False(pixelate.enabled);
 				Assert.True(Sounds.isClipAlreadyLoaded("retro_cutscene_music"));
 				Assert.False(Sounds.isClipAlreadyLoaded("cutscene_music"));
-				Scenes.StepUntil(() => Scenes.Events.Skip(mark).Contains("SceneChangeComplete Room1") && Scenes.In("Room1") && Scenes.CommandHandlerIdle());
+				// Room1's entry message follows the one of the new game, so it waits for the "more" key.
+				Scenes.StepUntil(() => Scenes.Events.Skip(mark).Contains("SceneChangeComplete Room1") && Scenes.In("Room1")
+					&& Object.FindObjectOfType<TextWindowController>().NormalizedState.ContinueMarkerVisible);
+				EngineHost.PressKey(KeyCode.Space);
+				Scenes.StepUntil(Scenes.CommandHandlerIdle);
 				Assert.True(wiped);
 				Assert.True(pixelate.enabled && palette.enabled);
 
