@@ -218,6 +218,8 @@ namespace Tests
 				EngineHost.Step();
 				EngineHost.ClickButton("Load Room1");
 				Scenes.StepUntil(() => loader == null && Application.loadedLevelName == "Room1");
+				// The room reports itself loaded before the next test changes scenes.
+				EngineHost.Step(5);
 			}
 			finally
 			{

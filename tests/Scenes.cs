@@ -1055,7 +1055,7 @@ namespace Tests
 				}
 				EngineHost.Step();
 			}
-			System.IO.File.WriteAllLines("/tmp/t/log.txt", System.Linq.Enumerable.Concat(Events, System.Linq.Enumerable.Where(EngineHost.Log, l => !l.Contains("SteamInterface lost"))));
+			System.IO.File.WriteAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "log.txt"), System.Linq.Enumerable.Concat(Events, System.Linq.Enumerable.Where(EngineHost.Log, l => !l.Contains("SteamInterface lost"))));
 			throw new TimeoutException("The condition did not hold within " + max + " frames. Scene " + Application.loadedLevelName
 				+ ", log:\n" + string.Join("\n", System.Linq.Enumerable.TakeLast(System.Linq.Enumerable.Where(EngineHost.Log, l => !l.Contains("SteamInterface lost")), 30)));
 		}
