@@ -71,6 +71,8 @@ namespace Tests
 			StepUntil(() => !SceneManager.Instance.isLoading && Application.loadedLevelName != "CinematicLogoIntro");
 			if (Application.loadedLevelName != "MainMenu")
 			{
+				// A map left open would keep its hotkey block and its Esc handler after the interface unloads.
+				GuiManager.Instance.Post(GuiMessages.HideMap);
 				SceneManager.Instance.LoadMainMenu();
 			}
 			StepUntil(() => In("MainMenu"));
