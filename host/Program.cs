@@ -52,6 +52,17 @@ public static class Program
 		root.AddComponent<GameTime>();
 		root.AddComponent<QuickSave>();
 		root.AddComponent<QuickSelectManager>();
+		AddDebugMenu(root);
+		root.AddComponent<GlowController>();
+		root.AddComponent<RetroModeChecker>();
+		root.AddComponent<GameSetup>();
+	}
+
+	/// <summary>
+	/// Adds the debug menu and its windows, which it finds on its own GameObject.
+	/// </summary>
+	public static void AddDebugMenu(GameObject root)
+	{
 		root.AddComponent<DebugMenu>();
 		root.AddComponent<DebugAnimationsWindow>();
 		root.AddComponent<DebugChecklistsWindow>();
@@ -64,8 +75,5 @@ public static class Program
 		root.AddComponent<DebugSteamWindow>();
 		root.AddComponent<DebugTurnCountersWindow>();
 		root.AddComponent<DebugWarpWindow>();
-		root.AddComponent<GlowController>();
-		root.AddComponent<RetroModeChecker>();
-		root.AddComponent<GameSetup>();
 	}
 }

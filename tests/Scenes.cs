@@ -176,18 +176,7 @@ namespace Tests
 		{
 			GameObject root = new GameObject("DebugShell");
 			root.AddComponent<PersistGameObject>();
-			root.AddComponent<DebugMenu>();
-			root.AddComponent<DebugAnimationsWindow>();
-			root.AddComponent<DebugChecklistsWindow>();
-			root.AddComponent<DebugCinematicsWindow>();
-			root.AddComponent<DebugInventoryWindow>();
-			root.AddComponent<DebugItemsWindow>();
-			root.AddComponent<DebugMiscWindow>();
-			root.AddComponent<DebugSceneWindow>();
-			root.AddComponent<DebugStatsWindow>();
-			root.AddComponent<DebugSteamWindow>();
-			root.AddComponent<DebugTurnCountersWindow>();
-			root.AddComponent<DebugWarpWindow>();
+			Program.AddDebugMenu(root);
 			return root;
 		}
 
