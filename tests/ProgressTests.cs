@@ -153,9 +153,11 @@ namespace Tests
 
 		#region Helpers
 
-		/// <summary>Selects the verb as its button would, clicks the item and waits for the actions.</summary>
+		/// <summary>Selects the verb as its button would, clicks the item and waits for the actions,
+		/// clicking the text window whenever a message waits for it.</summary>
 		private static void Command(CommandType command, string uniqueId)
 		{
+			TextWindowController window = Object.FindObjectOfType<TextWindowController>();
 			bool done = false;
 			EventManager.EventDelegate<ActionQueueCompletedEvent> onDone = e => done = true;
 			EventManager.Instance.Subscribe(onDone);
@@ -163,7 +165,14 @@ namespace Tests
 			EngineHost.Step();
 			WelrenixItem item = Object.FindObjectsOfType<WelrenixItem>().Single(i => i.UniqueID == uniqueId);
 			EngineHost.Click(item.GetComponentInChildren<ItemGraphic>().gameObject);
-			Scenes.StepUntil(() => done && Scenes.CommandHandlerIdle());
+			Scenes.StepUntil(() =>
+			{
+				if (window.NormalizedState.ContinueMarkerVisible)
+				{
+					EngineHost.Click(window.gameObject);
+				}
+				return done && Scenes.CommandHandlerIdle();
+			});
 			EventManager.Instance.Unsubscribe(onDone);
 		}
 

@@ -65,11 +65,12 @@ namespace Tests
 			return Application.loadedLevelName == scene && !SceneManager.Instance.isLoading;
 		}
 
-		/// <summary>Waits for the scene change that runs, then goes to the main menu as the Esc menu does.</summary>
+		/// <summary>Waits for the scene change that runs, then goes to the main menu as the Esc menu does
+		/// (also from a main menu that a game was left for without being unloaded).</summary>
 		public static void ToMainMenu()
 		{
 			StepUntil(() => !SceneManager.Instance.isLoading && Application.loadedLevelName != "CinematicLogoIntro");
-			if (Application.loadedLevelName != "MainMenu")
+			if (Application.loadedLevelName != "MainMenu" || WELRENIX.Save.SaveSystem.Instance.Data != null)
 			{
 				SceneManager.Instance.LoadMainMenu();
 			}
