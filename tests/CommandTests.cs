@@ -92,13 +92,6 @@ namespace Tests
 			Done(text);
 		}
 
-		/// <summary>A new game whose inventory is set up, as the inventory window does when the interface loads.</summary>
-		private static void NewGameWithInventory()
-		{
-			Scenes.NewGame();
-			InventoryManager.Instance.Init();
-		}
-
 		private static int Global(string id)
 		{
 			return int.Parse(SaveSystem.Instance.GetGlobalState(id).Value);
@@ -127,7 +120,7 @@ namespace Tests
 		[Fact]
 		public void DoubleClickRunsTheStatesDoubleClickCommand()
 		{
-			NewGameWithInventory();
+			Scenes.NewGame();
 			DoubleClickItem("cmd_key_1");
 			Done("You take the brass key.");
 			Assert.NotNull(InventoryManager.Instance.GetInventoryItem("cmd_key_1"));
@@ -240,7 +233,7 @@ namespace Tests
 		[Fact]
 		public void TakeAddsToTheInventoryAndHidesOrSaysNo()
 		{
-			NewGameWithInventory();
+			Scenes.NewGame();
 			Run(CommandType.Take, "cmd_key_1", "You take the brass key.");
 			Assert.NotNull(InventoryManager.Instance.GetInventoryItem("cmd_key_1"));
 			Assert.Equal(0f, ItemManager.Instance.GetInstanceData("cmd_key_1").Alpha);

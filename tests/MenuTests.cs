@@ -51,17 +51,10 @@ namespace Tests
 		public void EscMenuSettingsHidesTheMenuAndOpensTheOptions()
 		{
 			Scenes.NewGame();
-			DialogController controller = DialogController.Instance;
-			// The options window is another issue's prefab; a bare window stands for it while the interface has none.
-			if (controller.OptionsPrefab == null)
-			{
-				controller.OptionsPrefab = Scenes.Prefab("OptionsStandIn");
-			}
-
 			EscMenuDialog menu = OpenEscMenu();
 			EngineHost.Click(menu.SettingsButton.gameObject);
 			Assert.Equal(WelrenixButton.ButtonMode.Disabled, menu.ReturnButton.Mode);
-			Assert.Contains(controller.transform.Cast<Transform>(), t => t.name == controller.OptionsPrefab.name + "(Clone)");
+			Assert.NotNull(Object.FindObjectOfType<OptionsWindow>());
 			Scenes.StepUntil(() => Object.FindObjectOfType<EscMenuDialog>() == null, 200);
 		}
 
