@@ -12,6 +12,7 @@ using WELRENIX.Main;
 using WELRENIX.Save;
 using WELRENIX.Settings;
 using WELRENIX.Settings.Serializables;
+using WELRENIX.Sound;
 using WELRENIX.TransitionSystem;
 using Xunit;
 using Action = WELRENIX.GameData.Serializables.Action;
@@ -130,6 +131,9 @@ namespace Tests
 			Assert.Equal("default", room.CurrentState.ID);
 			Assert.Equal("Room1", SaveSystem.Instance.Data.CurrentSceneID);
 			Assert.Equal(2, LightingManager.Instance.RoomLightingLevel);
+			// The state's audio plays through the scene audio: the hall music, not its retro variant.
+			Assert.True(SoundManager.Instance.GetLoadedClip("hall_music").isPlaying);
+			Assert.False(SoundManager.Instance.GetLoadedClip("retro_hall_music").isPlaying);
 			Assert.Equal("1", SaveSystem.Instance.GetGlobalState("room1_visits").Value);
 			// Room1 has no Back actions: the back button stays off.
 			Assert.Equal(0f, Object.FindObjectOfType<NguiBackButton>().BackgroundImage.alpha);
