@@ -54,23 +54,16 @@ namespace Tests
 			EngineHost.Step(2);
 		}
 
-		/// <summary>The graphic of the item's current state: what the player clicks.</summary>
-		private static GameObject Graphic(string uniqueId)
-		{
-			WelrenixSceneItem item = Object.FindObjectsOfType<WelrenixSceneItem>().First(i => i.UniqueID == uniqueId);
-			return item.GetComponentsInChildren<ItemGraphic>().First(g => g.StateID == item.CurrentState.ID).gameObject;
-		}
-
 		private static void ClickItem(string uniqueId)
 		{
-			EngineHost.Click(Graphic(uniqueId));
+			EngineHost.Click(Scenes.Graphic(uniqueId));
 			EngineHost.Step(2);
 		}
 
 		/// <summary>A double click as UICamera sends it: a click, then a click with a double click.</summary>
 		private static void DoubleClickItem(string uniqueId)
 		{
-			GameObject graphic = Graphic(uniqueId);
+			GameObject graphic = Scenes.Graphic(uniqueId);
 			EngineHost.Click(graphic);
 			EngineHost.Step(2);
 			EngineHost.Click(graphic);

@@ -47,7 +47,7 @@ namespace Tests
 				// Checklists lists the checklists and a checklist's checked entries; Stats the game stats.
 				EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Examine, true));
 				EngineHost.Step();
-				EngineHost.Click(Object.FindObjectsOfType<ItemGraphic>().First(g => g.Parent.UniqueID == "cmd_statue_1").gameObject);
+				EngineHost.Click(Scenes.Graphic("cmd_statue_1"));
 				Scenes.StepUntil(() => StatManager.Instance.GetChecklistProgress("cmd_examined") != null);
 				Open("Checklists");
 				Click("cmd_examined");

@@ -32,7 +32,7 @@ namespace Tests
 			InventoryWindow window = Window("default");
 			UICheckbox button = GameObject.Find("InventoryButton").GetComponent<UICheckbox>();
 
-			Run(new AddInventoryItem("inv_coin_1"), new AddInventoryItem("inv_coin_2"));
+			Scenes.Run(new AddInventoryItem("inv_coin_1"), new AddInventoryItem("inv_coin_2"));
 			Assert.Equal(new[] { "inv_coin_1", "inv_coin_2" }, InventoryManager.Instance.Items.Select(i => i.UniqueID));
 
 			EngineHost.PressKey(KeyCode.I);
@@ -47,7 +47,7 @@ namespace Tests
 			Scenes.StepUntil(() => !window.gameObject.activeSelf);
 			Assert.False(button.isChecked);
 
-			Run(new RemoveInventoryItem("inv_coin_1"));
+			Scenes.Run(new RemoveInventoryItem("inv_coin_1"));
 			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
 			Assert.Equal("inv_coin_2", Visuals(window).Single().UniqueID);
 			Assert.Equal("", coin.QuantityLabel.Text);
@@ -62,7 +62,7 @@ namespace Tests
 		{
 			Scenes.NewGame();
 			InventoryWindow equip = Window("equip");
-			Run(new AddInventoryItem("inv_helmet_1"), new AddInventoryItem("inv_hood_1"));
+			Scenes.Run(new AddInventoryItem("inv_helmet_1"), new AddInventoryItem("inv_hood_1"));
 
 			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "equip");
 			EngineHost.Step(2);
@@ -98,7 +98,7 @@ namespace Tests
 		public void InventoryItemIsUsedOnARoomItem()
 		{
 			Scenes.NewGame();
-			Run(new AddInventoryItem("inv_coin_1"));
+			Scenes.Run(new AddInventoryItem("inv_coin_1"));
 			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "default");
 			EngineHost.Step(2);
 
@@ -106,7 +106,7 @@ namespace Tests
 			EngineHost.Step(3);
 			EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Use, true));
 			EngineHost.Step(3);
-			ClickDoor();
+			EngineHost.Click(Scenes.Graphic("door_1"));
 
 			Scenes.StepUntil(() => SaveSystem.Instance.GetGlobalState("inv_door_paid").Value == "true" && Scenes.CommandHandlerIdle());
 			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
@@ -120,22 +120,22 @@ namespace Tests
 		{
 			Scenes.NewGame();
 			Thyself thyself = Object.FindObjectOfType<Thyself>();
-			Run(new AddInventoryItem("inv_helmet_1"), new AddInventoryItem("inv_hood_1"));
+			Scenes.Run(new AddInventoryItem("inv_helmet_1"), new AddInventoryItem("inv_hood_1"));
 			InventoryItem helmet = InventoryManager.Instance.GetInventoryItem("inv_helmet_1");
 			InventoryItem hood = InventoryManager.Instance.GetInventoryItem("inv_hood_1");
 			Assert.False(thyself.HeadItem.gameObject.activeSelf);
 
-			Run(new EquipItem { ItemID = "inv_helmet_1", ItemName = "inv_helmet_worn" });
+			Scenes.Run(new EquipItem { ItemID = "inv_helmet_1", ItemName = "inv_helmet_worn" });
 			Scenes.StepUntil(() => helmet.Equipped);
 			Assert.True(thyself.HeadItem.gameObject.activeSelf);
 			Assert.Equal("inv_helmet_worn", thyself.HeadItem.spriteName);
 
-			Run(new EquipItem { ItemID = "inv_hood_1", ItemName = "inv_hood_worn" });
+			Scenes.Run(new EquipItem { ItemID = "inv_hood_1", ItemName = "inv_hood_worn" });
 			Scenes.StepUntil(() => hood.Equipped);
 			Assert.False(helmet.Equipped);
 			Assert.Equal("inv_hood_worn", thyself.HeadItem.spriteName);
 
-			Run(new UnEquipItem { ItemID = "inv_hood_1" });
+			Scenes.Run(new UnEquipItem { ItemID = "inv_hood_1" });
 			Scenes.StepUntil(() => !hood.Equipped);
 			Assert.False(thyself.HeadItem.gameObject.activeSelf);
 
@@ -149,7 +149,7 @@ namespace Tests
 		public void CtrlDigitStoresTheSelectedItemAndTheDigitSelectsItForUse()
 		{
 			Scenes.NewGame();
-			Run(new AddInventoryItem("inv_coin_1"));
+			Scenes.Run(new AddInventoryItem("inv_coin_1"));
 			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "default");
 			EngineHost.Step(2);
 			WelrenixInventoryItem coin = Visuals(Window("default")).Single();
@@ -176,19 +176,12 @@ namespace Tests
 			EngineHost.PressKey(KeyCode.Alpha3);
 			EngineHost.Step(3);
 			Assert.True(coin.isSelected);
-			ClickDoor();
+			EngineHost.Click(Scenes.Graphic("door_1"));
 			Scenes.StepUntil(() => SaveSystem.Instance.GetGlobalState("inv_door_paid").Value == "true" && Scenes.CommandHandlerIdle());
 			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
 		}
 
 		#region Helpers
-
-		private static void Run(params Action[] actions)
-		{
-			EventManager.Instance.Post(new QueueActionEvent(new List<Action>(actions)));
-			EngineHost.Step();
-			Scenes.StepUntil(Scenes.CommandHandlerIdle);
-		}
 
 		private static InventoryWindow Window(string category)
 		{
@@ -206,11 +199,6 @@ namespace Tests
 			return items.ToArray();
 		}
 
-		private static void ClickDoor()
-		{
-			WelrenixSceneItem door = Object.FindObjectsOfType<WelrenixSceneItem>().Single(i => i.UniqueID == "door_1");
-			EngineHost.Click(door.GetComponentInChildren<ItemGraphic>().gameObject);
-		}
 
 		#endregion
 	}

@@ -41,15 +41,6 @@ namespace Tests
 			return SettingsManager.Instance.GetSetting<T>(id);
 		}
 
-		/// <summary>Queues the actions as the command handler plays them and waits until they are done.</summary>
-		private static void Run(params GameAction[] actions)
-		{
-			EventManager.Instance.Post(new QueueActionEvent(new List<GameAction>(actions)));
-			EngineHost.Step(2);
-			Scenes.StepUntil(Scenes.CommandHandlerIdle);
-			EngineHost.Step();
-		}
-
 		/// <summary>Puts back the settings of the booted game: the defaults with the stored music volume of the fixture.</summary>
 		private static void RestoreSettings()
 		{
@@ -262,7 +253,7 @@ namespace Tests
 				Assert.Equal(KeyCode.None, stored.KeyMappings[1].Key);
 
 				// In play the new key goes back, the old one no longer does.
-				Run(new LoadScene { Name = "Room2" });
+				Scenes.Run(new LoadScene { Name = "Room2" });
 				Assert.True(Scenes.In("Room2"));
 				EngineHost.PressKey(KeyCode.Backspace);
 				EngineHost.Step(10);
@@ -359,53 +350,53 @@ namespace Tests
 			Assert.False(Playing("retro_hall_music"));
 
 			// The next room's audio fades in while the old one fades out.
-			Run(new LoadScene { Name = "Room2" });
+			Scenes.Run(new LoadScene { Name = "Room2" });
 			ISoundClip corridor = Sounds.GetLoadedClip("corridor_music");
 			Scenes.StepUntil(() => corridor.Volume == 0.8f && hall.Volume == 0f && wind.Volume == 0f);
 			Assert.True(corridor.isPlaying);
 
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Pause));
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Pause));
 			Assert.True(corridor.isPaused);
 			Assert.False(corridor.isPlaying);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Resume));
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Resume));
 			Assert.True(corridor.isPlaying);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Mute));
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Mute));
 			Assert.True(corridor.Mute);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.UnMute));
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.UnMute));
 			Assert.False(corridor.Mute);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Stop));
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Stop));
 			Assert.False(corridor.isPlaying);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Play, true, 0.6f));
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.Play, true, 0.6f));
 			Assert.True(corridor.isPlaying);
 			Assert.Equal(0.6f, corridor.Volume);
 			// Without a Volume, FadeOut goes to 0 and FadeIn to 1.
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeOut, false, -1f, 0.5f) { DelayUntilComplete = true });
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeOut, false, -1f, 0.5f) { DelayUntilComplete = true });
 			Assert.Equal(0f, corridor.Volume);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeIn, true, -1f, 0.5f) { DelayUntilComplete = true });
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeIn, true, -1f, 0.5f) { DelayUntilComplete = true });
 			Assert.Equal(1f, corridor.Volume);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeIn, true, 0.7f, 0.5f) { DelayUntilComplete = true });
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.FadeIn, true, 0.7f, 0.5f) { DelayUntilComplete = true });
 			Assert.Equal(0.7f, corridor.Volume);
 			Assert.Equal(0.7f * 0.25f, corridor.Source.volume, 5);
 
 			// The *All forms act on every clip with the tag.
-			Run(new UpdateAudio { Option = UpdateAudio.TrackOption.PauseAll, Tag = "music" });
+			Scenes.Run(new UpdateAudio { Option = UpdateAudio.TrackOption.PauseAll, Tag = "music" });
 			Assert.True(corridor.isPaused);
-			Run(new UpdateAudio { Option = UpdateAudio.TrackOption.ResumeAll, Tag = "music" });
+			Scenes.Run(new UpdateAudio { Option = UpdateAudio.TrackOption.ResumeAll, Tag = "music" });
 			Assert.True(corridor.isPlaying);
-			Run(new UpdateAudio { Option = UpdateAudio.TrackOption.MuteAll, Tag = "music" });
+			Scenes.Run(new UpdateAudio { Option = UpdateAudio.TrackOption.MuteAll, Tag = "music" });
 			Assert.True(corridor.Mute);
-			Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.UnMute));
-			Run(new UpdateAudio { Option = UpdateAudio.TrackOption.FadeOutAll, Tag = "music", Duration = 0.5f, DelayUntilComplete = true });
+			Scenes.Run(new UpdateAudio("corridor_music", UpdateAudio.TrackOption.UnMute));
+			Scenes.Run(new UpdateAudio { Option = UpdateAudio.TrackOption.FadeOutAll, Tag = "music", Duration = 0.5f, DelayUntilComplete = true });
 			Assert.Equal(0f, corridor.Volume);
-			Run(new UpdateAudio { Option = UpdateAudio.TrackOption.StopAll, Tag = "music" });
+			Scenes.Run(new UpdateAudio { Option = UpdateAudio.TrackOption.StopAll, Tag = "music" });
 			Assert.False(corridor.isPlaying);
 
 			// FadeSceneAudio scales the scene audio; OverrideSceneAudio replaces its music.
-			Run(new FadeSceneAudio { Volume = 0.5f, FadeDuration = 0.5f });
+			Scenes.Run(new FadeSceneAudio { Volume = 0.5f, FadeDuration = 0.5f });
 			Scenes.StepUntil(() => corridor.Volume == 0.35f);
 			OverrideSceneAudio overrideAudio = new OverrideSceneAudio();
 			overrideAudio.Overrides.Add(new SceneAudio("hall_music", 0.9f));
-			Run(overrideAudio);
+			Scenes.Run(overrideAudio);
 			hall = Sounds.GetLoadedClip("hall_music");
 			Scenes.StepUntil(() => hall.Volume == 0.45f && corridor.Volume == 0f);
 			Assert.True(hall.isPlaying);

@@ -41,13 +41,13 @@ namespace Tests
 
 			Watch(() =>
 			{
-				Command(CommandType.Speak, "yorick");
+				Scenes.Command(CommandType.Speak, Scenes.Graphic("yorick"));
 				Assert.Equal("Doors lead somewhere.", m_shown.Last());
 
 				// Leaving the hall sets left_hall, which turns the conditional hint to its other branch.
-				Command(CommandType.Go, "door_1");
+				Scenes.Command(CommandType.Go, Scenes.Graphic("door_1"));
 				Scenes.StepUntil(() => Scenes.In("Room2") && Scenes.CommandHandlerIdle());
-				Command(CommandType.Speak, "yorick");
+				Scenes.Command(CommandType.Speak, Scenes.Graphic("yorick"));
 				Assert.Equal("The corridor is dark. Mind your light.", m_shown.Last());
 			});
 		}
@@ -72,7 +72,7 @@ namespace Tests
 			Scenes.StepUntil(() => FaderAlpha(map) == 1f);
 			Assert.True(map.PanelSelector.DoesItemExist("Castle"));
 
-			Command(CommandType.Go, "door_1");
+			Scenes.Command(CommandType.Go, Scenes.Graphic("door_1"));
 			Scenes.StepUntil(() => Scenes.In("Room2") && Scenes.CommandHandlerIdle());
 			Assert.True(corridor.gameObject.activeSelf && corridor.CurrentLocation && corridor.HighLite.activeSelf);
 			Assert.False(hall.CurrentLocation || hall.HighLite.activeSelf);
@@ -108,18 +108,18 @@ namespace Tests
 			{
 				// Examine checks the item off the automatic list; its actions (run ahead of the
 				// interaction's) add to a stat and award an achievement with a message.
-				Command(CommandType.Examine, "yorick");
+				Scenes.Command(CommandType.Examine, Scenes.Graphic("yorick"));
 				Assert.Equal(new[] { "Achievement unlocked: First Look.", "A grinning skull that knows more than it says." }, m_shown);
 				Assert.Equal(1, StatManager.Instance.GetStatValue("progress_things_examined"));
 				Assert.Equal("true", StatManager.Instance.GetAchievementStatus("progress_first_look"));
 
 				// The Speak interaction checks the entry off its list explicitly.
-				Command(CommandType.Speak, "yorick");
+				Scenes.Command(CommandType.Speak, Scenes.Graphic("yorick"));
 				Assert.Equal(1, StatManager.Instance.GetStatValue("progress_hints_heard"));
 
 				// An entry is checked once: examining again changes nothing.
 				m_shown.Clear();
-				Command(CommandType.Examine, "yorick");
+				Scenes.Command(CommandType.Examine, Scenes.Graphic("yorick"));
 				Assert.Equal(new[] { "A grinning skull that knows more than it says." }, m_shown);
 				Assert.Equal(1, StatManager.Instance.GetStatValue("progress_things_examined"));
 			});
@@ -152,29 +152,6 @@ namespace Tests
 		}
 
 		#region Helpers
-
-		/// <summary>Selects the verb as its button would, clicks the item and waits for the actions,
-		/// clicking the text window whenever a message waits for it.</summary>
-		private static void Command(CommandType command, string uniqueId)
-		{
-			TextWindowController window = Object.FindObjectOfType<TextWindowController>();
-			bool done = false;
-			EventManager.EventDelegate<ActionQueueCompletedEvent> onDone = e => done = true;
-			EventManager.Instance.Subscribe(onDone);
-			EventManager.Instance.Post(new CommandSelectedEvent(command, true));
-			EngineHost.Step();
-			WelrenixItem item = Object.FindObjectsOfType<WelrenixItem>().Single(i => i.UniqueID == uniqueId);
-			EngineHost.Click(item.GetComponentInChildren<ItemGraphic>().gameObject);
-			Scenes.StepUntil(() =>
-			{
-				if (window.NormalizedState.ContinueMarkerVisible)
-				{
-					EngineHost.Click(window.gameObject);
-				}
-				return done && Scenes.CommandHandlerIdle();
-			});
-			EventManager.Instance.Unsubscribe(onDone);
-		}
 
 		/// <summary>Runs the body while recording the texts shown in the text window.</summary>
 		private void Watch(System.Action body)

@@ -149,7 +149,7 @@ namespace Tests
 			// Go, then the door: its Go interaction loads Room2 through the fade to black.
 			EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Go, true));
 			EngineHost.Step();
-			EngineHost.Click(GameObject.Find("closed"));
+			EngineHost.Click(Scenes.Graphic("door_1"));
 			Scenes.StepUntil(() => Object.FindObjectOfType<FadeToBlackTransition>() != null, 10);
 			// A second change while this one loads is ignored.
 			SceneManager.Instance.ChangeScene("Room1");
@@ -178,7 +178,7 @@ namespace Tests
 			{
 				EventManager.Instance.Post(new CommandSelectedEvent(CommandType.Go, true));
 				EngineHost.Step();
-				EngineHost.Click(GameObject.Find("closed"));
+				EngineHost.Click(Scenes.Graphic("door_1"));
 				Scenes.StepUntil(() => Object.FindObjectOfType<RetroWipeTransition>() != null, 10);
 				Assert.Null(Object.FindObjectOfType<FadeToBlackTransition>());
 				Scenes.StepUntil(() => Scenes.In("Room2") && Scenes.CommandHandlerIdle());

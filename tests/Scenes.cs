@@ -30,6 +30,9 @@ namespace Tests
 		/// <summary>The sign in Room1 whose interactions show dialogs, post GUI messages and hide the UI.</summary>
 		public const string DialogSign = "dlg_sign_1";
 
+		/// <summary>How many times the action queue has run empty since the boot.</summary>
+		private static int s_queuesDone;
+
 		/// <summary>The cutscene, action and scene events in the order they were dispatched since the boot.</summary>
 		public static readonly List<string> Events = new List<string>();
 
@@ -40,6 +43,7 @@ namespace Tests
 			EventManager.Instance.Subscribe<CutsceneCompletedEvent>(e => Events.Add("CutsceneCompleted"));
 			EventManager.Instance.Subscribe<ActionCompletedEvent>(e => Events.Add("ActionCompleted"));
 			EventManager.Instance.Subscribe<SceneChangeCompleteEvent>(e => Events.Add("SceneChangeComplete " + e.LoadedSceneName));
+			EventManager.Instance.Subscribe<ActionQueueCompletedEvent>(e => s_queuesDone++);
 			// Scene 0 stays the start's first scene; Program.Boot gives it its builder.
 			EngineHost.RegisterScene(Program.FirstScene, null);
 
@@ -95,6 +99,46 @@ namespace Tests
 		public static bool CommandHandlerIdle()
 		{
 			return !UnityEngine.Object.FindObjectOfType<CommandHandler>().ActionsInProgress;
+		}
+
+		/// <summary>The graphic of the item's current state: what the player clicks.</summary>
+		public static GameObject Graphic(string uniqueId)
+		{
+			WelrenixItem item = System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<WelrenixItem>(), i => i.UniqueID == uniqueId);
+			return System.Linq.Enumerable.First(item.GetComponentsInChildren<ItemGraphic>(), g => g.StateID == item.CurrentState.ID).gameObject;
+		}
+
+		/// <summary>Selects the verb as its button would, clicks the target and waits until the actions it
+		/// queued have run, clicking the text window whenever a message waits for it.</summary>
+		public static void Command(CommandType command, GameObject target)
+		{
+			TextWindowController window = UnityEngine.Object.FindObjectOfType<TextWindowController>();
+			int done = s_queuesDone;
+			EventManager.Instance.Post(new CommandSelectedEvent(command, true));
+			EngineHost.Step();
+			EngineHost.Click(target);
+			StepUntil(() =>
+			{
+				if (window.NormalizedState.ContinueMarkerVisible)
+				{
+					EngineHost.Click(window.gameObject);
+				}
+				return s_queuesDone > done && CommandHandlerIdle();
+			});
+		}
+
+		/// <summary>Queues the actions as a script does and waits until they have run.</summary>
+		public static void Run(params WELRENIX.GameData.Serializables.Action[] actions)
+		{
+			Run(null, actions);
+		}
+
+		/// <summary>Queues the actions for the primary item or scene and waits until they have run.</summary>
+		public static void Run(string primaryId, params WELRENIX.GameData.Serializables.Action[] actions)
+		{
+			int done = s_queuesDone;
+			EventManager.Instance.Post(new QueueActionEvent(new List<WELRENIX.GameData.Serializables.Action>(actions), primaryId));
+			StepUntil(() => s_queuesDone > done && CommandHandlerIdle());
 		}
 
 		#endregion

@@ -18,13 +18,6 @@ namespace Tests
 	[Collection("Game")]
 	public class TurnTests
 	{
-		private static int s_queuesDone;
-
-		static TurnTests()
-		{
-			EventManager.Instance.Subscribe<ActionQueueCompletedEvent>(e => s_queuesDone++);
-		}
-
 		public TurnTests(BootedGame game)
 		{
 		}
@@ -39,13 +32,13 @@ namespace Tests
 			try
 			{
 				int turns = SaveSystem.Instance.NumTurns;
-				Command(CommandType.Speak, Graphic("door_1", "closed"));
+				Scenes.Command(CommandType.Speak, Graphic("door_1", "closed"));
 				Assert.Equal(turns + 1, SaveSystem.Instance.NumTurns);
 				Assert.Equal(1, changes.Single().Difference);
 				Assert.Equal(turns + 1, changes.Single().CurrentTurnCount);
 
 				// Examining costs nothing.
-				Command(CommandType.Examine, Graphic("door_1", "closed"));
+				Scenes.Command(CommandType.Examine, Graphic("door_1", "closed"));
 				Assert.Equal(turns + 1, SaveSystem.Instance.NumTurns);
 				Assert.Single(changes);
 			}
@@ -63,7 +56,7 @@ namespace Tests
 			Assert.Equal(2, LightingManager.Instance.RoomLightingLevel);
 			Dims(mask, 2);
 
-			Command(CommandType.Hit, Graphic("torch_1", "unlit"));
+			Scenes.Command(CommandType.Hit, Graphic("torch_1", "unlit"));
 			ItemInstance torch = SaveSystem.Instance.GetSavedItemData("torch_1");
 			Assert.Equal("lit", torch.StateID);
 			TurnCounter counter = TurnManager.Instance.GetTurnCounter("torch_1_burn");
@@ -74,7 +67,7 @@ namespace Tests
 
 			for (int useCount = 5; useCount > 0; useCount--)
 			{
-				Command(CommandType.Speak, Graphic("torch_1", "lit"));
+				Scenes.Command(CommandType.Speak, Graphic("torch_1", "lit"));
 				Assert.Equal(useCount, torch.UseCount);
 				Assert.Equal(useCount, counter.Count);
 				Assert.Equal(2 + useCount, LightingManager.Instance.RoomLightingLevel);
@@ -82,7 +75,7 @@ namespace Tests
 			}
 
 			// The last turn burns it out: no light, and the hall is light enough to live.
-			Command(CommandType.Speak, Graphic("torch_1", "lit"));
+			Scenes.Command(CommandType.Speak, Graphic("torch_1", "lit"));
 			Assert.Equal("burnt", torch.StateID);
 			Assert.Empty(TurnManager.Instance.CounterIDs());
 			Assert.Equal(2, LightingManager.Instance.RoomLightingLevel);
@@ -94,23 +87,23 @@ namespace Tests
 		public void ARepeatingCounterTicksRingsAndIsDestroyed()
 		{
 			Scenes.NewGame();
-			Queue(new CreateTurnCounter { ID = "#instance_tick", CallerID = "Room1", Count = 2, Repeat = true,
-				UpdateFunction = "turns_tick", ExpireFunction = "turns_ring" }, "Room1");
+			Scenes.Run("Room1", new CreateTurnCounter { ID = "#instance_tick", CallerID = "Room1", Count = 2, Repeat = true,
+				UpdateFunction = "turns_tick", ExpireFunction = "turns_ring" });
 			Assert.Contains(TurnManager.Instance.GetTurnCounter("Room1_tick"), SaveSystem.Instance.Data.TurnCounters);
 
 			int[][] expected = { new[] { 1, 0 }, new[] { 1, 1 }, new[] { 2, 1 }, new[] { 2, 2 } };
 			foreach (int[] tickAndRing in expected)
 			{
-				Command(CommandType.Speak, Graphic("door_1", "closed"));
+				Scenes.Command(CommandType.Speak, Graphic("door_1", "closed"));
 				Assert.Equal(tickAndRing[0].ToString(), SaveSystem.Instance.GetGlobalState("turns_ticks").Value);
 				Assert.Equal(tickAndRing[1].ToString(), SaveSystem.Instance.GetGlobalState("turns_rings").Value);
 			}
 			Assert.Equal(2, TurnManager.Instance.GetTurnCounter("Room1_tick").Count);
 
-			Queue(new DestroyTurnCounter { ID = "#instance_tick" }, "Room1");
+			Scenes.Run("Room1", new DestroyTurnCounter { ID = "#instance_tick" });
 			Assert.Empty(TurnManager.Instance.CounterIDs());
 			Assert.Empty(SaveSystem.Instance.Data.TurnCounters);
-			Command(CommandType.Speak, Graphic("door_1", "closed"));
+			Scenes.Command(CommandType.Speak, Graphic("door_1", "closed"));
 			Assert.Equal("2", SaveSystem.Instance.GetGlobalState("turns_ticks").Value);
 		}
 
@@ -118,18 +111,18 @@ namespace Tests
 		public void TheLightLevelSumsRoomItemsTorchAndTemporaryLights()
 		{
 			Scenes.NewGame();
-			Queue(new LoadScene("Room3"));
+			Scenes.Run(new LoadScene("Room3"));
 			Scenes.StepUntil(() => Scenes.In("Room3") && Scenes.CommandHandlerIdle());
 			// The crypt gives nothing, its candle 4.
 			Assert.Equal(4, LightingManager.Instance.RoomLightingLevel);
 
-			Queue(new AddLight { Value = 3, Duration = 0 });
+			Scenes.Run(new AddLight { Value = 3, Duration = 0 });
 			Assert.Equal(7, LightingManager.Instance.RoomLightingLevel);
 
-			Command(CommandType.Hit, Graphic("torch_1", "unlit"));
+			Scenes.Command(CommandType.Hit, Graphic("torch_1", "unlit"));
 			Assert.Equal(13, LightingManager.Instance.RoomLightingLevel);
 
-			Queue(new HideItem("candle_1") { FadeDuration = 0 });
+			Scenes.Run(new HideItem("candle_1") { FadeDuration = 0 });
 			Assert.Equal(9, LightingManager.Instance.RoomLightingLevel);
 			Dims(UnityEngine.Object.FindObjectOfType<DarknessMask>(), 9);
 
@@ -152,18 +145,18 @@ namespace Tests
 			EventManager.Instance.Subscribe(started);
 			try
 			{
-				Command(CommandType.Hit, Graphic("torch_1", "unlit"));
-				Command(CommandType.Go, Graphic("door_1", "closed"));
+				Scenes.Command(CommandType.Hit, Graphic("torch_1", "unlit"));
+				Scenes.Command(CommandType.Go, Graphic("door_1", "closed"));
 				Assert.True(Scenes.In("Room2"));
 				Assert.Equal(1 + 5, LightingManager.Instance.RoomLightingLevel);
 				for (int turn = 0; turn < 4; turn++)
 				{
-					Command(CommandType.Speak, Graphic("torch_1", "lit"));
+					Scenes.Command(CommandType.Speak, Graphic("torch_1", "lit"));
 				}
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GameOverDialog>());
 
 				// The last turn: the torch is out, the corridor too dark, the player dies.
-				Command(CommandType.Speak, Graphic("torch_1", "lit"));
+				Scenes.Command(CommandType.Speak, Graphic("torch_1", "lit"));
 				Assert.True(deathTransition);
 				Assert.Equal("CinematicGenericDeath1", Application.loadedLevelName);
 				Assert.Equal(new[] { "thyself_dead" }, messages);
@@ -198,24 +191,6 @@ namespace Tests
 		private static GameObject Graphic(string uniqueId, string state)
 		{
 			return UnityEngine.Object.FindObjectsOfType<ItemGraphic>().Single(g => g.Parent.UniqueID == uniqueId && g.StateID == state).gameObject;
-		}
-
-		/// <summary>Selects the verb, clicks the item and waits until the actions it queued have run.</summary>
-		private static void Command(CommandType command, GameObject target)
-		{
-			int done = s_queuesDone;
-			EventManager.Instance.Post(new CommandSelectedEvent(command, true));
-			EngineHost.Step();
-			EngineHost.Click(target);
-			Scenes.StepUntil(() => s_queuesDone > done && Scenes.CommandHandlerIdle());
-		}
-
-		/// <summary>Queues one action as a script does and waits until it has run.</summary>
-		private static void Queue(Action action, string primaryId = null)
-		{
-			int done = s_queuesDone;
-			EventManager.Instance.Post(new QueueActionEvent(action, primaryId));
-			Scenes.StepUntil(() => s_queuesDone > done && Scenes.CommandHandlerIdle());
 		}
 
 		/// <summary>Waits until the darkness mask has faded to the share of full light the level gives.</summary>
