@@ -65,13 +65,16 @@ namespace Tests
 			Assert.Equal(2 + 6, LightingManager.Instance.RoomLightingLevel);
 			Dims(mask, 8);
 
+			// No state changes while it burns: the interface torch reads the use count when each turn
+			// is announced, which is before the counters burn that turn off.
 			for (int useCount = 5; useCount > 0; useCount--)
 			{
 				Scenes.Command(CommandType.Speak, Graphic("torch_1", "lit"));
+				Assert.Equal("lit", torch.StateID);
 				Assert.Equal(useCount, torch.UseCount);
 				Assert.Equal(useCount, counter.Count);
-				Assert.Equal(2 + useCount, LightingManager.Instance.RoomLightingLevel);
-				Dims(mask, 2 + useCount);
+				Assert.Equal(2 + useCount + 1, LightingManager.Instance.RoomLightingLevel);
+				Dims(mask, 2 + useCount + 1);
 			}
 
 			// The last turn burns it out: no light, and the hall is light enough to live.
@@ -148,7 +151,7 @@ namespace Tests
 				Scenes.Command(CommandType.Hit, Graphic("torch_1", "unlit"));
 				Scenes.Command(CommandType.Go, Graphic("door_1", "closed"));
 				Assert.True(Scenes.In("Room2"));
-				Assert.Equal(1 + 5, LightingManager.Instance.RoomLightingLevel);
+				Assert.Equal(1 + 6, LightingManager.Instance.RoomLightingLevel);
 				for (int turn = 0; turn < 4; turn++)
 				{
 					Scenes.Command(CommandType.Speak, Graphic("torch_1", "lit"));

@@ -1,6 +1,7 @@
 using WELRENIX.Utility;
 using WELRENIX.GameData.Serializables;
 using WELRENIX.Save;
+using WELRENIX.EventSystem;
 using UnityEngine;
 
 /// <summary>
@@ -16,11 +17,13 @@ public class UITorchUpdateLighting : ItemStateChangedListener
     protected override void DoStart()
     {
         base.DoStart();
+        EventManager.Instance.Subscribe<TurnCountChanged>(onTurnCountUpdated);
     }
 
     protected override void DoDestroy()
     {
         base.DoDestroy();
+        EventManager.Instance.Unsubscribe<TurnCountChanged>(onTurnCountUpdated);
     }
 
     private void onTurnCountUpdated(TurnCountChanged theEvent)
