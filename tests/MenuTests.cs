@@ -201,6 +201,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheHideKeyHidesTheInterfaceAndAMessageShowsTheTextBoxForItsTime()
+		{
+			Scenes.NewGame();
+			SGMainUI ui = Object.FindObjectOfType<SGMainUI>();
+			UIPanel[] box = ui.textBox.GetComponentsInChildren<UIPanel>();
+			UIPanel[] rest = ui.GetComponentsInChildren<UIPanel>().Except(box).ToArray();
+			EngineHost.PressKey(KeyCode.H);
+			EngineHost.Step();
+			Assert.All(box.Concat(rest), panel => Assert.False(panel.enabled));
+
+			// The box shows while the message is written and for five seconds after it.
+			Scenes.Command(CommandType.Examine, Scenes.Graphic("door_1"));
+			Assert.NotEqual(string.Empty, ui.textBox.GetComponent<TextWindowController>().NormalizedState.NormalWriter.NormalTextLabel.text);
+			EngineHost.Step(4 * 60);
+			Assert.All(box, panel => Assert.True(panel.enabled));
+			Assert.All(rest, panel => Assert.False(panel.enabled));
+			Scenes.StepUntil(() => !box[0].enabled, 120);
+			Assert.All(rest, panel => Assert.False(panel.enabled));
+
+			EngineHost.PressKey(KeyCode.H);
+			EngineHost.Step();
+			Assert.All(box.Concat(rest), panel => Assert.True(panel.enabled));
+		}
+
+		[Fact]
 		public void TextBlockWindowPagesThroughItsPageFile()
 		{
 			Scenes.ToMainMenu();

@@ -112,14 +112,15 @@ namespace Tests
 		/// queued have run, clicking the text window whenever a message waits for it.</summary>
 		public static void Command(CommandType command, GameObject target)
 		{
-			TextWindowController window = UnityEngine.Object.FindObjectOfType<TextWindowController>();
 			int done = s_queuesDone;
 			EventManager.Instance.Post(new CommandSelectedEvent(command, true));
 			EngineHost.Step();
 			EngineHost.Click(target);
 			StepUntil(() =>
 			{
-				if (window.NormalizedState.ContinueMarkerVisible)
+				// Found each frame: a hidden interface shows the window only while a message is written.
+				TextWindowController window = UnityEngine.Object.FindObjectOfType<TextWindowController>();
+				if (window != null && window.NormalizedState.ContinueMarkerVisible)
 				{
 					EngineHost.Click(window.gameObject);
 				}
@@ -166,11 +167,11 @@ namespace Tests
 			Dialogs(root, false);
 		}
 
-		/// <summary>The additive interface scene under "UI Root (2D)".</summary>
+		/// <summary>The additive interface scene under "UI Root (2D)", the game's SGMainUI on the root.</summary>
 		public static void GameInterface()
 		{
 			GameObject root = new GameObject("UI Root (2D)");
-			root.AddComponent<MainUIController>();
+			SGMainUI mainUi = root.AddComponent<SGMainUI>();
 			Dialogs(root, true);
 			GameObject back = Child(root, "BackButton");
 			back.AddComponent<BoxCollider>();
@@ -183,6 +184,17 @@ namespace Tests
 			MapWindows(root);
 			TextWindow(root);
 			CommandWindow(root);
+			foreach (Transform child in root.transform)
+			{
+				// Each window of the interface draws through a panel of its own; the dialogs bring theirs.
+				if (child.name != "Dialogs" && child.GetComponent<UIPanel>() == null)
+				{
+					child.gameObject.AddComponent<UIPanel>();
+				}
+				mainUi.textBox = child.name == "TextWindow" ? child.gameObject : mainUi.textBox;
+				mainUi.thyself = child.name == "Thyself" ? child.gameObject : mainUi.thyself;
+				mainUi.yorick = child.name == "YorickWindow" ? child.gameObject : mainUi.yorick;
+			}
 		}
 
 		/// <summary>A room: its WelrenixScene, the SceneCamera, the ground and the given items.</summary>

@@ -8,10 +8,10 @@ public class MainUiCheck : MonoBehaviour {
 	/// </summary>
 	public void Awake()
 	{
-		// If the main UI controller is present then we should destroy
+		// If the SGMainUI is present then we should destroy
 		// the MainUiCheck since it was only added in GameShell for 
 		// testing in the Editor.
-		if( GameController.Instance.GetObject<WELRENIX.GUI.MainUIController>() != null )
+		if( GameController.Instance.GetObject<SGMainUI>() != null )
 		{
 			Destroy( gameObject );
 		}
