@@ -269,6 +269,42 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EachKeyMappingHasABoxSoTakingTheInventoryKeyClearsItAndTheSaveBindsTheRest()
+		{
+			Scenes.NewGame();
+			try
+			{
+				GuiManager.Instance.Post(GuiMessages.ShowOptionsDialog);
+				EngineHost.Step(2);
+				SettingsWindow settings = Object.FindObjectOfType<SettingsWindow>();
+				Assert.Equal(Setting<KeyMappingSettings>("Options.KeyMappings").KeyMappings.Select(m => m.Action), settings.KeyMappings.Select(b => b.Command));
+				WelrenixKeyChangeBox inventory = settings.KeyMappings.Find(b => b.Command == "inventory");
+				WelrenixKeyChangeBox hide = settings.KeyMappings.Find(b => b.Command == "hide");
+				Assert.Equal(KeyCode.I, inventory.Key);
+
+				EngineHost.Click(hide.KeyBox.gameObject);
+				EngineHost.Step();
+				EngineHost.PressKey(KeyCode.I);
+				EngineHost.Step(2);
+				Assert.Equal(KeyCode.I, hide.Key);
+				Assert.Equal(KeyCode.None, inventory.Key);
+				EngineHost.Click(settings.SaveButton.gameObject);
+				EngineHost.Step(2);
+				GuiManager.Instance.Post(GuiMessages.CloseDialog);
+				EngineHost.Step(2);
+
+				// The mappings after the inventory's are bound too: F8 still toggles retro graphics.
+				EngineHost.PressKey(KeyCode.F8);
+				EngineHost.Step(3);
+				Assert.True(Setting<BooleanSetting>("Options.RetroGraphics").Value);
+			}
+			finally
+			{
+				RestoreSettings();
+			}
+		}
+
+		[Fact]
 		public void RetroModeSwapsMusicTransitionsAndCameraEffectsAndItsHotkeyTogglesIt()
 		{
 			Scenes.NewGame();

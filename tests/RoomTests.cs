@@ -163,9 +163,12 @@ namespace Tests
 			// Room2's Back actions enable the back button; its click returns to Room1.
 			NguiBackButton back = Object.FindObjectOfType<NguiBackButton>();
 			Assert.Equal(1f, back.BackgroundImage.alpha);
+			int log = EngineHost.Log.Count;
 			EngineHost.Click(back.gameObject);
 			Scenes.StepUntil(() => Scenes.In("Room1") && Scenes.CommandHandlerIdle());
 			Assert.Equal("2", SaveSystem.Instance.GetGlobalState("room1_visits").Value);
+			// The Back actions run on the back button's own item, which the data holds.
+			Assert.DoesNotContain(EngineHost.Log.Skip(log), l => l.StartsWith("Error"));
 		}
 
 		[Fact]

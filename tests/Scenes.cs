@@ -3,6 +3,7 @@
 // engine stand-in before the fixture boots. Later issues add their scenes and prefabs here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using WELRENIX.EventSystem;
 using WELRENIX.GUI;
@@ -785,8 +786,12 @@ namespace Tests
 		/// <summary>The cutscene with its own and its retro audio, played by the retro mode test.</summary>
 		public const string RetroCutscene = "CinematicRetroTest";
 
-		/// <summary>The actions of the key configuration boxes of the settings window (each box is titled with its action).</summary>
-		public static readonly string[] KeyBoxes = { "save", "more", "back", "map", "hide", "retro" };
+		/// <summary>The actions of the key configuration boxes of the settings window, one a KeyMapping of
+		/// Settings.xml (each box is titled with its action).</summary>
+		public static readonly string[] KeyBoxes = new[] { "save", "more", "back", "map", "hide" }
+			.Concat(Enumerable.Range(0, 10).Select(i => "quick" + i + "a"))
+			.Concat(Enumerable.Range(0, 10).Select(i => "quick" + i + "b"))
+			.Concat(new[] { "inventory", "retro" }).ToArray();
 
 		private static void RegisterOptionsScenes()
 		{
