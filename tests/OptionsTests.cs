@@ -201,10 +201,12 @@ namespace Tests
 				GuiManager.Instance.Post(GuiMessages.ShowOptionsDialog);
 				EngineHost.Step(2);
 				SettingsWindow settings = Object.FindObjectOfType<SettingsWindow>();
+				// A box for each key mapping of the settings.
+				Assert.Equal(Setting<KeyMappingSettings>("Options.KeyMappings").KeyMappings.Select(m => m.Action), settings.KeyMappings.Select(b => b.Command));
 				WelrenixKeyChangeBox back = settings.KeyMappings.Find(b => b.Command == "back");
-				WelrenixKeyChangeBox map = settings.KeyMappings.Find(b => b.Command == "map");
+				WelrenixKeyChangeBox inventory = settings.KeyMappings.Find(b => b.Command == "inventory");
 				Assert.Equal(KeyCode.Backspace, back.Key);
-				Assert.Equal(KeyCode.M, map.Key);
+				Assert.Equal(KeyCode.I, inventory.Key);
 
 				// Esc is not bound: it closes the dialog.
 				EngineHost.Click(back.KeyBox.gameObject);
@@ -230,26 +232,26 @@ namespace Tests
 				Assert.Equal(KeyCode.Backspace, back.Key);
 
 				// A key bound to another action is taken from it.
-				EngineHost.PressKey(KeyCode.M);
+				EngineHost.PressKey(KeyCode.I);
 				EngineHost.Step(2);
 				Assert.Null(Object.FindObjectOfType<PressKeyDialog>());
-				Assert.Equal(KeyCode.M, back.Key);
-				Assert.Equal("M", back.KeyBox.Text);
-				Assert.Equal(KeyCode.None, map.Key);
+				Assert.Equal(KeyCode.I, back.Key);
+				Assert.Equal("I", back.KeyBox.Text);
+				Assert.Equal(KeyCode.None, inventory.Key);
 				EngineHost.Click(settings.SaveButton.gameObject);
 				EngineHost.Step(2);
 				GuiManager.Instance.Post(GuiMessages.CloseDialog);
-				// M was still the map's key when it was pressed, so the map opened too (it holds the other hotkeys).
-				GuiManager.Instance.Post(GuiMessages.HideMap);
+				// I was still the inventory's key when it was pressed, so the inventory opened too.
+				GuiManager.Instance.Post(GuiMessages.HideInventory);
 				EngineHost.Step(2);
 
 				// The binding is in the preferences file that the next start reads.
 				EngineHost.PlayerPrefsPath = EngineHost.PlayerPrefsPath;
 				KeyMappingSettings stored = new KeyMappingSettings { ID = "Options.KeyMappings" };
 				stored.KeyMappings.Add(new KeyMapping { Action = "back", DefaultKey = KeyCode.Backspace });
-				stored.KeyMappings.Add(new KeyMapping { Action = "map", DefaultKey = KeyCode.M });
+				stored.KeyMappings.Add(new KeyMapping { Action = "inventory", DefaultKey = KeyCode.I });
 				stored.Load();
-				Assert.Equal(KeyCode.M, stored.KeyMappings[0].Key);
+				Assert.Equal(KeyCode.I, stored.KeyMappings[0].Key);
 				Assert.Equal(KeyCode.None, stored.KeyMappings[1].Key);
 
 				// In play the new key goes back, the old one no longer does.
@@ -258,42 +260,10 @@ namespace Tests
 				EngineHost.PressKey(KeyCode.Backspace);
 				EngineHost.Step(10);
 				Assert.True(Scenes.In("Room2"));
-				EngineHost.PressKey(KeyCode.M);
-				EngineHost.Step(2);
-				Scenes.StepUntil(() => Scenes.In("Room1") && Scenes.CommandHandlerIdle());
-			}
-			finally
-			{
-				RestoreSettings();
-			}
-		}
-
-		[Fact]
-		public void EachKeyMappingHasABoxSoTakingTheInventoryKeyClearsItAndTheSaveBindsTheRest()
-		{
-			Scenes.NewGame();
-			try
-			{
-				GuiManager.Instance.Post(GuiMessages.ShowOptionsDialog);
-				EngineHost.Step(2);
-				SettingsWindow settings = Object.FindObjectOfType<SettingsWindow>();
-				Assert.Equal(Setting<KeyMappingSettings>("Options.KeyMappings").KeyMappings.Select(m => m.Action), settings.KeyMappings.Select(b => b.Command));
-				WelrenixKeyChangeBox inventory = settings.KeyMappings.Find(b => b.Command == "inventory");
-				WelrenixKeyChangeBox hide = settings.KeyMappings.Find(b => b.Command == "hide");
-				Assert.Equal(KeyCode.I, inventory.Key);
-
-				EngineHost.Click(hide.KeyBox.gameObject);
-				EngineHost.Step();
 				EngineHost.PressKey(KeyCode.I);
 				EngineHost.Step(2);
-				Assert.Equal(KeyCode.I, hide.Key);
-				Assert.Equal(KeyCode.None, inventory.Key);
-				EngineHost.Click(settings.SaveButton.gameObject);
-				EngineHost.Step(2);
-				GuiManager.Instance.Post(GuiMessages.CloseDialog);
-				EngineHost.Step(2);
-
-				// The mappings after the inventory's are bound too: F8 still toggles retro graphics.
+				Scenes.StepUntil(() => Scenes.In("Room1") && Scenes.CommandHandlerIdle());
+				// The mappings after the inventory's are bound as well: F8 toggles retro graphics.
 				EngineHost.PressKey(KeyCode.F8);
 				EngineHost.Step(3);
 				Assert.True(Setting<BooleanSetting>("Options.RetroGraphics").Value);
