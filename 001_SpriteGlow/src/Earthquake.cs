@@ -93,6 +93,15 @@ public class Earthquake : WelrenixBase
     {
         m_duration = duration;
         StopAllCoroutines();
+        // A quake still running gives up its blur, and an earlier Stop dropped the animation.
+        if (m_blur != null)
+        {
+            m_blur.Deactivate();
+        }
+        if (m_animation == null)
+        {
+            m_animation = AnimationManager.Instance.GetAnimation("Camera");
+        }
         StartCoroutine(EarthquakeRoutine());
     }
 
@@ -108,6 +117,11 @@ public class Earthquake : WelrenixBase
         {
             m_zoomIn.Deactivate();
             m_zoomIn = null;
+        }
+        if (m_blur != null)
+        {
+            m_blur.Deactivate();
+            m_blur = null;
         }
         if (m_animation != null)
         {

@@ -17,6 +17,11 @@ public class GlowSelectionEffect : SelectedEffect
     /// <param name="graphics">The associated graphics to highlight</param>
     public override void Initialize(IEnumerable<ItemGraphic> graphics)
     {
+        if (m_highlights == null)
+        {
+            // Disable dropped the list.
+            m_highlights = new List<GraphicHighlight>();
+        }
         // Only graphics that GlowController has given a highlight can be shown.
         foreach (ItemGraphic graphic in graphics)
         {

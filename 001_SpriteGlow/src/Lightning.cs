@@ -93,5 +93,9 @@ public class Lightning : WelrenixBase
     public void Stop()
     {
         StopAllCoroutines();
+        // A strike cut off while ramping up leaves no brightness behind; Play activates it again.
+        m_bcg.Brightness = 0f;
+        m_bcg.Update();
+        m_bcg.Deactivate();
     }
 }

@@ -13,7 +13,7 @@ public class SpriteGlow_Tk2dScene : MonoBehaviour
 	/// These flags connect the worker thread and the main thread. Texture creation must run on the
 	/// main thread in Update.
 	/// </summary>
-	private bool m_doneCreatingGlows = false;
+	private volatile bool m_doneCreatingGlows = false;
 	private bool m_doneCreatingTextures = false;
 	private List<CSpriteData> m_spritesInScene = new List<CSpriteData>();
 
@@ -128,6 +128,12 @@ public class SpriteGlow_Tk2dScene : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		// The glow textures and the cached atlas pixels go with the scene; the next one builds its own.
+		foreach(CAtlasData h in sm_textureToAtlasData.Values)
+		{
+			Destroy( h.GlowTexture );
+		}
+		sm_textureToAtlasData.Clear();
 	}
 
 	public CSpriteData TranslateSpriteToGlowAtlas( tk2dSprite p_sprite, CAtlasData p_atlas, int p_glowWidth )
@@ -149,9 +155,10 @@ public class SpriteGlow_Tk2dScene : MonoBehaviour
 		int xNow = sd.X = (int)(u1 * p_atlas.Width);
 		int yNow = sd.Y = (int)(v1 * p_atlas.Height);
 
-		// The span is inclusive. For example, running from x 10 to 20 gives a width of 11.
-		sd.Width = x2 - xNow + 1;
-		sd.Height = y2 - yNow + 1;
+		// The far corner is the edge after the last pixel. For example, running from x 10 to 20
+		// gives a width of 10.
+		sd.Width = x2 - xNow;
+		sd.Height = y2 - yNow;
 
 		if(p_glowWidth == 0) //we don't need width==0 since we aren't bloating the sprite... so just copy the input pixels to the output atlas
 		{
@@ -185,7 +192,7 @@ public class SpriteGlow_Tk2dScene : MonoBehaviour
 			int bloatHeightInterior = sd.Height - p_glowWidth * 2;
 
 			// width/height for us is (bloatWidthInterior - 1).
-			sd.SetBloatVector( (float)sd.Width / (bloatWidthInterior - 1), (float)sd.Height / (bloatHeightInterior - 1) );
+			sd.SetBloatVector( (float)sd.Width / Mathf.Max( bloatWidthInterior - 1, 1 ), (float)sd.Height / Mathf.Max( bloatHeightInterior - 1, 1 ) );
 
 			int xAbsoluteBase = sd.X + p_glowWidth;
 			int yAbsoluteBase = sd.Y + p_glowWidth;
@@ -198,11 +205,11 @@ public class SpriteGlow_Tk2dScene : MonoBehaviour
 
 			for(int y = 0; y < bloatHeightInterior; ++y)
 			{
-				float yAbs = v1 + (y / (float)(bloatHeightInterior - 1)) * height + pHeight / 2f;
+				float yAbs = v1 + (y / (float)Mathf.Max( bloatHeightInterior - 1, 1 )) * (height - pHeight) + pHeight / 2f;
 
 				for(int x = 0; x < bloatWidthInterior; ++x)
 				{
-					float xAbs = u1 + (x / (float)(bloatWidthInterior - 1)) * width + pWidth / 2f;
+					float xAbs = u1 + (x / (float)Mathf.Max( bloatWidthInterior - 1, 1 )) * (width - pWidth) + pWidth / 2f;
 
 					Color32 p;
 

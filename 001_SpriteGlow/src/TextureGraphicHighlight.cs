@@ -51,7 +51,8 @@ public class TextureGraphicHighlight : GraphicHighlight
     protected override void DoDestroy()
     {
         base.DoDestroy();
-        // Drops the reference so the destroyed component no longer holds the material.
+        // Destroys the material copy made in DoAwake and drops the reference.
+        Destroy(m_highlightMaterial);
         m_highlightMaterial = null;
     }
 
