@@ -135,6 +135,31 @@ namespace Tests
 			Assert.True(new ActionConditionLight { ValueEqualTo = 9 }.Evaluate(data));
 		}
 
+		/// <summary>The darkness effect's lights camera goes with the room whose camera holds the effect.</summary>
+		[Fact]
+		public void TheDarknessLightsCameraGoesWithItsRoom()
+		{
+			Scenes.NewGame();
+			Assert.Single(Camera.allCameras, c => c.name == "DarknessMask");
+			Scenes.ToMainMenu();
+			EngineHost.Step();
+			Assert.DoesNotContain(Camera.allCameras, c => c.name == "DarknessMask");
+		}
+
+		/// <summary>The full screen overlay darkens over the last startFadeValue (10) turns of its counter.</summary>
+		[Fact]
+		public void TheScreenOverlayDarkensAsTheTurnsRunOut()
+		{
+			Scenes.NewGame();
+			MonoBehaviour effects = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Single(b => b.GetType().Name == "FullScreenEffects");
+			effects.GetType().GetField("counter").SetValue(effects, 12f);
+			ScreenOverlay overlay = ((Camera)effects.GetType().GetField("GameCamera").GetValue(effects)).GetComponent<ScreenOverlay>();
+			SaveSystem.Instance.UpdateTurnCount(2);
+			Assert.Equal(0f, overlay.intensity);
+			SaveSystem.Instance.UpdateTurnCount(5);
+			Assert.Equal(0.5f, overlay.intensity);
+		}
+
 		[Fact]
 		public void TheTorchGoingOutInTheDarkKillsAndGameOverLeadsToTheMenu()
 		{

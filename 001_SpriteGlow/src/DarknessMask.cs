@@ -58,8 +58,8 @@ public class DarknessMask : MonoBehaviour
         // The camera is disabled-free but renders into a texture; OnRenderImage renders it again
         // each frame.
         m_lightsCamera.depth = 1;
-        // The lights camera survives scene loads, while the textures are destroyed with this
-        // object.
+        // The lights camera survives scene loads by itself; OnDestroy destroys it with the
+        // textures.
         DontDestroyOnLoad(m_lightsCamera.gameObject);
     }
 
@@ -153,6 +153,9 @@ public class DarknessMask : MonoBehaviour
 		Destroy(m_maskTexture);
 		m_lightsTexture = null;
 		m_maskTexture = null;
+		Destroy(m_lightsCamera.gameObject);
+		Destroy(m_darkness);
+		Destroy(m_compose);
 
         EventManager.Instance.Unsubscribe<LightingLevelChangedEvent>(OnLightingLevelChanged);
     }

@@ -40,6 +40,8 @@ internal class FullScreenEffects : NguiWindow
     private void onTurnCountUpdated(TurnCountChanged theEvent)
     {
         this.counter -= theEvent.Difference;
+        // No overlay until the counter falls to startFadeValue, then full when it reaches 0.
+        this.currentIntensityValue = Mathf.Clamp01((this.startFadeValue - this.counter) / this.startFadeValue);
         this.GameCamera.GetComponent<ScreenOverlay>().intensity = this.currentIntensityValue;
     }
 }
