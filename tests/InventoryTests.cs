@@ -144,6 +144,17 @@ namespace Tests
 			Assert.Equal("body_dead", thyself.FaceItem.spriteName);
 		}
 
+		/// <summary>J26: an equip message for a body part that Thyself has no slot for is ignored.</summary>
+		[Fact]
+		public void EquipOnABodyPartWithoutASlotChangesNoSlot()
+		{
+			Scenes.NewGame();
+			Thyself thyself = Object.FindObjectOfType<Thyself>();
+			GuiManager.Instance.Post(GuiMessages.EquipItemId, "tail", "inv_tail_worn");
+			GuiManager.Instance.Post(GuiMessages.EquipItemId, "head", "inv_helmet_worn");
+			Assert.Equal("inv_helmet_worn", thyself.HeadItem.spriteName);
+		}
+
 		/// <summary>J27: Ctrl+digit stores the selected item in that slot, the digit alone selects it with Use.</summary>
 		[Fact]
 		public void CtrlDigitStoresTheSelectedItemAndTheDigitSelectsItForUse()

@@ -61,8 +61,8 @@ public class Thyself : GuiWindow
     {
         UISprite item = null;
 
-        // The body part is matched without regard to case; names outside the seven slots leave
-        // item null.
+        // The body part is matched without regard to case; names outside the seven slots are
+        // ignored.
         switch(bodyPart.ToLower())
         {
             case "head":
@@ -86,6 +86,8 @@ public class Thyself : GuiWindow
             case "hand":
                 item = HandItem;
                 break;
+            default:
+                return;
         }
         item.spriteName = assetName;
         item.MakePixelPerfect();
