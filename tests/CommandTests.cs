@@ -378,6 +378,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheRetroWriterWithALabelOfOneLineWritesTheNextLineInItsColour()
+		{
+			Scenes.NewGame();
+			RetroTextWriter writer = Window.NormalizedState.RetroWriter;
+			int lines = writer.NormalTextLabel.maxLineCount;
+			writer.NormalTextLabel.maxLineCount = 1;
+			try
+			{
+				writer.TextData.CurrentMessage.AddRange(new[] { "[ff0000]A red ", "word.[-]" });
+				writer.WriteNextPage();
+				Scenes.StepUntil(() => !writer.WritingInProgress, 300);
+				Assert.Equal("[ff0000]A red ", writer.NormalTextLabel.text);
+				writer.WriteNextPage();
+				Scenes.StepUntil(() => !writer.WritingInProgress, 300);
+				Assert.Equal("[ff0000]word.[-]", writer.NormalTextLabel.text);
+			}
+			finally
+			{
+				writer.NormalTextLabel.maxLineCount = lines;
+				writer.TextData.CurrentMessage.Clear();
+			}
+		}
+
+		[Fact]
 		public void TheRetroWriterTypesLetterByLetter()
 		{
 			Scenes.NewGame();

@@ -138,9 +138,15 @@ public class RetroTextWriter : TextWriter
         }
         string colorTag = GetOpenColorTags(TextData.LinesInBox[0]);
         TextData.LinesInBox.RemoveAt(0);
-        // With a single line in the box, removing it leaves LinesInBox empty, and this index would
-        // throw.
-        TextData.LinesInBox[0] = TextData.LinesInBox[0].Insert(0, colorTag);
+        // With a single line in the box, the new first line is the next one still to be written.
+        if (TextData.LinesInBox.Count > 0)
+        {
+            TextData.LinesInBox[0] = TextData.LinesInBox[0].Insert(0, colorTag);
+        }
+        else
+        {
+            TextData.CurrentMessage[0] = TextData.CurrentMessage[0].Insert(0, colorTag);
+        }
         
         NormalTextLabel.text = string.Empty;
         foreach (string line in TextData.LinesInBox)
