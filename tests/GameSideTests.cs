@@ -83,5 +83,31 @@ namespace Tests
 			Assert.Equal(2f, camera.orthographicSize);
 			Object.Destroy(camera.gameObject);
 		}
+
+		[Fact]
+		public void RelativeTweeningWindowUnderAMovedParentOpensByItsOffsetAndClosesToItsStart()
+		{
+			GameObject root = new GameObject("TweenRoot");
+			Object.DontDestroyOnLoad(root);
+			root.transform.position = new Vector3(100f, 0f, 0f);
+			GameObject go = new GameObject("TweenWindow");
+			go.transform.parent = root.transform;
+			go.transform.localPosition = new Vector3(0f, 20f, 0f);
+			go.AddComponent<UIPanel>();
+			TweeningWindow window = go.AddComponent<TweeningWindow>();
+			window.TweenRelativeToPosition = true;
+			window.TweenToPosition = new Vector3(50f, 0f, 0f);
+			window.TweenDuration = 0.5f;
+			EngineHost.Step();
+
+			window.Show();
+			EngineHost.Step(60);
+			Assert.Equal(new Vector3(50f, 20f, 0f), go.transform.localPosition);
+			window.Hide();
+			EngineHost.Step(60);
+			Assert.Equal(new Vector3(0f, 20f, 0f), go.transform.localPosition);
+			Object.Destroy(root);
+			EngineHost.Step();
+		}
 	}
 }

@@ -20,7 +20,8 @@ public class TweeningWindow : GuiWindow
     {
         base.DoStart();
         // The position is taken at start, so closing returns to wherever the window stood then.
-        m_startingPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        // TweenPosition moves the local position, so the local one is kept.
+        m_startingPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
     }
 
     /// <summary>
@@ -75,9 +76,9 @@ public class TweeningWindow : GuiWindow
         Vector3 vector = new Vector3(0, 0, 0);
         if(TweenRelativeToPosition)
         {
-            // In relative mode the target is an offset from the current position instead of an
-            // absolute place.
-            vector.Set(transform.position.x, transform.position.y, transform.position.z);
+            // In relative mode the opening target is an offset from the current position instead
+            // of an absolute place; closing always returns to the start.
+            vector.Set(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
         }
         if(forward)
         {
@@ -85,7 +86,7 @@ public class TweeningWindow : GuiWindow
         }
         else
         {
-            vector += m_startingPosition;
+            vector = m_startingPosition;
         }
 
         var tween = TweenPosition.Begin(gameObject, TweenDuration, vector);
