@@ -306,6 +306,35 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void TheButtonHandlerTweensBackUnderItsParentAndStopsListeningOnceDestroyed()
+		{
+			GameObject root = new GameObject("HandlerRoot");
+			Object.DontDestroyOnLoad(root);
+			root.transform.position = new Vector3(100f, 0f, 0f);
+			GameObject panel = Scenes.Child(root, "Panel");
+			panel.transform.localPosition = Vector3.zero;
+			DirtyButtonHandler handler = panel.AddComponent<DirtyButtonHandler>();
+			handler.TriggerOnWhatType = "slide";
+			handler.TweenToX = 10f;
+			handler.duration = 0.5f;
+			EngineHost.Step();
+			EventManager.Instance.PostImmediately(new DirtyButtonEvent("slide"));
+			EngineHost.Step(60);
+			Assert.Equal(10f, panel.transform.localPosition.x, 3);
+			EventManager.Instance.PostImmediately(new DirtyButtonEvent("slide"));
+			EngineHost.Step(60);
+			Assert.Equal(0f, panel.transform.localPosition.x, 3);
+
+			Object.Destroy(handler);
+			EngineHost.Step();
+			EventManager.Instance.PostImmediately(new DirtyButtonEvent("slide"));
+			EngineHost.Step(60);
+			Assert.Equal(0f, panel.transform.localPosition.x, 3);
+			Object.Destroy(root);
+			EngineHost.Step();
+		}
+
 		/// <summary>Writes a development build's GameBuildInfo.xml beside the data folder, starts a second debug menu that reads it, starts a new game, opens the menu, runs the body and puts the release build back.</summary>
 		private void RunDevelopmentBuild(System.Action body)
 		{

@@ -5,8 +5,12 @@ public class DirtyButtonHandler : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // Recorded once at start, so every second matching event tweens back here.
-        startingPos = transform.position;
+        startingPos = transform.localPosition;
         EventManager.Instance.Subscribe<DirtyButtonEvent>(onButtonClick);
+    }
+
+    void OnDestroy () {
+        EventManager.Instance.Unsubscribe<DirtyButtonEvent>(onButtonClick);
     }
 
     private void onButtonClick(DirtyButtonEvent e) {
