@@ -238,6 +238,26 @@ namespace Tests
 			Scenes.StepUntil(() => loaded.TotalPlayTime.ToString() == "1.2.4", 90);
 		}
 
+		[Fact]
+		public void ASaveOfADifficultyWithoutItsDataFilesDoesNotLoad()
+		{
+			StartWithoutSaves("Easy");
+			PersistedData data = SaveSystem.Instance.Data;
+			GameSave save = new GameSave { ID = "Save Slot 8", Player = "Default", Location = "Entrance Hall", Difficulty = "Missing", TotalPlayTime = data.TotalPlayTime, Turns = 0 };
+			save.Info = new FileData { FileName = save.ToString(), Extension = ".welrenix", Directory = SaveManager.Instance.SavePath };
+			data.Difficulty = "Missing";
+			try
+			{
+				SaveSystem.Instance.Save(save);
+			}
+			finally
+			{
+				data.Difficulty = "Easy";
+			}
+			WELRENIX.ThirdPartyInterfaces.ISaveAdapter adapter = WELRENIX.Main.GameController.Instance.GetObject<WELRENIX.ThirdPartyInterfaces.ISaveAdapter>();
+			Assert.Null(adapter.LoadGame(SaveManager.Instance.GetSaveFile("Save Slot 8")));
+		}
+
 		#endregion
 
 		#region Helpers

@@ -21,27 +21,29 @@ namespace WELRENIX.AdapterImpl
         /// <returns>Saved data</returns>
         public PersistedData LoadGame(GameSave save)
         {
-            // Stays null if anything below throws, so callers must check for null.
+            // Stays null if anything below throws before Initialize is done, so callers must check
+            // for null.
             PersistedData data = null;
             Debugger.LogFormat(Debugger.Severity.INFO, "Loading {0} saved file.", save.Info.FullPath);
             try
             {
                 // The save file holds dynamic state, while the static item, global state and scene
                 // data are read from XML chosen by the saved difficulty.
-                data = UnitySerializer.DeserializeFromFilePath<PersistedData>(save.Info.FullPath);
+                PersistedData read = UnitySerializer.DeserializeFromFilePath<PersistedData>(save.Info.FullPath);
 
                 // Item Instance Data
-                ItemInstanceContainer itemInstances = GameDataLoader.LoadData<ItemInstanceContainer>("Data", data.Difficulty, "ItemInstances", ".xml");
+                ItemInstanceContainer itemInstances = GameDataLoader.LoadData<ItemInstanceContainer>("Data", read.Difficulty, "ItemInstances", ".xml");
 
                 // Global State Data
-                GlobalStateContainer globalStates = GameDataLoader.LoadData<GlobalStateContainer>("Data", data.Difficulty, "GlobalStates", ".xml");
+                GlobalStateContainer globalStates = GameDataLoader.LoadData<GlobalStateContainer>("Data", read.Difficulty, "GlobalStates", ".xml");
 
                 // Scene Data
-                SceneDataContainer sceneData = GameDataLoader.LoadData<SceneDataContainer>("Data", data.Difficulty, "SceneData", ".xml");
+                SceneDataContainer sceneData = GameDataLoader.LoadData<SceneDataContainer>("Data", read.Difficulty, "SceneData", ".xml");
 
                 // The containers must all load before Initialize runs, because a missing file
-                // throws and is caught below.
-                data.Initialize(itemInstances.ItemInstances, globalStates.GlobalStates, sceneData.SavedSceneData, true);
+                // throws and is caught below, leaving data null.
+                read.Initialize(itemInstances.ItemInstances, globalStates.GlobalStates, sceneData.SavedSceneData, true);
+                data = read;
 
                 // We want to alert any game objects that the game whose game state we just loaded:
                 EventManager.Instance.Post(new GameLoaded());
