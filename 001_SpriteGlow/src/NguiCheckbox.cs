@@ -65,8 +65,7 @@ public class NguiCheckbox : WelrenixCheckbox
 
 	protected override void DoAwake()
 	{
-		// Runs the base start step during awake, before this object's own start.
-		base.DoStart();
+		base.DoAwake();
 		
 		if( Label == null )
 			Label = GetComponent<UILabel>();
@@ -86,10 +85,9 @@ public class NguiCheckbox : WelrenixCheckbox
 	{
 		if( Initialized )
 		{
-			// An empty checked sound falls through to the unchecked sound branch.
 			if( state && !string.IsNullOrEmpty( OnCheckedSound ) )
 				SoundManager.Instance.Play( OnCheckedSound );
-			else if( !string.IsNullOrEmpty( OnUnCheckedSound ) )
+			else if( !state && !string.IsNullOrEmpty( OnUnCheckedSound ) )
 				SoundManager.Instance.Play( OnUnCheckedSound );
 		}
 		else
