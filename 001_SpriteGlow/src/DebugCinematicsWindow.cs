@@ -84,10 +84,10 @@ public class DebugCinematicsWindow : DebugMenuWindow
 
     private void DoPlayCutscene(string cinematicName)
     {
-        PlayCutScene playCutsceneAction = new PlayCutScene(cinematicName, m_selectedTransition, UILoadOption.Immediate, true, true);
+        PlayCutScene playCutsceneAction = new PlayCutScene(cinematicName, m_selectedTransition, UILoadOption.Default, true, true);
         // The scene ID is read when the button is pressed, so the reload returns to the scene that
         // was open then.
-        LoadScene currentSceneAction = new LoadScene(WELRENIX.Main.SceneManager.Instance.CurrentScene.ID, m_selectedTransition, UILoadOption.Immediately, true, true);
+        LoadScene currentSceneAction = new LoadScene(WELRENIX.Main.SceneManager.Instance.CurrentScene.ID, m_selectedTransition, UILoadOption.Default, true, true);
 
         List<WELRENIX.GameData.Serializables.Action> action = new List<WELRENIX.GameData.Serializables.Action>();
         // The order matters: the cutscene plays first, then the current scene is loaded again.
