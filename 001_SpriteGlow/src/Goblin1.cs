@@ -153,6 +153,7 @@ public class Goblin1 : WelrenixAnimation
 	/// </summary>
 	protected IEnumerator GotHit()
 	{
+		attackImage.renderer.enabled = false;
 		idleImage.renderer.enabled = false;
 		idleWeaponImage.renderer.enabled = false;
 		dazedImage.renderer.enabled = false;

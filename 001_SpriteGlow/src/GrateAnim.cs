@@ -20,6 +20,7 @@ public class GrateAnim : WelrenixAnimation
 	public GameObject chain_4;
 	public GameObject upGate;
 	public GameObject downGate;
+	private int m_pendingStops;
 
 	protected override void DoStart()
 	{
@@ -60,6 +61,7 @@ public class GrateAnim : WelrenixAnimation
 		rockFall.enableEmission = true;
 		// Rocks fall for 5 seconds, then StopFall halts the gears; the chains and gate are left to
 		// finish on their own.
+		m_pendingStops++;
 		Invoke("StopFall",5.0f);
 		
 		yield return null;
@@ -108,8 +110,9 @@ public class GrateAnim : WelrenixAnimation
 		gear_4.animation.Play("Grate_gear_4");
 		
 		rockFall.enableEmission = true;
-		// Calling Open or Close again within 5 seconds queues a second StopFall, which may cut the
-		// later run's rocks and gears short.
+		// Calling Open or Close again within 5 seconds queues a second StopFall; only the last one
+		// queued halts the fall, so the later run's rocks and gears run their full 5 seconds.
+		m_pendingStops++;
 		Invoke("StopFall",5.0f);
 		
 		yield return null;
@@ -117,6 +120,10 @@ public class GrateAnim : WelrenixAnimation
 	
 	void StopFall()
 	{
+		if (--m_pendingStops > 0)
+		{
+			return;
+		}
 		rockFall.enableEmission = false;
 		
 		gear_1.animation.Stop();

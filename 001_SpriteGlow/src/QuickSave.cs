@@ -55,6 +55,13 @@ public class QuickSave : WelrenixBase
 
     protected override void DoDestroy()
     {
+        EventManager.Instance.Unsubscribe<EventNewGameStarted>(OnNewGameStarted);
+        EventManager.Instance.Unsubscribe<SceneChangeStartedEvent>(OnSceneChangeStarted);
+        EventManager.Instance.Unsubscribe<SceneChangeCompleteEvent>(OnNewSceneLoaded);
+        EventManager.Instance.Unsubscribe<GameUnloading>(OnGameUnloading);
+        EventManager.Instance.Unsubscribe<DialogLaunched>(OnDialogLaunched);
+        EventManager.Instance.Unsubscribe<DialogClosed>(OnDialogClosed);
+        EventManager.Instance.Unsubscribe<GameLoaded>(OnGameLoaded);
         KeyConfig.Instance.RemoveHandler("save");
         m_commander = null;
     }

@@ -42,8 +42,9 @@ public class SGAchievementsWindow : AchievementsWindow {
             return;
         }
 
-        // Destroy is deferred until the end of the frame, so this Reposition may still count the
-        // slot being removed.
+        // Destroy is deferred until the end of the frame, so the slot leaves the grid first and
+        // this Reposition no longer counts it.
+        slot.transform.parent = null;
         Destroy(slot.gameObject);
         grid.Reposition();
     }

@@ -35,7 +35,11 @@ public class SupportedResolutions : UnityEngine.MonoBehaviour
             {
                 // The "WxH" text is what the popup shows and returns as its value.
                 string text = string.Format("{0}x{1}", resolution.width, resolution.height);
-                m_list.items.Add(text);
+                // A size listed at several refresh rates is offered once.
+                if (!m_list.items.Contains(text))
+                {
+                    m_list.items.Add(text);
+                }
             }
         }
 

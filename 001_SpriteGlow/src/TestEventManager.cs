@@ -17,6 +17,11 @@ public class TestEventManager : MonoBehaviour {
         // Checks how EventManager copes with an empty post.
         EventManager.Instance.Post(null);
     }
+
+    void OnDestroy () {
+        EventManager.Instance.Unsubscribe<TestEvent>(Handler);
+        EventManager.Instance.Unsubscribe<AnotherEvent>(Handler);
+    }
     
     // Update is called once per frame
     void Update () {
