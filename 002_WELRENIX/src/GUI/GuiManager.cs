@@ -122,7 +122,7 @@ namespace WELRENIX.GUI
             if (m_messages.TryGetValue(eventType, out messageHandlers))
             {
                 //Normal Callback
-                foreach(Delegate d in messageHandlers)
+                foreach(Delegate d in messageHandlers.ToArray())
                 {
                     // A handler registered with another arity fails the cast and is logged instead
                     // of invoked.
@@ -147,7 +147,7 @@ namespace WELRENIX.GUI
             if (m_messages.TryGetValue(eventType, out messageHandlers))
             {
                 //Normal Callback
-                foreach(Delegate d in messageHandlers)
+                foreach(Delegate d in messageHandlers.ToArray())
                 {
                     // T must match the registered type exactly; for example a handler taking
                     // string is skipped when posting an object.
@@ -172,7 +172,7 @@ namespace WELRENIX.GUI
             if (m_messages.TryGetValue(eventType, out messageHandlers))
             {
                 //Normal Callback
-                foreach (Delegate d in messageHandlers)
+                foreach (Delegate d in messageHandlers.ToArray())
                 {
                     Callback<T, U> castedDelegate = d as Callback<T, U>;
 
@@ -194,7 +194,7 @@ namespace WELRENIX.GUI
 
             if (m_messages.TryGetValue(eventType, out messageHandlers))
             {
-                foreach(Delegate d in messageHandlers)
+                foreach(Delegate d in messageHandlers.ToArray())
                 { 
                     //Normal Callback
                     Callback<T, U, V> castedDelegate = d as Callback<T, U, V>;
