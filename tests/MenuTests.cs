@@ -93,6 +93,29 @@ namespace Tests
 			Object.Destroy(counter.gameObject);
 		}
 
+		[Fact]
+		public void EscRunsTheDialogsOwnEscapeReactionThenClosesIt()
+		{
+			Scenes.NewGame();
+			EscCountingDialog.Count = 0;
+			EscCountingDialog dialog = new GameObject("EscCountingDialog").AddComponent<EscCountingDialog>();
+			EngineHost.Step();
+			EngineHost.PressKey(KeyCode.Escape);
+			Scenes.StepUntil(() => dialog == null, 200);
+			Assert.Equal(1, EscCountingDialog.Count);
+		}
+
+		/// <summary>A dialog with its own Escape reaction.</summary>
+		private class EscCountingDialog : DialogBase
+		{
+			public static int Count;
+
+			protected override void EscPressed()
+			{
+				Count++;
+			}
+		}
+
 		#endregion
 
 		#region J12 Shutdown
@@ -181,6 +204,28 @@ namespace Tests
 			Scenes.StepUntil(() => Scenes.CommandHandlerIdle(), 300);
 			GuiManager.Instance.RemoveHandler("dlg_sign_spoken", handler);
 			Assert.Equal("read_dlg_sign_1|dlg_sign_1 aloud", received);
+		}
+
+		[Fact]
+		public void AHandlerThatRemovesItselfLetsTheOthersOfItsMessageRun()
+		{
+			int once = 0, every = 0;
+			Callback onceHandler = null;
+			onceHandler = () => { once++; GuiManager.Instance.RemoveHandler("test_once", onceHandler); };
+			Callback everyHandler = () => every++;
+			GuiManager.Instance.AddHandler("test_once", onceHandler);
+			GuiManager.Instance.AddHandler("test_once", everyHandler);
+			try
+			{
+				GuiManager.Instance.Post("test_once");
+				GuiManager.Instance.Post("test_once");
+			}
+			finally
+			{
+				GuiManager.Instance.RemoveHandler("test_once", onceHandler);
+				GuiManager.Instance.RemoveHandler("test_once", everyHandler);
+			}
+			Assert.Equal((1, 2), (once, every));
 		}
 
 		[Fact]

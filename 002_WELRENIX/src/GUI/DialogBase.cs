@@ -96,7 +96,7 @@ namespace WELRENIX.GUI
             }
         }
 
-        protected void EscPressed()
+        protected virtual void EscPressed()
         {
 
         }
