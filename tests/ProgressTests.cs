@@ -98,6 +98,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFirstPanelPickedInTheSelectorIsShown()
+		{
+			Scenes.NewGame();
+			MapControllerWindow map = Object.FindObjectOfType<MapControllerWindow>();
+			GameObject tower = Scenes.Child(map.gameObject, "Tower");
+			Scenes.Child(tower, "Locations");
+			MapWindow towerPanel = tower.AddComponent<MapWindow>();
+			towerPanel.PanelID = "Tower";
+			towerPanel.Hide();
+			map.MapPanels.Add(towerPanel);
+			map.PanelSelector.AddItem("Tower");
+			EngineHost.PressKey(KeyCode.M);
+			Scenes.StepUntil(() => FaderAlpha(map) == 1f);
+
+			// The player's first pick in the popup list switches the panels.
+			map.PanelSelector.Selection = "Tower";
+			Assert.True(tower.activeSelf);
+			Assert.False(map.MapPanels[0].gameObject.activeSelf);
+			GuiManager.Instance.Post(GuiMessages.HideMap);
+		}
+
+		[Fact]
 		public void ChecklistsCountStatsAndAwardAchievementsOnce()
 		{
 			Scenes.NewGame();

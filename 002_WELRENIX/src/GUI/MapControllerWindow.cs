@@ -30,9 +30,9 @@ namespace WELRENIX.GUI
             m_currentMapPanel = MapPanels[0];
             OnResetMapPanels();
 
-            // Swallows the next OnChangePanel callback, so a selection made while the selector is
-            // set up does not play the sound or swap panels.
-            m_ignoreChange = true;
+            // The selector was filled with its callback detached, so no setup selection is left to
+            // swallow and the player's first choice is acted on.
+            m_ignoreChange = false;
             PanelSelector.OnSelectionChanged = this.OnChangePanel;
         }
         #region Message Handling
@@ -168,9 +168,6 @@ namespace WELRENIX.GUI
                 {
                     if (PanelSelector.Selection != m.PanelID)
                     {
-                        // Either AddItem or the Selection change may fire OnChangePanel; the flag
-                        // keeps that from acting as a user choice.
-                        m_ignoreChange = true;
                         if(!PanelSelector.DoesItemExist(m.PanelID))
                         {
                             PanelSelector.AddItem(m.PanelID);
@@ -179,7 +176,12 @@ namespace WELRENIX.GUI
                             Main.MapManager.Instance.AddMapPanel(m.PanelID);
                         }
                         else
+                        {
+                            // The Selection change fires OnChangePanel; the flag keeps that from
+                            // acting as a user choice.
+                            m_ignoreChange = true;
                             PanelSelector.Selection = m.PanelID;
+                        }
                     }
                     m_currentMapPanel = m;
                     break;
