@@ -275,6 +275,45 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DefaultBindsTheDefaultKeysAgainAndItsNoticeRunsNoEarlierOkAction()
+		{
+			Scenes.NewGame();
+			try
+			{
+				GuiManager.Instance.Post(GuiMessages.ShowOptionsDialog);
+				EngineHost.Step(2);
+				SettingsWindow settings = Object.FindObjectOfType<SettingsWindow>();
+				EngineHost.Click(settings.KeyMappings.Find(b => b.Command == "back").KeyBox.gameObject);
+				EngineHost.Step();
+				EngineHost.PressKey(KeyCode.K);
+				EngineHost.Step(2);
+				EngineHost.Click(settings.SaveButton.gameObject);
+				EngineHost.Step(2);
+
+				// A notice shown with an OK action runs it once; the Default button's notice has none.
+				int oks = 0;
+				settings.NotifyDialog.Show("NOTE", "A note.", "OK", () => oks++);
+				EngineHost.Click(settings.NotifyDialog.OkButton.gameObject);
+				// (after the OK button's one second against double clicks)
+				EngineHost.Step(70);
+				EngineHost.Click(settings.DefaultButton.gameObject);
+				EngineHost.Step(2);
+				EngineHost.Click(settings.NotifyDialog.OkButton.gameObject);
+				Assert.Equal(1, oks);
+				GuiManager.Instance.Post(GuiMessages.CloseDialog);
+
+				// In play Backspace goes back again.
+				Scenes.Run(new LoadScene { Name = "Room2" });
+				EngineHost.PressKey(KeyCode.Backspace);
+				Scenes.StepUntil(() => Scenes.In("Room1") && Scenes.CommandHandlerIdle(), 300);
+			}
+			finally
+			{
+				RestoreSettings();
+			}
+		}
+
+		[Fact]
 		public void RetroModeSwapsMusicTransitionsAndCameraEffectsAndItsHotkeyTogglesIt()
 		{
 			Scenes.NewGame();

@@ -69,10 +69,8 @@ namespace WELRENIX.GUI
             if (okText != string.Empty)
                 SetOkButtonText(okText);
 
-            // A null handler leaves the previous callback in place, so an older OK action can fire
-            // again.
-            if (OkHandler != null)
-                SetOkButtonHandler(OkHandler);
+            // A null handler clears the previous callback, so an older OK action cannot fire again.
+            SetOkButtonHandler(OkHandler);
 
             // Every Show pushes another entry under the same id, and Hide pops at most one, so
             // repeated Shows stack entries.

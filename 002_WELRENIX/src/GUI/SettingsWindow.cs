@@ -122,6 +122,8 @@ namespace WELRENIX.GUI
             // This values are just the default :)
             SettingsManager.Instance.ResetAll();
 			SettingsManager.Instance.Save();
+			// Reloads the key configuration so the default bindings take effect.
+			KeyConfig.Instance.Initialize();
 			UpdateSettings();
 			UpdateSounds();
 			UpdateResolution();
