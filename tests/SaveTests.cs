@@ -179,6 +179,22 @@ namespace Tests
 			Assert.Empty(Slots(window));
 		}
 
+		[Fact]
+		public void DeletingTheSelectedSaveLeavesNothingToAccept()
+		{
+			StartWithoutSaves("Easy");
+			SaveThroughWindow();
+			SGLoadSaveWindow window = OpenWindow(GuiMessages.ShowLoadDialog);
+			SaveSlot slot = Slots(window).Single();
+			EngineHost.Click(slot.gameObject);
+			Assert.Equal(WELRENIX.GUI.Objects.WelrenixButton.ButtonMode.Enabled, window.AcceptButton.Mode);
+
+			EngineHost.Click(slot.DeleteButton.gameObject);
+			EngineHost.Click(Dialog("DELETE GAME").Button2Object.gameObject);
+			Dialog("DELETED");
+			Assert.Equal(WELRENIX.GUI.Objects.WelrenixButton.ButtonMode.Disabled, window.AcceptButton.Mode);
+		}
+
 		#endregion
 
 		#region Rules

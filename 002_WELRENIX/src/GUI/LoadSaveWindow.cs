@@ -404,6 +404,12 @@ namespace WELRENIX.GUI
       // reference.
       SaveSlot slot = m_saveSlots.Find(c => c.SaveInfo == theEvent.info);
       m_saves.Remove(theEvent.info);
+      // A deleted selection can no longer be loaded or saved over.
+      if (slot == m_selectedSlot)
+      {
+        m_selectedSlot = null;
+        AcceptButton.Mode = WelrenixButton.ButtonMode.Disabled;
+      }
       RemoveSaveSlot(slot);
       RepositionSlots();
       DialogController.Instance.ShowSmallMessageDialog("DELETED", "Your saved game has been deleted.", "ok", null, null, "", "", true, true, false);
