@@ -26,8 +26,7 @@ namespace WELRENIX.GUI
 
 		protected override void DoAwake()
 		{
-			// This calls DoStart, not DoAwake, from inside DoAwake.
-			base.DoStart();
+			base.DoAwake();
 			// Register events
 			GuiManager.Instance.AddHandler<string>(GuiMessages.UpdateBackButton, OnRoomStateChanged);
 			KeyConfig.Instance.AddHandler("back", OnBackPressed);

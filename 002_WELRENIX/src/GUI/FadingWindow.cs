@@ -57,6 +57,9 @@ namespace WELRENIX.GUI
                         }
                     }
                 }
+                // With no active panel no fade reports back, so the show completes at once.
+                if (firstPanelOnDelegate == false)
+                    ShowComplete();
             }
             else
                 ShowComplete();
@@ -96,6 +99,8 @@ namespace WELRENIX.GUI
                         }
                     }
                 }
+                if (firstPanelOnDelegate == false)
+                    HideComplete();
             }
             else
                 HideComplete();

@@ -79,6 +79,8 @@ namespace WELRENIX.GUI
         public virtual void RebuildInventory()
         {
             m_rebuilding = true;
+            // Starts from no stacks, so a second rebuild does not add every item again.
+            m_itemStacks.Clear();
 
             foreach (InventoryItem keyValue in InventoryManager.Instance.Items)
             {

@@ -50,6 +50,8 @@ namespace WELRENIX.GUI
 
             Command.Text = CommandText;
             OnKeyPressedHandler = handler;
+            // A reopened dialog takes the key it captured last time again.
+            handling = KeyCode.None;
         }
 
         public void OnGUI()
