@@ -195,7 +195,15 @@ namespace WELRENIX.EventSystem {
 						Delegate[] handlers = m_handlers[eventType].ToArray();
 						foreach (Delegate del in handlers)
 						{
-							del.DynamicInvoke(eventToDispatch);
+							// A handler that throws is logged, and the remaining handlers still get the event.
+							try
+							{
+								del.DynamicInvoke(eventToDispatch);
+							}
+							catch (Exception e)
+							{
+								Debugger.LogFormat(WELRENIX.Debugger.Severity.Error, "Failed to post event {0}. Exception: {1}. StackTrace: {2}", eventToDispatch, e.InnerException.Message, e.InnerException.StackTrace);
+							}
 						}
 					}
 				}
