@@ -35,6 +35,9 @@ namespace WELRENIX.Input
 
         // Flag to determine if we're done with the current pause
         private bool WaitingForCallback = false;
+
+        // Counts the ends of pauses, so a delay timer only ends the pause it was started for
+        private int m_pausesEnded = 0;
         #endregion
 
         #region Properties
@@ -159,30 +162,33 @@ namespace WELRENIX.Input
             // resumes the queue.
             if (e.DelayUntil > 0)
             {
-                StartCoroutine(WaitForTime(e.DelayUntil));
+                StartCoroutine(WaitForTime(e.DelayUntil, m_pausesEnded));
             }
         }
 
         /// <summary>
         /// Read by the queue loop after the current action finishes; only the remaining actions of
-        /// the set being played are dropped, not later queued sets.
+        /// the set being played are dropped, not later queued sets. Ignored while no set is played.
         /// </summary>
         protected virtual void OnEventCancelActions(EventCancelActions e)
         {
-            ActionsCanceled = true;
+            if (ActionsInProgress)
+                ActionsCanceled = true;
         }
         #endregion
 
         #region Helper Methods
         /// <summary>
-        /// Waits for the given time, then ends the current delay
+        /// Waits for the given time, then ends the current delay unless it has already ended
         /// </summary>
         /// <param name="timeToWait">Time to delay for</param>
-        private IEnumerator WaitForTime(float timeToWait)
+        /// <param name="pause">m_pausesEnded when the delay began</param>
+        private IEnumerator WaitForTime(float timeToWait, int pause)
         {
             // Uses scaled game time, so pausing the time scale also holds this delay.
             yield return new WaitForSeconds(timeToWait);
-            DelayingActionCompleted();
+            if (pause == m_pausesEnded)
+                DelayingActionCompleted();
         }
 
         /// <summary>
@@ -191,6 +197,7 @@ namespace WELRENIX.Input
         private void DelayingActionCompleted()
         {
             WaitingForCallback = false;
+            m_pausesEnded++;
         }
         #endregion
 
