@@ -344,6 +344,56 @@ namespace Tests
 
 		#endregion
 
+		#region The action queue and its events
+
+		[Fact]
+		public void AHandlerThatThrowsLeavesTheEventToTheStateMachine()
+		{
+			Scenes.NewGame();
+			EventManager.EventDelegate<ActionQueueCompletedEvent> fails = e => { throw new System.InvalidOperationException("probe"); };
+			EventManager.Instance.Subscribe(fails);
+			try
+			{
+				Run(CommandType.Examine, "cmd_statue_1", "A stone statue of a king.");
+				EngineHost.Step(2);
+				Assert.False(Button(CommandType.Examine).IsDisabled);
+			}
+			finally
+			{
+				EventManager.Instance.Unsubscribe(fails);
+			}
+		}
+
+		[Fact]
+		public void ADelayEndedEarlyLeavesALaterClickToContinueWaiting()
+		{
+			Scenes.NewGame();
+			EventManager.Instance.Post(new QueueActionEvent(new WELRENIX.GameData.Serializables.Action[]
+			{
+				new WELRENIX.GameData.Serializables.UpdateAudio { Option = WELRENIX.GameData.Serializables.UpdateAudio.TrackOption.FadeOutAll, Tag = "none", Duration = 1f, DelayUntilComplete = true },
+				new WELRENIX.GameData.Serializables.GlobalStateSet { Name = "cmd_turns", Value = "7", RequireClickToContinue = true },
+			}.ToList()));
+			EngineHost.Step(10);
+			EventManager.Instance.PostImmediately(new ActionCompletedEvent());
+			Scenes.StepUntil(() => Global("cmd_turns") == 7);
+			EngineHost.Step(90);
+			Assert.False(Scenes.CommandHandlerIdle());
+			EngineHost.PressKey(KeyCode.Space);
+			Scenes.StepUntil(Scenes.CommandHandlerIdle);
+		}
+
+		[Fact]
+		public void ACancelWhileNoActionsRunDropsNothingQueuedLater()
+		{
+			Scenes.NewGame();
+			EventManager.Instance.PostImmediately(new WELRENIX.GameData.EventCancelActions());
+			Scenes.Run(new WELRENIX.GameData.Serializables.GlobalStateSet { Name = "cmd_turns", Value = "1" },
+				new WELRENIX.GameData.Serializables.GlobalStateSet { Name = "cmd_checked", Value = "1" });
+			Assert.Equal(1, Global("cmd_checked"));
+		}
+
+		#endregion
+
 		#region J24 Text window
 
 		[Fact]
