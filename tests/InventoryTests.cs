@@ -181,6 +181,43 @@ namespace Tests
 			Assert.Null(InventoryManager.Instance.GetInventoryItem("inv_coin_1"));
 		}
 
+		/// <summary>J27: a second manager that awakes goes away at once and leaves the hotkeys to the first.</summary>
+		[Fact]
+		public void ASecondQuickSelectManagerLeavesTheHotkeysToTheFirst()
+		{
+			Scenes.NewGame();
+			QuickSelectManager first = QuickSelectManager.Instance;
+			new GameObject("SecondQuickSelect").AddComponent<QuickSelectManager>();
+			EngineHost.Step(2);
+			Assert.Same(first, QuickSelectManager.Instance);
+
+			Scenes.Run(new AddInventoryItem("inv_coin_1"));
+			GuiManager.Instance.Post(GuiMessages.ToggleInventory, "default");
+			EngineHost.Step(2);
+			EngineHost.Click(Visuals(Window("default")).Single().gameObject);
+			EngineHost.Step(3);
+			EngineHost.HoldKey(KeyCode.LeftControl);
+			EngineHost.Step();
+			EngineHost.PressKey(KeyCode.Alpha4);
+			EngineHost.Step(2);
+			EngineHost.ReleaseKey(KeyCode.LeftControl);
+			EngineHost.Step();
+			Assert.Equal("inv_coin", SaveSystem.Instance.Data.QuickSlotIDs[4]);
+		}
+
+		/// <summary>J25: the inventory order puts higher use counts first and equal ones by ID, so a sorted list finds its items.</summary>
+		[Fact]
+		public void TheInventoryOrderFindsEachItemInASortedList()
+		{
+			Scenes.NewGame();
+			ItemManager.Instance.GetInstanceData("cmd_chest_1").UseCount = 2;
+			InventoryItemComparer comparer = new InventoryItemComparer();
+			List<string> ids = new List<string> { "cmd_key_1", "cmd_chest_1", "cmd_apple_1" };
+			ids.Sort(comparer);
+			Assert.Equal(new[] { "cmd_chest_1", "cmd_apple_1", "cmd_key_1" }, ids);
+			Assert.Equal(2, ids.BinarySearch("cmd_key_1", comparer));
+		}
+
 		#region Helpers
 
 		private static InventoryWindow Window(string category)

@@ -15,10 +15,10 @@ namespace WELRENIX.Main
             // Items with higher UseCount sort first: a count of 5 against 2 gives -1.
             int returnValue = item2.UseCount.CompareTo(item1.UseCount);
 
-            // Equal counts never return 0, so items with the same use count are never treated as
-            // duplicates, for example by a sorted collection keyed on ID.
+            // Equal counts are ordered by ID, so items with the same use count are never treated as
+            // duplicates, for example by a sorted collection keyed on ID; only the same ID gives 0.
             if (returnValue == 0)
-                returnValue--;
+                returnValue = string.CompareOrdinal(item1ID, item2ID);
 
             return returnValue;
         }

@@ -39,10 +39,11 @@ namespace WELRENIX.Input.QuickSelect {
         protected override void DoAwake()
         {
             base.DoAwake();
-            // A second instance destroys only itself as a component, yet still overwrites Instance
-            // and subscribes below.
+            // A second instance destroys only itself as a component, and neither overwrites
+            // Instance nor subscribes below.
             if( m_instance != null ) {
                 Destroy(this);
+                return;
             }
 
             Instance = this;
@@ -80,6 +81,8 @@ namespace WELRENIX.Input.QuickSelect {
         protected override void DoDestroy()
         {
             base.DoDestroy();
+            // A second instance subscribed nothing, so it must not remove the handlers by name.
+            if( m_instance != this ) return;
             EventManager.Instance.Unsubscribe<GameLoaded>(Initialize);
             EventManager.Instance.Unsubscribe<EventNewGameStarted>(Initialize);
             EventManager.Instance.Unsubscribe<EventObjectStateChanged>( OnObjectStateChanged );
@@ -167,6 +170,9 @@ namespace WELRENIX.Input.QuickSelect {
 
         private IEnumerator WaitAFrameAndSetQuickSlot( int key, string staticID, string stateID ) {
             yield return new WaitForEndOfFrame();  // because of the way the objects gets destroyed, we have to wait a bit to pick it up.
+
+            // A key that the player bound in the meantime keeps that binding.
+            if( !string.IsNullOrEmpty( m_quickSlotIds[key] ) ) yield break;
 
             // IDs are set even if no matching slot is found, so a slot that starts later still
             // picks up the key in ValidateQuickSlot.
