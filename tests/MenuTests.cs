@@ -171,6 +171,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ShowMessageDialogNamesTheStateTheItemHasAtEachRun()
+		{
+			Scenes.NewGame();
+			ShowMessageDialog action = new ShowMessageDialog { Title = "The #1", Message = "Knock on the #1?", Type = "ok" };
+			Scenes.Run("door_1", action);
+			EngineHost.Click(Dialog("The door").Button3Object.gameObject);
+			Scenes.Run(new ChangeState("door_1", "open", 0f));
+			Scenes.Run("door_1", action);
+			Assert.Equal("Knock on the open door?", Dialog("The open door").Message.Text);
+		}
+
+		[Fact]
 		public void PostGuiMessageDeliversItsParametersWithTheInstance()
 		{
 			Scenes.NewGame();

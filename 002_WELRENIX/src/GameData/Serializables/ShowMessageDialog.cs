@@ -47,6 +47,11 @@ namespace WELRENIX.GameData.Serializables
                 return;
             }
 
+            // Replacing into copies leaves this action's fields as written, so later runs show the
+            // state names of their own run.
+            string title = Title;
+            string message = Message;
+
             // The primary item is looked up as an item first and then as a scene. If both lookups
             // fail, the next access fails.
             if (!string.IsNullOrEmpty(interactionData.PrimaryItem))
@@ -55,12 +60,10 @@ namespace WELRENIX.GameData.Serializables
                 if (primary == null)
                     primary = GetTargetWelrenixScene(interactionData.PrimaryItem);
                 string primaryStateName = primary.GetCurrentState().Name;
-                // Replacing into the fields changes this action object itself. After the first run
-                // "#1" is gone, so later runs keep the first state name.
-                if(Title.Contains("#1"))
-                    Title = Title.Replace("#1", primaryStateName);
-                if (Message.Contains("#1"))
-                    Message = Message.Replace("#1", primaryStateName);
+                if(title.Contains("#1"))
+                    title = title.Replace("#1", primaryStateName);
+                if (message.Contains("#1"))
+                    message = message.Replace("#1", primaryStateName);
             }
 
             if (!string.IsNullOrEmpty(interactionData.SecondaryItem))
@@ -69,10 +72,10 @@ namespace WELRENIX.GameData.Serializables
                 if (secondary == null)
                     secondary = GetTargetWelrenixScene(interactionData.SecondaryItem);
                 string secondaryStateName = secondary.GetCurrentState().Name;
-                if (Title.Contains("#2"))
-                    Title = Title.Replace("#2", secondaryStateName);
-                if (Message.Contains("#2"))
-                    Message = Message.Replace("#2", secondaryStateName);
+                if (title.Contains("#2"))
+                    title = title.Replace("#2", secondaryStateName);
+                if (message.Contains("#2"))
+                    message = message.Replace("#2", secondaryStateName);
             }
 
             bool showClose = false;
@@ -88,15 +91,15 @@ namespace WELRENIX.GameData.Serializables
             // empty, gets the standard dialog.
             if (Size.ToLower() == "small")
             {
-                DialogController.Instance.ShowSmallMessageDialog(Title, Message, Type, null, null, Button1Text, Button2Text, showBG, showClose, PauseActions);
+                DialogController.Instance.ShowSmallMessageDialog(title, message, Type, null, null, Button1Text, Button2Text, showBG, showClose, PauseActions);
             }
             else if (Size.ToLower() == "tiny")
             {
-                DialogController.Instance.ShowMicroMessageDialog(Title, Message, Type, null, null, Button1Text, Button2Text, showBG, showClose, PauseActions);
+                DialogController.Instance.ShowMicroMessageDialog(title, message, Type, null, null, Button1Text, Button2Text, showBG, showClose, PauseActions);
             }
             else
             {
-                DialogController.Instance.ShowMessageDialog( Title, Message, Type, null, null, Button1Text, Button2Text, showBG, showClose, PauseActions);
+                DialogController.Instance.ShowMessageDialog( title, message, Type, null, null, Button1Text, Button2Text, showBG, showClose, PauseActions);
             }
         }
     }
