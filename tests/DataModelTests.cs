@@ -89,6 +89,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASelfActivatorIsReservedAsAnyItemIs()
+		{
+			ItemContainer items = Load<ItemContainer>("<ItemContainer><Items><Item id=\"cup\"><State id=\"full\">" +
+				"<Interaction command=\"Use\" activator=\"self\" /><Interaction command=\"Use\" activator=\"anyitem\" />" +
+				"</State></Item></Items></ItemContainer>");
+			ItemManager.Instance.Initialize(items);
+			Assert.Empty(ItemManager.Instance.GetItem("cup").GetState("full").SanityCheck());
+		}
+
+		[Fact]
+		public void AnItemConditionAppliesEveryTestItSets()
+		{
+			Scenes.NewGame();
+			InteractionData data = new InteractionData();
+			Assert.False(new ActionConditionItem { ItemID = "cmd_chest_1", ItemState = "closed", UseCountGreaterThan = 0 }.Evaluate(data));
+			Assert.False(new ActionConditionItem { ItemID = "cmd_apple_1", ItemState = "default", ItemType = "metal" }.Evaluate(data));
+			Assert.True(new ActionConditionItem { ItemID = "cmd_apple_1", ItemState = "default", ItemType = "food", UseCountEqualTo = 0 }.Evaluate(data));
+		}
+
+		[Fact]
 		public void HintsDependOnTheirConditionsAndNumberConditionsOnTheirBounds()
 		{
 			// The room is dark while the test runs.

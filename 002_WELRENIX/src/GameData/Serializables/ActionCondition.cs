@@ -188,13 +188,12 @@ namespace WELRENIX.GameData.Serializables
                         resultUseCount = false;
                 }
 
-                // Only one test counts, in the order state, then type, then use count. The others
-                // are ignored even when they are set.
+                // Every test that is set must pass: state, type and use count.
                 if (resultItemState != null)
                     result &= (bool)resultItemState;
-                else if (resultItemType != null)
+                if (resultItemType != null)
                     result &= (bool)resultItemType;
-                else if (resultUseCount != null)
+                if (resultUseCount != null)
                     result &= (bool)resultUseCount;
             }
             else
@@ -310,7 +309,7 @@ namespace WELRENIX.GameData.Serializables
                 if (sceneData.StateID == SceneState)
                     stateResult = true;
                 // The current-scene test uses SceneID, not the ID taken from the interaction.
-                if (Current.HasValue && Main.SceneManager.Instance.CurrentScene.ID == SceneID)
+                if (Current.HasValue && (Main.SceneManager.Instance.CurrentScene.ID == SceneID) == Current.Value)
                     currentResult = true;
                 // When both tests are set, both must pass. Otherwise either one is enough.
                 if (SceneState != null && Current.HasValue)

@@ -79,7 +79,7 @@ namespace WELRENIX.GameData.Serializables
             }
 
             // Check if the Activator exists
-            if (!string.IsNullOrEmpty(Activator) && Activator != "anyitem")
+            if (!string.IsNullOrEmpty(Activator) && Activator != "anyitem" && Activator != "self")
             {
                 // The same ID is looked up as both an item and a scene; a match on either one is
                 // enough.
