@@ -36,6 +36,10 @@ namespace WELRENIX.GameData.Crypto
 			byte[] contents = new byte[stream.Length];
 			stream.Read(contents, 0, (int)stream.Length);
 
+			// Base64 files hold their encrypted bytes as base64 text, as the string overload reads them
+			if (base64)
+				contents = Convert.FromBase64String (System.Text.Encoding.UTF8.GetString (contents));
+
 			byte[] decrypted = decryptor.TransformFinalBlock(contents, 0, contents.Length);
 
 			stream.Close ();

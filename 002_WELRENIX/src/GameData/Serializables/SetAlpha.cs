@@ -60,8 +60,13 @@ namespace WELRENIX.GameData.Serializables
                 newClickableState = Clickable.Value;
             }
 
-            // The result is used without a null check, so an unknown target ID fails here.
+            // A target without instance data, such as a scene, is logged and left alone.
             ItemInstance itemInstance = ItemManager.Instance.GetInstanceData(targetID);
+            if (itemInstance == null)
+            {
+                Debugger.LogFormat(Debugger.Severity.Error, "Attempt to change Alpha of invalid object - TargetID = {0}", targetID);
+                return;
+            }
             // The old alpha must be read before it is overwritten so the scene item can fade from
             // it.
             float oldAlpha = itemInstance.Alpha;
