@@ -225,6 +225,23 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void ChangesWithoutATransitionEndSoLaterChangesRunAndScenesAreFoundByNumber()
+		{
+			Scenes.NewGame();
+			Assert.Same(SceneManager.Instance.GetScene("Room2"), SceneManager.Instance.GetScene(2));
+			Assert.Null(SceneManager.Instance.GetScene(999));
+
+			// By name and by index, without a transition; then with one, which runs only once they ended.
+			int room1 = Application.loadedLevel;
+			SceneManager.Instance.ChangeScene("Room2", UILoadOption.Default);
+			Scenes.StepUntil(() => Scenes.In("Room2"), 200);
+			SceneManager.Instance.ChangeScene(room1, UILoadOption.Default);
+			BackInRoom1();
+			SceneManager.Instance.ChangeScene("Room2");
+			Scenes.StepUntil(() => Scenes.In("Room2") && Scenes.CommandHandlerIdle());
+		}
+
 		/// <summary>Waits for Room1 and its enter actions, pressing the "more" key while their message waits for it.</summary>
 		private static void BackInRoom1()
 		{

@@ -36,7 +36,7 @@ namespace WELRENIX.Main
 
         public static SceneManager Instance { get { return m_instance; } }
 
-        public bool Initialized { get { return m_scenes != null; } }
+        public bool Initialized { get { return m_scenes.Count > 0; } }
 
         public bool isLoading { get; private set; }
 
@@ -122,9 +122,8 @@ namespace WELRENIX.Main
                 return null;
             }
 
-            // First throws when no scene has this number, so the null branch below never handles a
-            // missing number.
-            var kvp = m_scenes.First(sceneEntry => sceneEntry.Value.Number == sceneNumber);
+            // A missing number gives the default entry, whose null scene takes the null branch below.
+            var kvp = m_scenes.FirstOrDefault(sceneEntry => sceneEntry.Value.Number == sceneNumber);
             var scene = kvp.Value;
             if (scene != null)
             {
@@ -172,15 +171,17 @@ namespace WELRENIX.Main
 
         public void ChangeScene(int sceneIndex, UILoadOption uiLoadOption = UILoadOption.Default)
         {
-            // Only one change runs at a time. This overload subscribes to no transition events, so
-            // nothing in this class clears isLoading after it.
+            // Only one change runs at a time. This overload has no transition: the scene is
+            // activated once ready, and isLoading is cleared when the change completes.
             if (isLoading) return;
 
             isLoading = true;
             m_uiLoadOption = uiLoadOption;
 
-            SceneLoader loader = WelrenixBase.CreateInstance<SceneLoader>();
-            loader.Load(sceneIndex);
+            m_loader = WelrenixBase.CreateInstance<SceneLoader>();
+            EventManager.Instance.Subscribe<SceneChangeReadyEvent>(OnSceneChangeReady);
+            EventManager.Instance.Subscribe<SceneChangeCompleteEvent>(OnSceneChangeEnded);
+            m_loader.Load(sceneIndex);
 
             HideUI();
 
@@ -222,8 +223,10 @@ namespace WELRENIX.Main
             isLoading = true;
             m_uiLoadOption = uiLoadOption;
 
-            SceneLoader loader = WelrenixBase.CreateInstance<SceneLoader>();
-            loader.Load(sceneName);
+            m_loader = WelrenixBase.CreateInstance<SceneLoader>();
+            EventManager.Instance.Subscribe<SceneChangeReadyEvent>(OnSceneChangeReady);
+            EventManager.Instance.Subscribe<SceneChangeCompleteEvent>(OnSceneChangeEnded);
+            m_loader.Load(sceneName);
 
             HideUI();
 
@@ -323,6 +326,22 @@ namespace WELRENIX.Main
             // activates.
             HandleUI();
             m_loader.Activate();
+        }
+
+        private void OnSceneChangeReady(SceneChangeReadyEvent e)
+        {
+            EventManager.Instance.Unsubscribe<SceneChangeReadyEvent>(OnSceneChangeReady);
+            // Without a transition the UI is handled and the scene activated as soon as it is ready.
+            HandleUI();
+            m_loader.Activate();
+        }
+
+        private void OnSceneChangeEnded(SceneChangeCompleteEvent e)
+        {
+            EventManager.Instance.Unsubscribe<SceneChangeCompleteEvent>(OnSceneChangeEnded);
+            m_loader.Cleanup();
+            m_loader = null;
+            isLoading = false;
         }
 
         private void OnTransitionCompleted(TransitionCompleteEvent e)
