@@ -238,6 +238,13 @@ namespace Tests
 			Scenes.StepUntil(() => loaded.TotalPlayTime.ToString() == "1.2.4", 90);
 		}
 
+		[Fact]
+		public void OutsideAGameARoomGetsNoSceneData()
+		{
+			Scenes.ToMainMenu();
+			Assert.Null(SaveSystem.Instance.GetSavedSceneData("Room1"));
+		}
+
 		#endregion
 
 		#region Helpers

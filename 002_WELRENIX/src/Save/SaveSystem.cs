@@ -340,14 +340,14 @@ namespace WELRENIX.Save
         public SceneData GetSavedSceneData(string uniqueID)
         {
             // A missing non-empty ID gets a new entry in state default, and it is stored so later
-            // calls return the same object. An empty ID returns null.
+            // calls return the same object. An empty ID, or no data, returns null.
             SceneData sceneData = null;
 
             if (Initialized && m_persistedData.SavedSceneData.ContainsKey(uniqueID))
             {
                 sceneData = m_persistedData.SavedSceneData[uniqueID];
             }
-            else if (uniqueID != string.Empty)
+            else if (Initialized && uniqueID != string.Empty)
             {
                 sceneData = new SceneData();
                 sceneData.UniqueID = uniqueID;
