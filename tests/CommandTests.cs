@@ -406,6 +406,16 @@ namespace Tests
 			}
 		}
 
+
+		[Fact]
+		public void ADefaultMessageCaseThatWasNotLoadedShowsNothing()
+		{
+			Scenes.NewGame();
+			int log = EngineHost.Log.Count;
+			Scenes.Run("door_1", new WELRENIX.GameData.Serializables.ShowMessage { DefaultCase = "def_not_loaded" });
+			Assert.Contains(EngineHost.Log.Skip(log), l => l.Contains("No messages to display"));
+			Assert.DoesNotContain(EngineHost.Log.Skip(log), l => l.StartsWith("Error") || l.StartsWith("Exception"));
+		}
 		#endregion
 	}
 }

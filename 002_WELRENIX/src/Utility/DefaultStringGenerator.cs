@@ -112,8 +112,8 @@ namespace WELRENIX.Utility
                     }
                     #endregion
 
-                    //The noun starts a sentence if nothing or a sentence end precedes it.
-                    string trimmedPrefix = prefix.Trim(new char[] { ' ' });
+                    //The noun starts a sentence if nothing or a sentence end precedes it (or its color tag).
+                    string trimmedPrefix = prefix.Substring(0, prefix.Length - colorTag.Length).Trim(new char[] { ' ' });
                     // For example, "Hi. " trims to "Hi." and ends with '.', so the noun starts a
                     // sentence and is capitalized.
                     bool startsSentence = string.IsNullOrEmpty(trimmedPrefix) || trimmedPrefix.LastIndexOfAny(sentenceEnds) == trimmedPrefix.Length - 1;
@@ -221,9 +221,8 @@ namespace WELRENIX.Utility
         /// <returns></returns>
         public string GetMessage(string id, string targetName)
         {
-            // The indexer throws KeyNotFoundException for an unknown id rather than returning
-            // null.
-            if (m_messageCollections[id] == null)
+            // An unknown id gives an empty message.
+            if (!m_messageCollections.ContainsKey(id))
                 return "";
             
             // Random.Range with integers excludes the upper bound, so every index is valid; an
@@ -240,7 +239,7 @@ namespace WELRENIX.Utility
         /// <returns></returns>
         public string GetMessage(string id, string targetName, string secondary)
         {
-            if (m_messageCollections[id] == null)
+            if (!m_messageCollections.ContainsKey(id))
                 return "";
 
             // Neither targetName nor secondary is used in picking the message.
