@@ -407,5 +407,54 @@ namespace Tests
 			Scenes.StepUntil(() => hall.Volume == 0.45f && corridor.Volume == 0f);
 			Assert.True(hall.isPlaying);
 		}
+
+		[Fact]
+		public void AudioFadesEndAtTheirTargetSoALaterVolumeHolds()
+		{
+			// From 1 a fade to 0.4 lands a rounding step off 0.4; it still ends, so the volume set after it holds.
+			Scenes.NewGame();
+			Scenes.Run(new UpdateAudio("Test4", UpdateAudio.TrackOption.Play, true));
+			ISoundClip clip = Sounds.GetLoadedClip("Test4");
+			Assert.Equal(1f, clip.Volume);
+			Scenes.Run(new UpdateAudio("Test4", UpdateAudio.TrackOption.FadeOut, false, 0.4f, 0.5f) { DelayUntilComplete = true });
+			EngineHost.Step(10);
+			Scenes.Run(new UpdateAudio("Test4", UpdateAudio.TrackOption.Play, true, 0.9f));
+			EngineHost.Step(3);
+			Assert.Equal(0.9f, clip.Volume);
+
+			// The same for a fade of the volume modifier, which the music slider starts.
+			Assert.Equal(1f, clip.VolumeModifier);
+			Sounds.AddClipState("Test4", new FadeVolumeModifierState(0.4f, 0.5f));
+			EngineHost.Step(40);
+			clip.VolumeModifier = 1f;
+			EngineHost.Step(3);
+			Assert.Equal(1f, clip.VolumeModifier);
+			Scenes.Run(new UpdateAudio("Test4", UpdateAudio.TrackOption.Stop));
+		}
+
+		[Fact]
+		public void FadingAnUnknownClipOrStoppingOneNeverLoadedDoesNothing()
+		{
+			Scenes.NewGame();
+			int log = EngineHost.Log.Count;
+			Scenes.Run(new UpdateAudio("no_such_sound", UpdateAudio.TrackOption.FadeIn, true, 0.5f, 0.5f));
+			Sounds.FadeClip("no_such_sound", 0.2f, 0.8f, 0.5f);
+			foreach (ISoundClip clip in Sounds.GetAvailableClips(SoundManager.SearchCriteria.All).Where(c => !c.isLoaded))
+			{
+				clip.Stop();
+			}
+			Assert.DoesNotContain(EngineHost.Log.Skip(log), l => l.StartsWith("Error") || l.StartsWith("Exception"));
+		}
+
+		[Fact]
+		public void AResetStringSettingTakesItsDefault()
+		{
+			StringSetting name = new StringSetting { ID = "Tests.PlayerName", Default = "Default", Value = "Edited" };
+			name.Save();
+			name.Reset();
+			name.Save();
+			Assert.Equal("Default", PlayerPrefs.GetString("Tests.PlayerName", ""));
+			PlayerPrefs.DeleteKey("Tests.PlayerName");
+		}
 	}
 }

@@ -74,13 +74,14 @@ namespace WELRENIX.Sound
 
         public virtual void Execute(ISoundClip sc)
         {
-            // The lerp factor is clamped to 1, so the volume lands exactly on TargetVolume once
+            // The lerp factor is clamped to 1, so the volume lands on TargetVolume once
             // Duration has passed; a Duration of zero yields a factor of infinity or NaN.
-            sc.Volume = Mathf.Lerp(m_startingVolume, TargetVolume, (Time.time - m_startTime) / Duration);
+            float factor = (Time.time - m_startTime) / Duration;
+            sc.Volume = Mathf.Lerp(m_startingVolume, TargetVolume, factor);
 
-            // Exact equality holds because Mathf.Lerp returns the target itself when the factor
-            // reaches 1.
-            if(sc.Volume == TargetVolume)
+            // The fade also ends when the factor reaches 1, as the lerp result may differ from
+            // the target by rounding.
+            if(sc.Volume == TargetVolume || factor >= 1f)
             {
                 IsCompleted = true;
             }

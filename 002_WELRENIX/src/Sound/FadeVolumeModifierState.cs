@@ -45,9 +45,10 @@ namespace WELRENIX.Sound
         public override void Execute(ISoundClip owner)
         {
             // For example, going from 0 to 1 over 2 seconds gives 0.5 after 1 second.
-            owner.VolumeModifier = Mathf.Lerp(m_startingVolume, TargetVolume, (Time.time - m_startTime) / Duration);
+            float factor = (Time.time - m_startTime) / Duration;
+            owner.VolumeModifier = Mathf.Lerp(m_startingVolume, TargetVolume, factor);
 
-            if (owner.VolumeModifier == TargetVolume)
+            if (owner.VolumeModifier == TargetVolume || factor >= 1f)
             {
                 IsCompleted = true;
             }

@@ -208,12 +208,11 @@ namespace WELRENIX.Sound
             }
         }
         /// <summary>
-        /// The state machine is exited before the ready check, so this needs Initialize to have run
-        /// at least once.
+        /// The state machine is exited before the ready check; a clip never initialized has none.
         /// </summary>
         public void Stop()
         {
-            m_stateMachine.Exit();
+            if (m_stateMachine != null) m_stateMachine.Exit();
             if (Ready && isPlaying)
             {
                 m_audioSource.Stop();

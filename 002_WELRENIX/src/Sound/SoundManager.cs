@@ -354,12 +354,12 @@ namespace WELRENIX.Sound
         }
 
         /// <summary>
-        /// GetOrLoadClip returns null for an unknown or failed ID, and this path does not check for
-        /// it.
+        /// GetOrLoadClip returns null for an unknown or failed ID, and then nothing is faded.
         /// </summary>
         public void FadeClip(string clipID, float targetVolume, float fadeDuration, bool loop = false)
         {
             ISoundClip clip = GetOrLoadClip(clipID);
+            if (clip == null) return;
             clip.Loop = loop;
             clip.AddState(new FadeClipState(targetVolume, fadeDuration));
         }
@@ -369,6 +369,7 @@ namespace WELRENIX.Sound
         public void FadeClip(string clipID, float startingVolume, float targetVolume, float fadeDuration, bool loop = false)
         {
             ISoundClip clip = GetOrLoadClip(clipID);
+            if (clip == null) return;
             clip.Volume = startingVolume;
             clip.Loop = loop;
             clip.AddState(new FadeClipState(targetVolume, fadeDuration));

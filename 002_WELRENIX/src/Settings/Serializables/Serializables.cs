@@ -494,8 +494,7 @@ namespace WELRENIX.Settings.Serializables
         /// </summary>
         public override void Load()
         {
-            // A missing key yields Default. StringSetting inherits Reset, so the key is deleted
-            // but Value stays as it is until Load runs.
+            // A missing key yields Default.
             Value = PlayerPrefs.GetString(ID, Default);
         }
 
@@ -505,6 +504,15 @@ namespace WELRENIX.Settings.Serializables
         public override void Save()
         {
             PlayerPrefs.SetString(ID, Value);
+        }
+
+        /// <summary>
+        /// Resets this instance to its default value.
+        /// </summary>
+        public override void Reset()
+        {
+            base.Reset();
+            Value = Default;
         }
     }
 }
