@@ -27,6 +27,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AFadeToAMidAlphaEnds()
+		{
+			GameObject faded = new GameObject("MidAlphaFade");
+			faded.AddComponent<MeshRenderer>();
+			StandardFader fader = faded.AddComponent<StandardFader>();
+			bool ended = false;
+			fader.FadeEnded = f => ended = true;
+			// From 1 the lerp to 0.4 lands a rounding step off 0.4; the fade still ends after its duration.
+			fader.Fade(1f, 0.4f, 0.5f);
+			Scenes.StepUntil(() => ended, 60);
+			Assert.False(fader.Fading);
+			Assert.Equal(0.4f, fader.Alpha, 5);
+			Object.Destroy(faded);
+		}
+
+		[Fact]
 		public void AHitPlaysTheGoblinsAnimationAndTheQueueWaitsForItsEnd()
 		{
 			Scenes.NewGame();

@@ -183,11 +183,13 @@ namespace WELRENIX.Utility
                 float startTime = Time.time;
                 Alpha = startAlpha;
 
-                // The loop ends only when Alpha reads back exactly the target; the lerp factor
-                // reaches 1 after duration seconds.
-                while(Alpha != targetAlpha)
+                // The loop ends when Alpha reads back the target, or once the lerp factor reaches 1
+                // after duration seconds, as the lerp result may differ from the target by rounding.
+                float factor = 0f;
+                while(Alpha != targetAlpha && factor < 1f)
                 {
-                    Alpha = Mathf.Lerp(startAlpha, targetAlpha, (Time.time - startTime) / duration);
+                    factor = (Time.time - startTime) / duration;
+                    Alpha = Mathf.Lerp(startAlpha, targetAlpha, factor);
                     yield return null;
                 }
             }
