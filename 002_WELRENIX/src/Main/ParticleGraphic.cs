@@ -54,8 +54,8 @@ namespace WELRENIX.Main
 
 				return false;
 			}
-			// Any assigned value turns emission off.
-			set { Enable( false, 0.0f ); }
+			// The assigned value turns emission on or off.
+			set { Enable( value, 0.0f ); }
 		}
 
 		public override void Enable( bool enable, float fadeDuration )

@@ -92,6 +92,7 @@ namespace WELRENIX.Main
 			if( SavedData == null )
 			{
 				Debugger.LogFormat( Debugger.Severity.Log, "Hiding object with id {0}.", UniqueID );
+				Enabled = false;
 			}
 			else
 			{

@@ -61,7 +61,9 @@ namespace WELRENIX.Utility
         {
             if (Image != null)
             {
+                Texture2D source = Image;
                 Image = ScaleTexture(Image, (int)(Image.width * scale), (int)(Image.height * scale));
+                UnityEngine.Object.Destroy(source);
             }
         }
 
@@ -69,7 +71,9 @@ namespace WELRENIX.Utility
         {
             if (Image != null)
             {
+                Texture2D source = Image;
                 Image = ScaleTexture(Image, targetWidth, targetHeight);
+                UnityEngine.Object.Destroy(source);
             }
         }
 
@@ -108,6 +112,7 @@ namespace WELRENIX.Utility
             if (m_renderTexture != null)
             {
                 m_renderTexture.Release();
+                UnityEngine.Object.Destroy(m_renderTexture);
             }
 
             if (Image != null)
