@@ -274,6 +274,13 @@ namespace Tests
 			Assert.Null(adapter.LoadGame(SaveManager.Instance.GetSaveFile("Save Slot 8")));
 		}
 
+		[Fact]
+		public void OutsideAGameARoomGetsNoSceneData()
+		{
+			Scenes.ToMainMenu();
+			Assert.Null(SaveSystem.Instance.GetSavedSceneData("Room1"));
+		}
+
 		#endregion
 
 		#region Helpers
