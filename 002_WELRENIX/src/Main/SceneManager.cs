@@ -36,7 +36,7 @@ namespace WELRENIX.Main
 
         public static SceneManager Instance { get { return m_instance; } }
 
-        public bool Initialized { get { return m_scenes.Count > 0; } }
+        public bool Initialized { get { return m_scenes != null; } }
 
         public bool isLoading { get; private set; }
 
