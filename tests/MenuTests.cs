@@ -98,11 +98,20 @@ namespace Tests
 		{
 			Scenes.NewGame();
 			EscCountingDialog.Count = 0;
+			EscCountingDialog below = new GameObject("EscCountingDialogBelow").AddComponent<EscCountingDialog>();
 			EscCountingDialog dialog = new GameObject("EscCountingDialog").AddComponent<EscCountingDialog>();
 			EngineHost.Step();
+			// The dialog below closes first; its Escape entry goes with it.
+			below.Hide();
+			Scenes.StepUntil(() => below == null, 200);
 			EngineHost.PressKey(KeyCode.Escape);
 			Scenes.StepUntil(() => dialog == null, 200);
 			Assert.Equal(1, EscCountingDialog.Count);
+
+			EscMenuDialog menu = OpenEscMenu();
+			Assert.Equal(1, EscCountingDialog.Count);
+			EngineHost.Click(menu.ReturnButton.gameObject);
+			Scenes.StepUntil(() => Object.FindObjectOfType<EscMenuDialog>() == null, 200);
 		}
 
 		/// <summary>A dialog with its own Escape reaction.</summary>

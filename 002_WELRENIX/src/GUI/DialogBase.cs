@@ -29,9 +29,9 @@ namespace WELRENIX.GUI
         {
             base.DoDestroy();
             EscHandler handler = InputManager.Instance.GetInputHandler<EscHandler>();
-            // Removes the Escape entry only if it is still on top, so a destroyed dialog does not
-            // leave a callback behind.
-            if (handler != null) handler.PopIfLastId(callbackId);
+            // Removes the Escape entry wherever it stands, so a destroyed dialog does not leave a
+            // callback behind.
+            if (handler != null) handler.RemoveId(callbackId);
         }
 
         protected override void AddMessageHandlers()
@@ -66,9 +66,8 @@ namespace WELRENIX.GUI
         public override void Hide()
         {
             base.Hide();
-            // Pops this dialog's Escape entry only when it is the top one; an entry buried under
-            // another dialog's stays on the stack.
-            InputManager.Instance.GetInputHandler<EscHandler>().PopIfLastId(callbackId);
+            // Removes this dialog's Escape entry, also when it is buried under another dialog's.
+            InputManager.Instance.GetInputHandler<EscHandler>().RemoveId(callbackId);
             if( m_postEvents )
             {
                 EventManager.Instance.Post(new DialogClosed(callbackId));
@@ -90,8 +89,8 @@ namespace WELRENIX.GUI
             if (id == callbackId)
             {
                 EscPressed();
-                // The Escape handler has already popped this entry, so the pop inside Hide finds a
-                // different top id and leaves it.
+                // The Escape handler has already popped this entry, so the removal inside Hide
+                // finds none.
                 Hide();
             }
         }

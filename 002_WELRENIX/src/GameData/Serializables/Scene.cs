@@ -21,8 +21,8 @@ namespace WELRENIX.GameData.Serializables
 
         public SceneState GetState(string stateID)
         {
-			// The first state with a matching ID wins. States is null if the XML has no State
-			// elements.
+			// The first state with a matching ID wins. A scene without State elements loads with
+			// an empty list.
 			foreach (SceneState sceneState in States)            
 			{
 				if (sceneState.ID == stateID)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using WELRENIX;
 using WELRENIX.Input;
 
@@ -56,6 +57,15 @@ namespace WELRENIX.Input.Keyboard
 
             if (m_escStack.Peek().id == id)
                 PopEscHandler();
+        }
+
+        /// <summary>
+        /// Removes the entries of this id wherever they stand, so a dialog closed under another
+        /// one leaves no callback behind.
+        /// </summary>
+        public void RemoveId(string id)
+        {
+            m_escStack = new Stack<CallbackData>(m_escStack.Where(c => c.id != id).Reverse());
         }
 
         public void PopEscHandler()
