@@ -20,7 +20,6 @@ public class GrateAnim : WelrenixAnimation
 	public GameObject chain_4;
 	public GameObject upGate;
 	public GameObject downGate;
-	private int m_pendingStops;
 
 	protected override void DoStart()
 	{
@@ -61,7 +60,7 @@ public class GrateAnim : WelrenixAnimation
 		rockFall.enableEmission = true;
 		// Rocks fall for 5 seconds, then StopFall halts the gears; the chains and gate are left to
 		// finish on their own.
-		m_pendingStops++;
+		CancelInvoke("StopFall");
 		Invoke("StopFall",5.0f);
 		
 		yield return null;
@@ -110,9 +109,9 @@ public class GrateAnim : WelrenixAnimation
 		gear_4.animation.Play("Grate_gear_4");
 		
 		rockFall.enableEmission = true;
-		// Calling Open or Close again within 5 seconds queues a second StopFall; only the last one
-		// queued halts the fall, so the later run's rocks and gears run their full 5 seconds.
-		m_pendingStops++;
+		// Calling Open or Close again within 5 seconds replaces the pending StopFall, so the later
+		// run's rocks and gears run their full 5 seconds.
+		CancelInvoke("StopFall");
 		Invoke("StopFall",5.0f);
 		
 		yield return null;
@@ -120,10 +119,6 @@ public class GrateAnim : WelrenixAnimation
 	
 	void StopFall()
 	{
-		if (--m_pendingStops > 0)
-		{
-			return;
-		}
 		rockFall.enableEmission = false;
 		
 		gear_1.animation.Stop();

@@ -100,6 +100,12 @@ namespace UnityEngine
 		{
 			PlayerLoop.s_invokes.Add(new PlayerLoop.Invocation { m_owner = this, m_method = methodName, m_time = Time.time + time, m_frame = Time.frameCount });
 		}
+
+		/// <summary>Drops this behaviour's pending Invokes of that method.</summary>
+		public void CancelInvoke(string methodName)
+		{
+			PlayerLoop.s_invokes.RemoveAll(i => i.m_owner == this && i.m_method == methodName);
+		}
 	}
 
 	/// <summary>Position, rotation and scale as plain state: a world position is the parent's position plus the local one.</summary>
