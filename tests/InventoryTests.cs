@@ -168,12 +168,7 @@ namespace Tests
 			EngineHost.Step(3);
 			Assert.True(coin.isSelected);
 
-			EngineHost.HoldKey(KeyCode.LeftControl);
-			EngineHost.Step();
-			EngineHost.PressKey(KeyCode.Alpha3);
-			EngineHost.Step(2);
-			EngineHost.ReleaseKey(KeyCode.LeftControl);
-			EngineHost.Step();
+			PressWithControl(KeyCode.Alpha3);
 			Assert.Equal("inv_coin", SaveSystem.Instance.Data.QuickSlotIDs[3]);
 			Assert.Equal("default", SaveSystem.Instance.Data.QuickSlotStates[3]);
 			UISprite number = ((NguiSprite)coin.GetComponent<QuickSlot>().Sprite).Sprite;
@@ -207,12 +202,7 @@ namespace Tests
 			EngineHost.Step(2);
 			EngineHost.Click(Visuals(Window("default")).Single().gameObject);
 			EngineHost.Step(3);
-			EngineHost.HoldKey(KeyCode.LeftControl);
-			EngineHost.Step();
-			EngineHost.PressKey(KeyCode.Alpha4);
-			EngineHost.Step(2);
-			EngineHost.ReleaseKey(KeyCode.LeftControl);
-			EngineHost.Step();
+			PressWithControl(KeyCode.Alpha4);
 			Assert.Equal("inv_coin", SaveSystem.Instance.Data.QuickSlotIDs[4]);
 		}
 
@@ -230,6 +220,17 @@ namespace Tests
 		}
 
 		#region Helpers
+
+		/// <summary>Presses the key while Control is held, as the quick-slot binding takes it.</summary>
+		private static void PressWithControl(KeyCode key)
+		{
+			EngineHost.HoldKey(KeyCode.LeftControl);
+			EngineHost.Step();
+			EngineHost.PressKey(key);
+			EngineHost.Step(2);
+			EngineHost.ReleaseKey(KeyCode.LeftControl);
+			EngineHost.Step();
+		}
 
 		private static InventoryWindow Window(string category)
 		{
