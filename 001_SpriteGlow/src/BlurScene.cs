@@ -14,13 +14,13 @@ public class BlurScene : Action
 
         // Reuse the existing blur if any, so repeated actions adjust one effect rather than
         // stacking.
-        BlurTheScene scene = GameController.Instance.GetObject<BlurTheScene>();
+        BlurTheScene blur = GameController.Instance.GetObject<BlurTheScene>();
 
-        if (scene == null)
+        if (blur == null)
         {
-            scene = WelrenixBase.CreateInstance<BlurTheScene>();
+            blur = WelrenixBase.CreateInstance<BlurTheScene>();
         }
 
-        scene.Blur(Amount, Duration);
+        blur.Blur(Amount, Duration);
     }
 }

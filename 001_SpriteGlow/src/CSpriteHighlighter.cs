@@ -67,11 +67,11 @@ public class CSpriteHighlighter {
 
         // Column within the row; it stops left and right neighbour checks from wrapping onto the
         // adjacent row. The image border never counts as a transparent neighbour.
-        int localPi = p_index % m_stride;
-        if (localPi > 0 && !m_fnIsColorPartOfSprite(m_pixels[p_index - 1])) {
+        int localColumn = p_index % m_stride;
+        if (localColumn > 0 && !m_fnIsColorPartOfSprite(m_pixels[p_index - 1])) {
             return true;
         }
-        if (localPi < m_stride - 1 && !m_fnIsColorPartOfSprite(m_pixels[p_index + 1])) {
+        if (localColumn < m_stride - 1 && !m_fnIsColorPartOfSprite(m_pixels[p_index + 1])) {
             return true;
         }
         if (p_index >= m_stride && !m_fnIsColorPartOfSprite(m_pixels[p_index - m_stride])) {

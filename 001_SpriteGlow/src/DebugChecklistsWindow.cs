@@ -37,8 +37,8 @@ public class DebugChecklistsWindow : DebugMenuWindow
         Color bgColor = GUI.backgroundColor;
         m_scrollPosition = GUILayout.BeginScrollView(m_scrollPosition, new GUILayoutOption[] { GUILayout.Height(400), GUILayout.MinWidth(200) });
         {
-            var objects = StatManager.Instance.GetChecklistNames();
-            foreach (var checklistName in objects)
+            var checklistNames = StatManager.Instance.GetChecklistNames();
+            foreach (var checklistName in checklistNames)
             {
                 Color newColor = bgColor;
                 if (m_currentChecklist == checklistName)

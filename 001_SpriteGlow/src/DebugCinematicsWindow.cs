@@ -89,11 +89,11 @@ public class DebugCinematicsWindow : DebugMenuWindow
         // was open then.
         LoadScene currentSceneAction = new LoadScene(WELRENIX.Main.SceneManager.Instance.CurrentScene.ID, m_selectedTransition, UILoadOption.Default, true, true);
 
-        List<WELRENIX.GameData.Serializables.Action> action = new List<WELRENIX.GameData.Serializables.Action>();
+        List<WELRENIX.GameData.Serializables.Action> actions = new List<WELRENIX.GameData.Serializables.Action>();
         // The order matters: the cutscene plays first, then the current scene is loaded again.
-        action.Add(playCutsceneAction);
-        action.Add(currentSceneAction);
+        actions.Add(playCutsceneAction);
+        actions.Add(currentSceneAction);
 
-        EventManager.Instance.Post(new QueueActionEvent(action));
+        EventManager.Instance.Post(new QueueActionEvent(actions));
     }
 }

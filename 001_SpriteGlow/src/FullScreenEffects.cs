@@ -33,7 +33,7 @@ internal class FullScreenEffects : NguiWindow
         this.Darkener.Alpha = 0f;
         if (this.GameCamera == null)
         {
-            this.GameCamera = (Camera)Camera.main;
+            this.GameCamera = Camera.main;
         }
     }
 

@@ -101,8 +101,8 @@ public class GameSetup : WelrenixBase
         // Subscribed before the intro starts so that the first completed action is caught.
         EventManager.Instance.Subscribe<ActionCompletedEvent>(OnCutSceneFinished);
 
-        var statLoader = new PlayCutScene() { Name = "CinematicLogoIntro" };
-        statLoader.Execute(null);
+        var introCutscene = new PlayCutScene() { Name = "CinematicLogoIntro" };
+        introCutscene.Execute(null);
     }
 
     /// <summary>Goes to the main menu when the cutscene has finished</summary>

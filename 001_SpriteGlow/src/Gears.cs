@@ -20,11 +20,11 @@ public class Gears : WELRENIX.Animation.WelrenixAnimation
 	public GameObject gear_12;
 	public GameObject gear_slot;
 	/// <summary>
-	/// t times the ramp up and _t the ramp down; both are fields shared by all steps, so
+	/// rampUpTime times the ramp up and rampDownTime the ramp down; both are fields shared by all steps, so
 	/// overlapping steps advance and reset the same timer.
 	/// </summary>
-	private float _t;
-	private float t;
+	private float rampDownTime;
+	private float rampUpTime;
 	private float gearStart;
 	private float gearEnd = 1f;
 	private float duration = 2f;
@@ -72,26 +72,26 @@ public class Gears : WELRENIX.Animation.WelrenixAnimation
 
 	protected IEnumerator Right1()
     {
-        // t rises by frame time until it reaches duration; with duration 2 and a 0.5 s frame,
+        // rampUpTime rises by frame time until it reaches duration; with duration 2 and a 0.5 s frame,
         // speed goes 0.25, 0.5, 0.75, 1.
-        while (this.t < this.duration)
+        while (this.rampUpTime < this.duration)
         {
-            this.t = this.t + Time.deltaTime;
+            this.rampUpTime = this.rampUpTime + Time.deltaTime;
             // The ratio can pass 1 on the last frame; Mathf.Lerp clamps it, so speed never exceeds
             // gearEnd.
-            this.gear_03.animation["Gear_03_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_04.animation["Gear_04_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_05.animation["Gear_05_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_06.animation["Gear_06_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
+            this.gear_03.animation["Gear_03_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_04.animation["Gear_04_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_05.animation["Gear_05_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_06.animation["Gear_06_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
             // gear_slot is driven by every step, so its speed follows whichever ramp ran last.
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
             yield return null;
         }
-        // Always true after the loop; t is reset to 0 so the next step can ramp again, then the
+        // Always true after the loop; rampUpTime is reset to 0 so the next step can ramp again, then the
         // slow-down starts.
-        if (this.t >= this.duration)
+        if (this.rampUpTime >= this.duration)
         {
-            this.t = 0f;
+            this.rampUpTime = 0f;
             StartCoroutine(Right1Stop());
         }
         yield break;
@@ -100,38 +100,38 @@ public class Gears : WELRENIX.Animation.WelrenixAnimation
 	protected IEnumerator Right1Stop()
     {
         // Runs from gearEnd back to gearStart, leaving these gears stopped at speed 0 again.
-        while (this._t < this.duration)
+        while (this.rampDownTime < this.duration)
         {
-            this._t = this._t + Time.deltaTime;
-            this.gear_03.animation["Gear_03_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_04.animation["Gear_04_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_05.animation["Gear_05_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_06.animation["Gear_06_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
+            this.rampDownTime = this.rampDownTime + Time.deltaTime;
+            this.gear_03.animation["Gear_03_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_04.animation["Gear_04_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_05.animation["Gear_05_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_06.animation["Gear_06_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
             yield return null;
         }
-        if (this._t >= this.duration)
+        if (this.rampDownTime >= this.duration)
         {
-            this._t = 0f;
+            this.rampDownTime = 0f;
         }
         yield break;
     }
 
 	protected IEnumerator Right2()
     {
-        while (this.t < this.duration)
+        while (this.rampUpTime < this.duration)
         {
-            this.t = this.t + Time.deltaTime;
+            this.rampUpTime = this.rampUpTime + Time.deltaTime;
             // The second answer drives gears 07 to 09 with the same two-second ramp.
-            this.gear_07.animation["Gear_07_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_08.animation["Gear_08_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_09.animation["Gear_09_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
+            this.gear_07.animation["Gear_07_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_08.animation["Gear_08_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_09.animation["Gear_09_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
             yield return null;
         }
-        if (this.t >= this.duration)
+        if (this.rampUpTime >= this.duration)
         {
-            this.t = 0f;
+            this.rampUpTime = 0f;
             StartCoroutine(Right2Stop());
         }
         yield break;
@@ -139,36 +139,36 @@ public class Gears : WELRENIX.Animation.WelrenixAnimation
 
 	protected IEnumerator Right2Stop()
     {
-        while (this._t < this.duration)
+        while (this.rampDownTime < this.duration)
         {
-            this._t = this._t + Time.deltaTime;
-            this.gear_07.animation["Gear_07_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_08.animation["Gear_08_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_09.animation["Gear_09_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
+            this.rampDownTime = this.rampDownTime + Time.deltaTime;
+            this.gear_07.animation["Gear_07_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_08.animation["Gear_08_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_09.animation["Gear_09_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
             yield return null;
         }
-        if (this._t >= this.duration)
+        if (this.rampDownTime >= this.duration)
         {
-            this._t = 0f;
+            this.rampDownTime = 0f;
         }
         yield break;
     }
 
 	protected IEnumerator Wrong()
     {
-        while (this.t < this.duration)
+        while (this.rampUpTime < this.duration)
         {
-            this.t = this.t + Time.deltaTime;
+            this.rampUpTime = this.rampUpTime + Time.deltaTime;
             // A wrong answer spins gears 10 and 02.
-            this.gear_10.animation["Gear_10_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_02.animation["Gear_2_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
+            this.gear_10.animation["Gear_10_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_02.animation["Gear_2_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
             yield return null;
         }
-        if (this.t >= this.duration)
+        if (this.rampUpTime >= this.duration)
         {
-            this.t = 0f;
+            this.rampUpTime = 0f;
             StartCoroutine(WrongStop());
         }
         yield break;
@@ -176,35 +176,35 @@ public class Gears : WELRENIX.Animation.WelrenixAnimation
 
 	protected IEnumerator WrongStop()
     {
-        while (this._t < this.duration)
+        while (this.rampDownTime < this.duration)
         {
-            this._t = this._t + Time.deltaTime;
-            this.gear_10.animation["Gear_10_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_02.animation["Gear_2_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
+            this.rampDownTime = this.rampDownTime + Time.deltaTime;
+            this.gear_10.animation["Gear_10_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_02.animation["Gear_2_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
             yield return null;
         }
-        if (this._t >= this.duration)
+        if (this.rampDownTime >= this.duration)
         {
-            this._t = 0f;
+            this.rampDownTime = 0f;
         }
         yield break;
     }
 
 	protected IEnumerator Right3()
     {
-        while (this.t < this.duration)
+        while (this.rampUpTime < this.duration)
         {
-            this.t = this.t + Time.deltaTime;
+            this.rampUpTime = this.rampUpTime + Time.deltaTime;
             // The third answer spins gears 11 and 12.
-            this.gear_11.animation["Gear_11_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_12.animation["Gear_12_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.t / this.duration);
+            this.gear_11.animation["Gear_11_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_12.animation["Gear_12_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearStart, this.gearEnd, this.rampUpTime / this.duration);
             yield return null;
         }
-        if (this.t >= this.duration)
+        if (this.rampUpTime >= this.duration)
         {
-            this.t = 0f;
+            this.rampUpTime = 0f;
             StartCoroutine(Right3Stop());
         }
         yield break;
@@ -212,17 +212,17 @@ public class Gears : WELRENIX.Animation.WelrenixAnimation
 
 	protected IEnumerator Right3Stop()
     {
-        while (this._t < this.duration)
+        while (this.rampDownTime < this.duration)
         {
-            this._t = this._t + Time.deltaTime;
-            this.gear_11.animation["Gear_11_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_12.animation["Gear_12_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
-            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this._t / this.duration);
+            this.rampDownTime = this.rampDownTime + Time.deltaTime;
+            this.gear_11.animation["Gear_11_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_12.animation["Gear_12_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
+            this.gear_slot.animation["GearSlot_correct"].speed = Mathf.Lerp(this.gearEnd, this.gearStart, this.rampDownTime / this.duration);
             yield return null;
         }
-        if (this._t >= this.duration)
+        if (this.rampDownTime >= this.duration)
         {
-            this._t = 0f;
+            this.rampDownTime = 0f;
         }
         yield break;
     }
