@@ -30,13 +30,13 @@ public class RetroWipeDownEffect : RetroWipeArrowEffect
             for (int i = 0; i < length; i++)
             {
                 // This value is the row: offsetting by i gives the arrow its slant on both halves.
-                int x = y - (i + 1);
+                int row = y - (i + 1);
 
                 int left = i;
                 int right = m_texWidth - 1 - left;
 
-                ScreenTexture.Instance.SetPixelColor(left, x, m_drawColor);
-                ScreenTexture.Instance.SetPixelColor(right, x, m_drawColor);
+                ScreenTexture.Instance.SetPixelColor(left, row, m_drawColor);
+                ScreenTexture.Instance.SetPixelColor(right, row, m_drawColor);
             }
         }
 

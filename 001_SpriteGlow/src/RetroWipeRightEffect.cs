@@ -29,13 +29,13 @@ public class RetroWipeRightEffect : RetroWipeArrowEffect
 
             for (int i = 0; i < length; i++)
             {
-                int y = x + (i);
+                int column = x + (i);
 
                 int bottom = i;
                 int top = m_texHeight - 1 - bottom;
 
-                ScreenTexture.Instance.SetPixelColor(y, bottom, m_drawColor);
-                ScreenTexture.Instance.SetPixelColor(y, top, m_drawColor);
+                ScreenTexture.Instance.SetPixelColor(column, bottom, m_drawColor);
+                ScreenTexture.Instance.SetPixelColor(column, top, m_drawColor);
             }
         }
 

@@ -28,13 +28,13 @@ public class RetroWipeUpEffect : RetroWipeArrowEffect
 
             for (int i = 0; i < length; i++)
             {
-                int x = y + i;
+                int row = y + i;
 
                 int left = i;
                 int right = m_texWidth - 1 - left;
 
-                ScreenTexture.Instance.SetPixelColor(left, x, m_drawColor);
-                ScreenTexture.Instance.SetPixelColor(right, x, m_drawColor);
+                ScreenTexture.Instance.SetPixelColor(left, row, m_drawColor);
+                ScreenTexture.Instance.SetPixelColor(right, row, m_drawColor);
             }
         }
 

@@ -60,15 +60,15 @@ public class SGLoadSaveWindow : LoadSaveWindow {
         OnAcceptClick();
     }
     
-    protected override void RemoveSaveSlot(SaveSlot info)
+    protected override void RemoveSaveSlot(SaveSlot slot)
     {
-        if (info == null)
+        if (slot == null)
         {
             return;
         }
 
-        m_saveSlots.Remove(info);
-        Destroy(info.gameObject);
+        m_saveSlots.Remove(slot);
+        Destroy(slot.gameObject);
     }
 
     protected override void RepositionSlots()
