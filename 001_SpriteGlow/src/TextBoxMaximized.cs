@@ -71,10 +71,10 @@ public class TextBoxMaximized : TextBoxState
         m_messages.Insert(0, text);
         
         //HACK: Resetting the colliders so the Scroll bar will reset itself
-        var collider = ScrollingLabel.gameObject.GetComponent<BoxCollider>().center;
+        var center = ScrollingLabel.gameObject.GetComponent<BoxCollider>().center;
         // Changing z by a small amount gives the collider a new value, which makes the scroll bar
         // reset.
-        ScrollingLabel.gameObject.GetComponent<BoxCollider>().center = new Vector3(collider.x, collider.y, 0.1f);
+        ScrollingLabel.gameObject.GetComponent<BoxCollider>().center = new Vector3(center.x, center.y, 0.1f);
     }
 
     private void ShowScrollingText()
@@ -97,10 +97,10 @@ public class TextBoxMaximized : TextBoxState
         ScrollingLabel.text = scrollText;
         
         //HACK: Resetting the colliders so the Scroll bar will move down instead of up
-        var boxc = ScrollingLabel.gameObject.GetComponent<BoxCollider>().center;
+        var center = ScrollingLabel.gameObject.GetComponent<BoxCollider>().center;
         // A different z value is used here than in AddMessage, so the collider always changes
         // between the two calls.
-        ScrollingLabel.gameObject.GetComponent<BoxCollider>().center = new Vector3(boxc.x, boxc.y, -0.02f);
+        ScrollingLabel.gameObject.GetComponent<BoxCollider>().center = new Vector3(center.x, center.y, -0.02f);
     }
 
 }

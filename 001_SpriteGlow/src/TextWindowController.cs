@@ -272,10 +272,10 @@ public class TextWindowController : NguiWindow
         }
     }
     
-    private void OnInventoryToggeled(string arg1)
+    private void OnInventoryToggeled(string category)
     {
         // Opening the inventory shrinks the enlarged box. It never changes a hidden box.
-        if (arg1 == "active" && CurrentState == MaximizedState)
+        if (category == "active" && CurrentState == MaximizedState)
         {            
             SetState(NormalizedState);
         }

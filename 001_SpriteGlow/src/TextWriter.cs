@@ -231,15 +231,15 @@ public abstract class TextWriter : MonoBehaviour
     {
         TextProcessor.maxLineCount = TextLine.maxLineCount;
         TextData.ProcessedText.Clear();
-        string str = PopMessage();
-        while (str.Length > 0)
+        string remaining = PopMessage();
+        while (remaining.Length > 0)
         {
-            TextProcessor.text = str;
+            TextProcessor.text = remaining;
             // Spaces and newlines are stripped before comparing, so wrapping alone does not count
             // as a difference; a difference means the label cut the text off.
-            string b = SimplifyString(TextProcessor.text);
+            string fullText = SimplifyString(TextProcessor.text);
             var text = SimplifyString(TextProcessor.processedText);
-            if (b != text)
+            if (fullText != text)
             {
                 text = TextProcessor.processedText;
                 // Cuts at the last space of what fit, so no word is split; with no space, or a
@@ -248,19 +248,19 @@ public abstract class TextWriter : MonoBehaviour
                 if (length == 0 || length > text.Length - 1)
                     length = text.Length;
                 TextProcessor.text = TextProcessor.text.Substring(0, length);
-                str = str.Remove(0, length);
-                var str2 = TextProcessor.text;
+                remaining = remaining.Remove(0, length);
+                var page = TextProcessor.text;
                 // Tests whether one more character still fits; if it does the page is short, and a
                 // newline is added to fill it out.
-                TextProcessor.text = str2 + ".";
+                TextProcessor.text = page + ".";
                 if (TextProcessor.text != TextProcessor.processedText)
-                    TextProcessor.text = str2;
+                    TextProcessor.text = page;
                 else
-                    TextProcessor.text = str2 + "\n";
+                    TextProcessor.text = page + "\n";
             }
             else
             {
-                str = string.Empty;
+                remaining = string.Empty;
             }
             TextData.ProcessedText.Add(TextProcessor.text);
         }
@@ -270,24 +270,24 @@ public abstract class TextWriter : MonoBehaviour
 
     protected string PopMessage()
     {
-        var empty = string.Empty;
+        var message = string.Empty;
         // Returns an empty string when the queue is empty, which ends the loop in
         // ProcessNextMessage at once.
         if (MoreTextInQueue)
         {
-            empty = TextData.Messages[0];
+            message = TextData.Messages[0];
             TextData.Messages.RemoveAt(0);
         }
-        return empty;
+        return message;
     }
 
-    protected string SimplifyString(string parm)
+    protected string SimplifyString(string text)
     {
-        var strArray = parm.Split(m_splitStringSeparators, System.StringSplitOptions.RemoveEmptyEntries);
-        var empty = string.Empty;
-        for (int index = 0; index < strArray.Length; ++index)
-            empty += strArray[index];
-        return empty;
+        var words = text.Split(m_splitStringSeparators, System.StringSplitOptions.RemoveEmptyEntries);
+        var result = string.Empty;
+        for (int index = 0; index < words.Length; ++index)
+            result += words[index];
+        return result;
     }
 
     /// <summary>
@@ -298,13 +298,13 @@ public abstract class TextWriter : MonoBehaviour
     {
         var openColorTags = new List<string>();
         ProcessColorTags(text, ref openColorTags);
-        var str = string.Empty;
+        var tags = string.Empty;
         if (openColorTags.Count > 0)
         {
-            foreach (var str2 in openColorTags)
-                str += str2;
+            foreach (var tag in openColorTags)
+                tags += tag;
         }
-        return str;
+        return tags;
     }
 
     /// <summary>
@@ -317,12 +317,12 @@ public abstract class TextWriter : MonoBehaviour
         if (index < 0)
             return;
         text = text.Remove(0, index);
-        int num = text.IndexOf(']');
-        if (num < 0)
+        int closeIndex = text.IndexOf(']');
+        if (closeIndex < 0)
             return;
-        var str = text.Substring(0, num + 1);
-        text = text.Remove(0, num + 1);
-        if (IsColorCloseTag(str))
+        var tag = text.Substring(0, closeIndex + 1);
+        text = text.Remove(0, closeIndex + 1);
+        if (IsColorCloseTag(tag))
         {
             // A close tag with nothing open is logged as a warning and otherwise ignored.
             if (openColorTags.Count == 0)
@@ -330,8 +330,8 @@ public abstract class TextWriter : MonoBehaviour
             else
                 openColorTags.RemoveAt(openColorTags.Count - 1);
         }
-        else if (IsColorOpenTag(str))
-            openColorTags.Add(str);
+        else if (IsColorOpenTag(tag))
+            openColorTags.Add(tag);
         ProcessColorTags(text, ref openColorTags);
     }
 

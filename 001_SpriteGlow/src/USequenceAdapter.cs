@@ -78,7 +78,7 @@ public class USequenceAdapter : WelrenixBase , IUSequence
     {
         // Handlers run in the order they were added. Each receives this adapter as IUSequence plus
         // the event type.
-        m_handlers.ForEach(h => h((IUSequence)this, USequencerEventType.STARTED));
+        m_handlers.ForEach(h => h(this, USequencerEventType.STARTED));
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public class USequenceAdapter : WelrenixBase , IUSequence
     /// </summary>
     private void OnPlaybackPaused()
     {
-        m_handlers.ForEach(h => h((IUSequence)this, USequencerEventType.PAUSED));
+        m_handlers.ForEach(h => h(this, USequencerEventType.PAUSED));
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ public class USequenceAdapter : WelrenixBase , IUSequence
     /// </summary>
     private void OnPlaybackStopped()
     {
-        m_handlers.ForEach(h => h((IUSequence)this, USequencerEventType.STOPPED));
+        m_handlers.ForEach(h => h(this, USequencerEventType.STOPPED));
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class USequenceAdapter : WelrenixBase , IUSequence
     /// </summary>
     private void OnPlaybackFinished()
     {
-        m_handlers.ForEach(h => h((IUSequence)this, USequencerEventType.FINISHED));
+        m_handlers.ForEach(h => h(this, USequencerEventType.FINISHED));
     }
 
     public bool Playing
