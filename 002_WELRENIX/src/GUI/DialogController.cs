@@ -194,7 +194,6 @@ namespace WELRENIX.GUI
 			GameObject mbw = GuiManager.Instance.GuiInterface.AddChild(gameObject, GenericMessageBoxPrefab);
 
 			// Set position
-			Vector3 pos = mbw.transform.localPosition;
 			// The dialog is centred on this object with z at -5.
 			mbw.transform.localPosition = new Vector3(0, 0, -5);
 
@@ -241,7 +240,6 @@ namespace WELRENIX.GUI
 			GameObject mbw = GuiManager.Instance.GuiInterface.AddChild(gameObject, GenericSmallMessageBoxPrefab);
 
 			// Set position
-			Vector3 pos = mbw.transform.localPosition;
 			mbw.transform.localPosition = new Vector3(0, 0, -5);
 
 			// Set message
@@ -276,7 +274,6 @@ namespace WELRENIX.GUI
 			GameObject mbw = GuiManager.Instance.GuiInterface.AddChild(gameObject, GenericMicroMessageBoxPrefab);
 
 			// Set position
-			Vector3 pos = mbw.transform.localPosition;
 			mbw.transform.localPosition = new Vector3(0, 0, -5);
 
 			// Set message
@@ -307,7 +304,7 @@ namespace WELRENIX.GUI
 		/// </summary>
 		public void ShowOptionsDialog()
 		{
-			GameObject obj = GuiManager.Instance.GuiInterface.AddChild(gameObject, OptionsPrefab);
+			GuiManager.Instance.GuiInterface.AddChild(gameObject, OptionsPrefab);
 		}
 
 		/// <summary>
@@ -422,9 +419,9 @@ namespace WELRENIX.GUI
 		}
 		#endregion
 
-		private void OnEscPressed( string obj )
+		private void OnEscPressed( string id )
 		{
-			if (obj == "dialogController")
+			if (id == "dialogController")
 			{
 				// The handler re-registers itself on each press, which keeps it receiving later
 				// Esc presses.

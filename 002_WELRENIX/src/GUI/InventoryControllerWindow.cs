@@ -335,9 +335,9 @@ namespace WELRENIX.GUI
                 InventoryWindows.Find(x => x.InventoryCategory == _item.Category).ChangeItemState(_item, e.OldState, e.NewState);
         }
 
-        private void OnEscPressed(string obj)
+        private void OnEscPressed(string id)
         {
-            if (obj == "inventory")
+            if (id == "inventory")
             {
                 HideInventory();
             }

@@ -82,18 +82,18 @@ namespace WELRENIX.GUI
             // Starts from no stacks, so a second rebuild does not add every item again.
             m_itemStacks.Clear();
 
-            foreach (InventoryItem keyValue in InventoryManager.Instance.Items)
+            foreach (InventoryItem invItem in InventoryManager.Instance.Items)
             {
                 // Refreshes each item's category from its static definition before filtering, so
                 // recategorised items move windows.
-                var item = ItemManager.Instance.GetItem(keyValue.GetStaticID());
+                var item = ItemManager.Instance.GetItem(invItem.GetStaticID());
 
                 if(item != null)
-                    keyValue.Category = item.InventoryCategory;
+                    invItem.Category = item.InventoryCategory;
                 
-                if(keyValue.Category == InventoryCategory)
+                if(invItem.Category == InventoryCategory)
                 {
-                    AddItem(keyValue);
+                    AddItem(invItem);
                 }
             }
 

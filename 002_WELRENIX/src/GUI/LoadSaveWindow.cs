@@ -317,15 +317,13 @@ namespace WELRENIX.GUI
       IEnumerable<string> ids = m_saves.Select(s => s.ID.Replace("Save Slot ", string.Empty));
 
       int number = 0;
-      string id;
       int temp;
 
-      foreach (var tempId in ids)
+      foreach (var id in ids)
       {
-        id = tempId;
         temp = 0;
 
-        bool result = int.TryParse(id, out temp);
+        int.TryParse(id, out temp);
         if (temp > number)
         {
           number = temp;
@@ -350,8 +348,7 @@ namespace WELRENIX.GUI
       }
       else
       {
-        string save = string.Format("Save Slot {0}", GetNextSaveID());
-        gameSave.ID = save;
+        gameSave.ID = string.Format("Save Slot {0}", GetNextSaveID());
         gameSave.Player = "Default";
       }
 

@@ -242,10 +242,10 @@ namespace WELRENIX.GUI
             }
         }
 
-        private void OnEscPressed(string obj)
+        private void OnEscPressed(string id)
         {
             // The ESC handler passes its id; only "map" closes this window.
-            if (obj == "map")
+            if (id == "map")
             {
                 GuiManager.Instance.Post(GuiMessages.HideMap);
             }

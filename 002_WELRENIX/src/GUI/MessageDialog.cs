@@ -116,8 +116,7 @@ namespace WELRENIX.GUI
 		public void SetType(string type)
 		{
 			// Matching ignores case; any unknown string, null aside, falls back to Ok.
-			string v = type.ToLower();
-			switch (v)
+			switch (type.ToLower())
 			{
 				case "yesno":
 					SetType(DialogType.YesNo);
