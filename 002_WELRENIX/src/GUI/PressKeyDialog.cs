@@ -15,7 +15,7 @@ namespace WELRENIX.GUI
 		public string OnClickSound = string.Empty;
 
         private List<KeyCode> m_ignoreList = null;
-        private KeyCode handling = KeyCode.None;
+        private KeyCode m_handledKey = KeyCode.None;
 
         protected override void DoAwake()
         {
@@ -51,7 +51,7 @@ namespace WELRENIX.GUI
             Command.Text = CommandText;
             OnKeyPressedHandler = handler;
             // A reopened dialog takes the key it captured last time again.
-            handling = KeyCode.None;
+            m_handledKey = KeyCode.None;
         }
 
         public void OnGUI()
@@ -64,9 +64,9 @@ namespace WELRENIX.GUI
                 { 
                     // OnGUI gets both KeyDown and KeyUp for one press; remembering the key means
                     // each press is handled once, and the same key is not taken twice in a row.
-                    if(handling == e.keyCode)
+                    if(m_handledKey == e.keyCode)
                         return;
-                    handling = e.keyCode;
+                    m_handledKey = e.keyCode;
 
                     if (m_ignoreList != null)
 					{

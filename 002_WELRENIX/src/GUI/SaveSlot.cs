@@ -106,8 +106,7 @@ namespace WELRENIX.GUI
             {
                 if (!string.IsNullOrEmpty(prefix))
                 {
-                    var text = string.Format("{0}: {1}", prefix, info.Location);
-                    TitleLabel.Text = text;
+                    TitleLabel.Text = string.Format("{0}: {1}", prefix, info.Location);
                 }
                 else
                 {

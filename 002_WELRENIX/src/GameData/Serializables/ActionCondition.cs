@@ -340,8 +340,7 @@ namespace WELRENIX.GameData.Serializables
             // Range(0, 1) can return 1, so Probability 1 is almost always true and 0 is always
             // false.
             float random = UnityEngine.Random.Range(0f, 1f);
-            bool result = random < Probability;
-            return result;
+            return random < Probability;
         }
         public override List<string> SanityCheck()
         {

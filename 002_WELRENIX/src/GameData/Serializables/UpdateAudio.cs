@@ -71,14 +71,14 @@ namespace WELRENIX.GameData.Serializables
                 case TrackOption.Resume:     SoundManager.Instance.Resume(Name);                break;
                 // FadeIn with Volume -1 and Duration 0 fades to full volume over 1 second.
                 case TrackOption.FadeIn:     SoundManager.Instance.FadeClip(Name, (Volume > 0) ? Volume : 1f, (Duration > 0f) ? Duration : DefaultFadeDuration, Loop);
-                                             SceneAudioManager.Instance.UpdateVolume(Name, (Volume > 0) ? Volume : 1f, Duration > 0 ? Duration : 1.0f);
+                                             SceneAudioManager.Instance.UpdateVolume(Name, (Volume > 0) ? Volume : 1f, Duration > 0 ? Duration : DefaultFadeDuration);
                                              // The delay posted here matches the fade length, so
                                              // the actions that follow wait for the fade to
                                              // finish.
                                              if (DelayUntilComplete) EventManager.Instance.PostImmediately(new ActionDelayRequest((Duration > 0f) ? Duration : DefaultFadeDuration));  break;
                 // FadeOut never loops, and Volume 0 is a valid target here, unlike in FadeIn.
                 case TrackOption.FadeOut:    SoundManager.Instance.FadeClip(Name, (Volume >= 0) ? Volume : 0, (Duration > 0f) ? Duration : DefaultFadeDuration, false);
-											 SceneAudioManager.Instance.UpdateVolume(Name, (Volume >= 0) ? Volume : 0, Duration >0 ? Duration :1.0f);
+											 SceneAudioManager.Instance.UpdateVolume(Name, (Volume >= 0) ? Volume : 0, Duration >0 ? Duration :DefaultFadeDuration);
 											 if (DelayUntilComplete) EventManager.Instance.PostImmediately(new ActionDelayRequest((Duration > 0f) ? Duration : DefaultFadeDuration)); break;
                 case TrackOption.Mute:       SoundManager.Instance.Mute(Name, true);           break;
                 case TrackOption.UnMute:     SoundManager.Instance.Mute(Name, false);          break;

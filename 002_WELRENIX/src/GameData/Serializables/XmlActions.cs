@@ -69,10 +69,10 @@ namespace WELRENIX.GameData.Serializables
 
 		protected WelrenixScene GetTargetWelrenixScene(string uniqueID)
 		{
-			foreach (var welrenixItem in GameController.Instance.GetObjects<WelrenixScene>())
+			foreach (var welrenixScene in GameController.Instance.GetObjects<WelrenixScene>())
 			{
-				if (welrenixItem.ID == uniqueID) {
-					return welrenixItem;
+				if (welrenixScene.ID == uniqueID) {
+					return welrenixScene;
 				}
 			}
 			return null;
