@@ -75,8 +75,8 @@ namespace WELRENIX.Main
                 {
                     // GetItem may return null for an unknown static ID, and the body-part
                     // comparison reads Equip on that result.
-                    var itemInstance = ItemManager.Instance.GetItem(i.GetStaticID());
-                    if (itemInstance.Equip.BodyPart == ItemManager.Instance.GetItemFromInstanceID(id).Equip.BodyPart)
+                    var staticItem = ItemManager.Instance.GetItem(i.GetStaticID());
+                    if (staticItem.Equip.BodyPart == ItemManager.Instance.GetItemFromInstanceID(id).Equip.BodyPart)
                     {
                         i.Equipped = false;
                         GuiManager.Instance.Post(GuiMessages.UnEquipItem, i);

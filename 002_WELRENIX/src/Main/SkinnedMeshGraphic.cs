@@ -19,10 +19,9 @@ namespace WELRENIX.Main
 
 		public override void Enable( bool enable, float duration )
 		{
-			bool enable_ = enable;
-			isClickable = enable_;
+			isClickable = enable;
 			// The duration is ignored; renderers switch instantly.
-			m_meshRenderers.ForEach( mr => mr.renderer.enabled = enable_ );
+			m_meshRenderers.ForEach( mr => mr.renderer.enabled = enable );
 		}
 
 		public override bool isVisible
@@ -42,8 +41,7 @@ namespace WELRENIX.Main
 			}
 			set
 			{
-				bool value_ = value;
-				m_meshRenderers.ForEach( mr => mr.renderer.enabled = value_ );
+				m_meshRenderers.ForEach( mr => mr.renderer.enabled = value );
 			}
 		}
 	}

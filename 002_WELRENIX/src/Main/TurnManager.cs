@@ -267,10 +267,10 @@ namespace WELRENIX.Main
 
 			while (sceneEnumerator.MoveNext())
 			{
-				WelrenixScene sceneStates = sceneEnumerator.Current;
-				if (sceneStates.ID == uniqueID)
+				WelrenixScene scene = sceneEnumerator.Current;
+				if (scene.ID == uniqueID)
 				{
-					callbackState = sceneStates.CurrentState;
+					callbackState = scene.CurrentState;
 				}
 			}
 

@@ -211,12 +211,12 @@ namespace WELRENIX.Main
 		
 		public override bool ChangeState(string id, float duration = 0.5f)
 		{
-			bool b = base.ChangeState(id, duration);
-			if (b) 
+			bool stateChanged = base.ChangeState(id, duration);
+			if (stateChanged) 
 			{
                 SwapStateGraphics();
 			}
-			return b;
+			return stateChanged;
 		}
 		
 		protected void SwapStateGraphics()

@@ -97,8 +97,8 @@ namespace WELRENIX.Main
 			else
 			{
 				// A zero duration applies the saved state immediately, with no fade.
-				bool state = ChangeState( SavedData.StateID, 0.0f );
-				if( !state )
+				bool stateChanged = ChangeState( SavedData.StateID, 0.0f );
+				if( !stateChanged )
 				{
 					Debugger.LogFormat( Debugger.Severity.Error, "Invalid starting state for item {0}. '{1}' is not a valid or supported state.", UniqueID, SavedData.StateID );
 				}

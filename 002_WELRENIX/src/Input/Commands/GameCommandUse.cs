@@ -57,13 +57,11 @@ namespace WELRENIX.Input.Commands
 		/// </summary>
 		private Interaction GetNormalOrFlippedInteraction(InteractionData interactionData, InteractionGetter interactionGetter)
 		{
-			Interaction interaction;
 			List<Interaction> found = interactionGetter(interactionData);
 
 			// Check each "normal" interaction (InverseOnly = false)
-			foreach (Interaction nextInteraction in found)
+			foreach (Interaction interaction in found)
 			{
-				interaction = nextInteraction;
 				// InverseOnly interactions are skipped in the normal order.
 				if (interaction.InverseOnly == false && ValidInteraction(interaction, interactionData))
 					return interaction;
@@ -73,9 +71,8 @@ namespace WELRENIX.Input.Commands
 
 			// Check each interaction that allows inversion (InverseAllowed = true) with secondary as primary
 			found = interactionGetter(interactionData);
-			foreach (Interaction nextInteraction in found)
+			foreach (Interaction interaction in found)
 			{
-				interaction = nextInteraction;
 				if (interaction.InverseAllowed && ValidInteraction(interaction, interactionData))
 					return interaction;
 			}
@@ -119,19 +116,16 @@ namespace WELRENIX.Input.Commands
 				{
 					// primary - item, secondary - item
 					List<Interaction> allFound = sceneState.GetInteractionWithItem(Command.ToString(), interactionData.PrimaryCurrentState);
-					Interaction interaction;
-					foreach (Interaction nextInteraction in allFound)
+					foreach (Interaction interaction in allFound)
 					{
-						interaction = nextInteraction;
 						if (ValidInteraction(interaction, interactionData))
 							interactions.Add(interaction);
 					}
 
 					// primary - item, secondary - item type
 					List<Interaction> allTypesFound = sceneState.GetInteractionWithItemType(Command.ToString(), interactionData.PrimaryCurrentState);
-					foreach (Interaction nextInteraction in allTypesFound)
+					foreach (Interaction interaction in allTypesFound)
 					{
-						interaction = nextInteraction;
 						if (ValidInteraction(interaction, interactionData))
 							interactions.Add(interaction);
 					}

@@ -27,7 +27,7 @@ namespace WELRENIX.Input.QuickSelect {
         /// ValidateQuickSlot.
         /// </summary>
         private List<QuickSlot> m_quickSlots = null;
-        private QuickSlot m_selectedItem = null;
+        private QuickSlot m_selectedSlot = null;
 
         private static QuickSelectManager m_instance;
         public static QuickSelectManager Instance
@@ -269,7 +269,7 @@ namespace WELRENIX.Input.QuickSelect {
             if ( assigning )
             {
                 // assign current item to that slot
-                if ( m_selectedItem == null || ( m_quickSlotIds[key] == m_selectedItem.Item.StaticData.ID && m_quickSlotStateIds[key] == m_selectedItem.Item.CurrentState.ID ) ) {
+                if ( m_selectedSlot == null || ( m_quickSlotIds[key] == m_selectedSlot.Item.StaticData.ID && m_quickSlotStateIds[key] == m_selectedSlot.Item.CurrentState.ID ) ) {
                     ResetQuickSelect(key);
                 }
                 else {
@@ -278,18 +278,18 @@ namespace WELRENIX.Input.QuickSelect {
                     // An item pair may be bound to only one key, so any other key holding it is
                     // cleared first.
                     for (int i = 0; i < m_quickSlotIds.Count; ++i) {
-                        if( m_quickSlotIds[i] == m_selectedItem.Item.StaticData.ID && m_quickSlotStateIds[i] == m_selectedItem.Item.CurrentState.ID ) {
+                        if( m_quickSlotIds[i] == m_selectedSlot.Item.StaticData.ID && m_quickSlotStateIds[i] == m_selectedSlot.Item.CurrentState.ID ) {
                             ResetQuickSelect(i);
                         }
                     }
 
-                    m_quickSlotIds[key] = m_selectedItem.Item.StaticData.ID;
-                    m_quickSlotStateIds[key] = m_selectedItem.Item.CurrentState.ID;
-                    m_quickSlots[key] = m_selectedItem;
+                    m_quickSlotIds[key] = m_selectedSlot.Item.StaticData.ID;
+                    m_quickSlotStateIds[key] = m_selectedSlot.Item.CurrentState.ID;
+                    m_quickSlots[key] = m_selectedSlot;
 
-                    m_selectedItem.SetSlotNumber(key);
+                    m_selectedSlot.SetSlotNumber(key);
 
-                    EventManager.Instance.Post(new NewQuickSelect( key, m_selectedItem.Item.StaticData.ID, m_selectedItem.Item.CurrentState.ID ));
+                    EventManager.Instance.Post(new NewQuickSelect( key, m_selectedSlot.Item.StaticData.ID, m_selectedSlot.Item.CurrentState.ID ));
                 }
             }
             else
@@ -302,7 +302,7 @@ namespace WELRENIX.Input.QuickSelect {
                     GuiManager.Instance.Post<bool>(GuiMessages.ClearCommandSelection, true);
                     // A new selection is posted only when the slot differs from the current one,
                     // so the selection is not re-sent.
-                    if( m_selectedItem != m_quickSlots[key] ) EventManager.Instance.Post( new ItemSelectedEvent( m_quickSlots[key].Item ) );
+                    if( m_selectedSlot != m_quickSlots[key] ) EventManager.Instance.Post( new ItemSelectedEvent( m_quickSlots[key].Item ) );
                     EventManager.Instance.Post( new CommandSelectedEvent( Input.CommandType.Use, true ) );
                 }
                 else if ( !string.IsNullOrEmpty( m_quickSlotIds[key] ) )
@@ -315,15 +315,15 @@ namespace WELRENIX.Input.QuickSelect {
                     }
 
                     GuiManager.Instance.Post<bool>(GuiMessages.ClearCommandSelection, true);
-                    if( m_selectedItem == null || m_selectedItem.Item.StaticData.ID != m_quickSlotIds[key] || m_quickSlotStateIds[key] != m_selectedItem.Item.CurrentState.ID ) EventManager.Instance.Post( new ItemSelectedEvent( temp.UniqueID ) );
+                    if( m_selectedSlot == null || m_selectedSlot.Item.StaticData.ID != m_quickSlotIds[key] || m_quickSlotStateIds[key] != m_selectedSlot.Item.CurrentState.ID ) EventManager.Instance.Post( new ItemSelectedEvent( temp.UniqueID ) );
                     EventManager.Instance.Post( new CommandSelectedEvent( Input.CommandType.Use, true ) );
                 }
             }
         }
 
         public void QuickSlotSelected( QuickSlot slot, bool selected ) {
-            if ( selected ) m_selectedItem = slot;
-            else if ( m_selectedItem == slot ) m_selectedItem = null;
+            if ( selected ) m_selectedSlot = slot;
+            else if ( m_selectedSlot == slot ) m_selectedSlot = null;
         }
 
         /// <summary>
