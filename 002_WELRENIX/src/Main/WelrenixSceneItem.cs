@@ -127,19 +127,16 @@ namespace WELRENIX.Main
 		{
 			if( Enabled )
 			{
-				ItemGraphic graph;
-				foreach( var tmp in m_graphics )
+				foreach( var graph in m_graphics )
 				{
-					graph = tmp;
 					if( graph.StateID != CurrentState.ID )
 					{
 						graph.Enable( false, fadeDuration );
 					}
 				}
 
-				foreach( var tmp in m_graphics )
+				foreach( var graph in m_graphics )
 				{
-					graph = tmp;
 					if( graph.StateID == CurrentState.ID )
 					{
 						graph.SetAlpha( SavedData.Alpha, fadeDuration );

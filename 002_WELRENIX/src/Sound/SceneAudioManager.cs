@@ -355,28 +355,23 @@ namespace WELRENIX.Sound
 			m_sceneAudioOverrideInfo.Clear();
 			m_itemAudioInfo.Clear();
 
-			SceneAudio sa;
-			foreach( SceneAudio a in m_menuAudio )
+			foreach( SceneAudio sa in m_menuAudio )
 			{
-				sa = a;
 				m_menuAudioInfo.Add( sa.ToString() );
 			}
 
-			foreach( SceneAudio a in m_sceneAudio )
+			foreach( SceneAudio sa in m_sceneAudio )
 			{
-				sa = a;
 				m_sceneAudioInfo.Add( sa.ToString() );
 			}
 
-			foreach( SceneAudio a in m_sceneAudioOverrides )
+			foreach( SceneAudio sa in m_sceneAudioOverrides )
 			{
-				sa = a;
 				m_sceneAudioOverrideInfo.Add( sa.ToString() );
 			}
 
-			foreach( SceneAudio a in m_itemAudio )
+			foreach( SceneAudio sa in m_itemAudio )
 			{
-				sa = a;
 				m_itemAudioInfo.Add( sa.ToString() );
 			}
 		}

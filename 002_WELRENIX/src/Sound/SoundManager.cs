@@ -614,16 +614,14 @@ namespace WELRENIX.Sound
         public IEnumerable<ISoundClip> GetLoadedClips(SearchCriteria criteria)
         {
             List<ISoundClip> loadedClips = new List<ISoundClip>();
-            ISoundClip clip;
             switch (criteria)
             {
                 case (SearchCriteria.All):
                     loadedClips.AddRange(m_loadedClips.Values);
                     break;
                 case (SearchCriteria.Muted):
-                    foreach (var c in m_loadedClips.Values)
+                    foreach (var clip in m_loadedClips.Values)
                     {
-                        clip = c;
                         if (clip.Mute)
                         {
                             loadedClips.Add(clip);
@@ -631,9 +629,8 @@ namespace WELRENIX.Sound
                     }
                     break;
                 case (SearchCriteria.Paused):
-                    foreach (var c in m_loadedClips.Values)
+                    foreach (var clip in m_loadedClips.Values)
                     {
-                        clip = c;
                         if (clip.isPaused)
                         {
                             loadedClips.Add(clip);
@@ -641,9 +638,8 @@ namespace WELRENIX.Sound
                     }
                     break;
                 case (SearchCriteria.Playing):
-                    foreach (var c in m_loadedClips.Values)
+                    foreach (var clip in m_loadedClips.Values)
                     {
-                        clip = c;
                         if (clip.isPlaying)
                         {
                             loadedClips.Add(clip);
@@ -651,9 +647,8 @@ namespace WELRENIX.Sound
                     }
                     break;
                 case (SearchCriteria.Stopped):
-                    foreach (var c in m_loadedClips.Values)
+                    foreach (var clip in m_loadedClips.Values)
                     {
-                        clip = c;
                         if (!clip.isPlaying)
                         {
                             loadedClips.Add(clip);

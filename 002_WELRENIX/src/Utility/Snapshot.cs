@@ -139,9 +139,9 @@ namespace WELRENIX.Utility
             float incX = 1.0f / (float)targetWidth;
             float incY = 1.0f / (float)targetHeight;
 
-            for (int py = 0; py < rpixels.Length; py++)
+            for (int i = 0; i < rpixels.Length; i++)
             {
-                rpixels[py] = source.GetPixelBilinear(incX * (float)(py % targetWidth), incY * ((float)Mathf.Floor(py / targetWidth)));
+                rpixels[i] = source.GetPixelBilinear(incX * (float)(i % targetWidth), incY * (Mathf.Floor(i / targetWidth)));
             }
 
             result.SetPixels(rpixels, 0);
